@@ -1,0 +1,1059 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Globalization;
+using System.Windows.Forms;
+
+using Janus.Windows.TimeLine.Internal;
+
+
+namespace Janus.Windows.TimeLine
+{
+	/// <summary>
+	/// TimeLine control for .NET
+	/// </summary>		
+	public partial class TimeLine : Janus.Windows.TimeLine.ScrollableBase, Janus.Windows.TimeLine.JNSAD, Janus.Windows.TimeLine.JNSAF, Janus.Windows.TimeLine.JNSAN, System.ComponentModel.ISupportInitialize, Janus.Windows.Common.Layouts.IJanusXmlLayoutsSupport, Janus.Windows.Common.IJanusControl, Janus.Windows.Common.IJanusFieldOwner
+	{
+		#region Columns drawing
+
+		private void DrawGroupIndent(System.Drawing.Graphics g, Janus.Windows.TimeLine.Internal.JNSQ item, int y, int groupIndex, bool drawColumnsSelected, Janus.Windows.TimeLine.TimeLineFormatStyle _lastFormatStyle)
+		{
+			System.Drawing.Pen _columnPen = null;
+
+			if (drawColumnsSelected)
+				_columnPen = this.aas.GetPen();
+			else
+				_columnPen = new Pen (ControlPaint.Dark(_lastFormatStyle.BackColor, 0.0f));
+
+			int _bottom = y + this.zu;
+			int _left = this.ClientRectangle.Left + groupIndex * this.abs;
+
+			if (groupIndex > 0)
+			{
+				Rectangle _backRectangle = new Rectangle (this.ClientRectangle.Left, y + 1, _left - 1, this.zu);
+
+				if (!drawColumnsSelected)
+				{
+					Rectangle _backTextRectangle = _backRectangle;
+					_backTextRectangle.Width = this.ClientRectangle.Width;
+
+					TimeLineGroup _group = this.xr[groupIndex - 1];
+					
+					Janus.Windows.TimeLine.TimeLineFormatStyle _formatStyle = _lastFormatStyle;
+				
+					if (!_group.FormatStyle.HasDefaultValues)
+						_formatStyle = _formatStyle.MergeWith (_group.FormatStyle);
+
+					Brush backBrush = _formatStyle.GetRenderer(_backTextRectangle);
+
+					if (backBrush != null)
+						g.FillRectangle(backBrush, _backRectangle);
+
+					if (_formatStyle.BackgroundImage != null)
+					{
+						Region region = new Region (_backRectangle);
+						Region regionOld = g.Clip;
+
+						g.Clip = region;
+						this.DrawBackgroundImage (g, _backTextRectangle, _formatStyle.BackgroundImage, _formatStyle.BackgroundImageDrawMode, _backRectangle);
+						g.Clip = regionOld;
+
+						region.Dispose();
+						region = null;
+					}
+
+					_formatStyle.UnloadRenderer();
+				}
+				else
+				{
+					Rectangle _backTextRectangle = _backRectangle;
+					_backTextRectangle.Width = this.ClientRectangle.Width;
+
+					g.FillRectangle(this.aas.GetBrush(_backTextRectangle), _backRectangle);
+				}
+
+				for (int i = groupIndex - 1; i > 0; i--)
+				{
+					int _backLeft = this.ClientRectangle.Left + i * this.abs;
+
+					g.DrawLine(_columnPen, _backLeft, y, _backLeft, _bottom - 1);
+				}
+			}
+
+			if (groupIndex > 0)
+				g.DrawLine(_columnPen, _left, y + 1, _left, _bottom);
+		}
+
+		/// <summary>
+		/// Gets the collection of format conditions of the TimeLine control.
+		/// </summary>
+		[Browsable(false)]
+		public Janus.Windows.TimeLine.TimeLineFormatConditionCollection FormatConditions
+		{
+			get
+			{
+				return this.abx;
+			}
+		}
+
+		private void DrawRowColumnGlyph(System.Drawing.Graphics g, Rectangle bounds, Janus.Windows.TimeLine.Appearance appearance, Janus.Windows.TimeLine.TimeLineFormatStyle formatStyle, bool expanded, bool selected, bool hot)
+		{
+			Rectangle _glyphRectangle;
+			System.Drawing.Pen _pen = null;
+
+			if (appearance != Janus.Windows.TimeLine.Appearance.Flat)
+				_glyphRectangle = new Rectangle(0, 0, 11, 11);
+			else
+				_glyphRectangle = new Rectangle(0, 0, 10, 10);
+
+			_glyphRectangle.X = bounds.X + (bounds.Width - _glyphRectangle.Width) / 2;
+			_glyphRectangle.Y = bounds.Y + (bounds.Height - _glyphRectangle.Height) / 2;
+
+			if (!selected)
+			{
+				Brush _backBrush = null;
+
+				if (formatStyle != null)
+				{
+					_backBrush = formatStyle.GetRenderer(bounds);
+					_pen = new Pen(formatStyle.ForeColor);
+				}
+
+				_glyphRectangle.Width += 1;
+				_glyphRectangle.Height += 1;
+
+				PaintHelper.DrawBox(g, bounds, false, false, appearance, formatStyle.BackColor, _backBrush);
+			}
+			else
+			{
+				this.aas.DrawButton(g, bounds, null, "", hot, false, null, false, null);
+			}
+
+			if (!selected)
+			{
+				if (appearance != Janus.Windows.TimeLine.Appearance.Flat)
+				{
+					_glyphRectangle.Inflate(-3, -3);
+					_glyphRectangle.Width -= 1;
+					_glyphRectangle.Height -= 1;
+				}
+				else
+					_glyphRectangle.Inflate(-2, -2);
+			}
+			else
+				_glyphRectangle.Inflate(-3, -3);
+
+			if (_pen == null)
+				_pen = new Pen(SystemColors.ControlDarkDark);
+
+			g.DrawLine(_pen, _glyphRectangle.Left, _glyphRectangle.Top + _glyphRectangle.Height / 2, _glyphRectangle.Right - 1, _glyphRectangle.Top + _glyphRectangle.Height / 2);
+
+			if (!expanded)
+				g.DrawLine(_pen, _glyphRectangle.Left + _glyphRectangle.Width / 2, _glyphRectangle.Top, _glyphRectangle.Left + _glyphRectangle.Width / 2, _glyphRectangle.Bottom - 1);
+
+			_pen.Dispose();
+			_pen = null;
+		}
+
+		internal Janus.Windows.TimeLine.TimeLineGroupRow GetRow(object value, int groupIndex)
+		{
+			foreach (TimeLineGroupRow _row in this.yu)
+			{
+				if (_row.Value == value && _row.Group.Index == groupIndex)
+					return _row;
+			}
+
+			return null;
+		}
+
+		/// <summary>
+		/// Gets or sets whether an external or the internal image list is used.
+		/// </summary>
+		[Description("Indicates whether an external or the internal image list should be used.")]
+		[DefaultValue(Janus.Windows.TimeLine.ImageSource.ExternalImageList)]
+		public Janus.Windows.TimeLine.ImageSource ImageSource
+		{
+			get
+			{
+				return this.aby;
+			}
+			set
+			{
+				this.aby = value;
+			}
+		}
+
+		/// <summary>
+		/// Gets the ImageList used when the ImageSource property is equal to InternalImageList.
+		/// </summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		[Description("Represents the ImageList used when the ImageSource property is equal to InternalImageList.")]
+		public System.Windows.Forms.ImageList InternalImageList
+		{
+			get
+			{
+				if (this.abz == null)
+					this.abz = new System.Windows.Forms.ImageList();
+
+				return this.abz;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the ImageList that contains the images used in the control.
+		/// </summary>
+		[Description("The ImageList that contains the images used in the control.")]
+		[DefaultValue(null)]
+		public System.Windows.Forms.ImageList ExternalImageList
+		{
+			get
+			{
+				return this.aca;
+			}
+			set
+			{
+				if (this.aca != value)
+				{
+					this.aca = value;
+					this.Invalidate();
+				}
+			}
+		}
+
+		private Image GetItemImage(TimeLineItem item)
+		{
+			try
+			{
+				if (item.Image != null)
+					return item.Image;
+
+				if (item.ImageIndex != -1)
+					return this.GetImageList().Images[item.ImageIndex];
+
+				if (this.GetImageProvider() != null)
+				{
+					Image _image = this.GetImageProvider().GetImage(item);
+
+					if (_image != null)
+						return _image;
+				}
+
+				if (this.zl != -1)
+					return this.GetImageList().Images[this.zl];
+
+				return null;
+			}
+			catch
+			{
+				return null;
+			}
+		}
+
+		private int GetItemImageWidth(TimeLineItem item)
+		{
+			try
+			{
+				if (item.Image != null)
+					return item.Image.Width;
+
+				if (item.ImageIndex != -1)
+				{
+					System.Windows.Forms.ImageList _imageList = this.GetImageList();
+
+					if (_imageList != null && item.ImageIndex < _imageList.Images.Count)
+						return _imageList.ImageSize.Width;
+				}
+
+				if (this.GetImageProvider() != null)
+				{
+					int _width = this.GetImageProvider().GetImageWidth(item);
+
+					if (_width != 0)
+						return _width;
+				}
+
+				if (this.zl != -1)
+				{
+					System.Windows.Forms.ImageList _defaultImageList = this.GetImageList();
+
+					if (this.zl < _defaultImageList.Images.Count)
+						return _defaultImageList.ImageSize.Width;
+				}
+
+				return 0;
+			}
+			catch
+			{
+				return 0;
+			}
+		}
+
+		internal System.Windows.Forms.ImageList GetImageList()
+		{
+			if (this.aby == Janus.Windows.TimeLine.ImageSource.ExternalImageList)
+				return this.aca;
+
+			return this.abz;
+		}
+
+		internal bool IsInitializing
+		{
+			get
+			{
+				return this.acb;
+			}
+		}
+
+		void System.ComponentModel.ISupportInitialize.BeginInit()
+		{
+			this.acb = true;
+		}
+
+		void System.ComponentModel.ISupportInitialize.EndInit()
+		{
+			if (this.acb)
+			{
+				this.acb = false;
+				this.xd = this.xf.GetDefaultLayout();
+
+				if (this.xd != null && !object.ReferenceEquals(this.xd, this.xe))
+				{
+					this.xd.IsCurrent = true;
+					this.xd.Apply(this);
+					this.ApplyLayout();
+				}
+
+				this.UpdateTimeLine();
+				this.OnLayoutLoad(EventArgs.Empty);
+			}
+		}
+
+		private Image GetImage(Janus.Windows.TimeLine.TimeLineGroupRow row)
+		{
+			try
+			{
+				if (row.Image != null)
+					return row.Image;
+
+				if (this.aby == Janus.Windows.TimeLine.ImageSource.ExternalImageList)
+				{
+					if (this.aca != null && row.ImageIndex != -1)
+						return this.aca.Images[row.ImageIndex];
+				}
+				else if (this.abz != null && row.ImageIndex != -1)
+				{
+					return this.abz.Images[row.ImageIndex];
+				}
+			}
+			catch
+			{
+				return null;
+			}
+
+			return null;
+		}
+
+		private void DrawGroupColumns(System.Drawing.Graphics g, int y, Janus.Windows.TimeLine.Internal.JNSQ item, StringFormat format, Janus.Windows.TimeLine.Internal.JNSQ previousItem, bool drawColumnsSelected, Janus.Windows.TimeLine.TimeLineGroup group, Janus.Windows.TimeLine.TimeLineFormatStyle _lastFormatStyle, Rectangle clipRectangle)
+		{
+			object _value = item.RowGroup.Value;
+			int _groupIndex = item.RowGroup.Group.Index;
+
+			Janus.Windows.TimeLine.TimeLineGroupRow _row = this.GetRow (_value, _groupIndex);
+			
+			if (item != null)
+			{
+				int _left = this.ClientRectangle.Left + this.abs * _groupIndex;
+
+				Rectangle rectangle = new Rectangle(_left, y, this.ClientRectangle.Width + 1, this.zu);
+				Rectangle _imageRectangle = new Rectangle(_left + ((this.abs - 14) / 2) + _groupIndex, y + (this.zu - 14) / 2, 14, 14);
+
+				item.CaptionBounds = rectangle;
+				item.IconBounds = _imageRectangle;
+
+				Janus.Windows.TimeLine.TimeLineFormatStyle _lastTimeLineStyle = _lastFormatStyle;
+				
+				if (!group.FormatStyle.HasDefaultValues)
+					_lastTimeLineStyle = _lastTimeLineStyle.MergeWith (group.FormatStyle);
+
+				if (!_row.FormatStyle.HasDefaultValues)
+					_lastTimeLineStyle = _lastTimeLineStyle.MergeWith (_row.FormatStyle);
+
+				if (item.IsSelected)
+				{
+					if (!this.ContainsFocus && this.abl != Janus.Windows.TimeLine.HideSelection.Highlight)
+					{
+						if (this.abl == Janus.Windows.TimeLine.HideSelection.HighlightInactive)
+							_lastTimeLineStyle = _lastTimeLineStyle.MergeWith (this.abm);
+					}
+					else
+						_lastTimeLineStyle = _lastTimeLineStyle.MergeWith (this.abk);
+				}
+				
+				Rectangle _textRectangle = new Rectangle (_left + this.abs + 5, rectangle.Top, rectangle.Width - _left + 1, this.zu);
+				Rectangle _textRectangle2 = _textRectangle;
+
+				System.Drawing.Pen _columnPen = null;
+					
+				if (drawColumnsSelected)
+					_columnPen = this.aas.GetPen();
+				else
+					_columnPen = new Pen (ControlPaint.Dark(_lastTimeLineStyle.BackColor, 0.0f));
+
+				if (_groupIndex > 0)
+				{
+					Rectangle _backRectangle = new Rectangle (this.ClientRectangle.Left, rectangle.Top, _left, this.zu);
+
+					if (!drawColumnsSelected)
+					{
+						Rectangle _backTextRectangle = _backRectangle;
+						_backTextRectangle.Width = this.ClientRectangle.Width;
+
+						TimeLineGroup _group = item.RowGroup.Group.ParentGroup;
+							
+						Janus.Windows.TimeLine.TimeLineFormatStyle _formatStyle = _lastFormatStyle;
+				
+						if (!_group.FormatStyle.HasDefaultValues)
+							_formatStyle = _formatStyle.MergeWith (_group.FormatStyle);
+
+						Brush backBrush = _formatStyle.GetRenderer(_backTextRectangle);
+
+						if (backBrush != null)
+							g.FillRectangle(backBrush, _backRectangle);
+
+						if (_formatStyle.BackgroundImage != null)
+							this.DrawBackgroundImage (g, _backTextRectangle, _formatStyle.BackgroundImage, _formatStyle.BackgroundImageDrawMode, _backRectangle);
+
+						_formatStyle.UnloadRenderer();
+					}
+					else
+					{
+						Rectangle _backTextRectangle = _backRectangle;
+						_backTextRectangle.Width = this.ClientRectangle.Width;
+
+						g.FillRectangle(this.aas.GetBrush(_backTextRectangle), _backRectangle);
+					}
+						
+					for (int i = _groupIndex - 1; i > 0; i--)
+					{
+						int _backLeft = this.ClientRectangle.Left + i * this.abs;
+
+						g.DrawLine(_columnPen, _backLeft, y, _backLeft, y + this.zu - 1);
+					}
+				}
+				
+				Brush backBrushLocal = null;
+
+				if (drawColumnsSelected && !item.IsSelected)
+					g.FillRectangle(this.aas.GetBrush(rectangle), rectangle);
+				else
+				{
+					backBrushLocal = _lastTimeLineStyle.GetRenderer(rectangle);
+					if (backBrushLocal != null)
+						g.FillRectangle(_lastTimeLineStyle.GetRenderer(rectangle), rectangle);
+
+					if (_lastTimeLineStyle.BackgroundImage != null)
+						this.DrawBackgroundImage(g, rectangle, _lastTimeLineStyle.BackgroundImage, _lastTimeLineStyle.BackgroundImageDrawMode, clipRectangle);
+				}
+								
+				if (previousItem != null)
+					g.DrawLine(_columnPen, rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Top);
+
+				g.DrawLine (_columnPen, rectangle.Left, rectangle.Bottom - 1, rectangle.Right, rectangle.Bottom - 1);
+
+				if (_groupIndex > 0)
+					g.DrawLine(_columnPen, rectangle.Left, rectangle.Top, rectangle.Left, rectangle.Bottom - 1);
+
+				if (rectangle.Width < 0)
+					return;
+
+				Image _image = this.GetImage(_row);
+				
+				if (_image != null)
+				{
+					Size _imageSize = _image.Size;
+					g.DrawImage(_image, _textRectangle2.X, _textRectangle2.Y + (_textRectangle2.Height - _imageSize.Height) / 2, _imageSize.Width, _imageSize.Height);
+				
+					_textRectangle.X += _imageSize.Width + 2;
+				}
+
+				_lastTimeLineStyle.SetFontFor(this.Font);
+
+				Brush brush2 = _lastTimeLineStyle.GetForeBrush(this.ForeColor);
+				
+				string _groupCaption = _row.GroupCaption;
+
+				_groupCaption = _groupCaption.Replace("\r\n", "\n");
+
+				if ((_groupCaption.Length > 0) && (brush2 != null))
+				{
+					g.DrawString (_groupCaption, _lastTimeLineStyle.SetFontFor(this.Font), brush2, (RectangleF)_textRectangle, format);
+				}
+
+				this.DrawRowColumnGlyph (g, _imageRectangle, this.abt, _lastTimeLineStyle, item.IsExpanded, drawColumnsSelected, item.HasExpandBounds);				
+				_lastTimeLineStyle.UnloadRenderer();
+			}
+		}
+
+		#endregion
+
+		#region WeekNumber
+
+		/// <summary>
+		/// Gets or sets the rule used to determine the first calendary week.
+		/// </summary>
+		[DefaultValue(CalendarWeekRule.FirstDay)]
+		[Description("Specifies which rule is used to determine the first calendar week of the year.")]
+		public CalendarWeekRule WeekRule
+		{
+			get
+			{
+				return this.acc;
+			}
+			set
+			{
+				if (this.acc != value)
+				{					
+					this.acc = value;
+					this.Invalidate();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the first day of the week.
+		/// </summary>
+		[DefaultValue(Janus.Windows.TimeLine.DayOfWeek.Default)]
+		[Description("The first day of the week displayed in the DropDownCalendar.")]
+		public Janus.Windows.TimeLine.DayOfWeek FirstDayOfWeek
+		{
+			get
+			{
+				return this.acd;
+			}
+			set
+			{
+				if (this.acd != value)
+				{
+					this.acd = value;
+				}
+			}
+		}
+
+		private int ConvertToInt(System.DayOfWeek dayOfWeek)
+		{
+			System.DayOfWeek _dayOfWeek = dayOfWeek;
+
+			switch(_dayOfWeek)
+			{
+				case System.DayOfWeek.Monday:
+					return 2;
+				case System.DayOfWeek.Tuesday:
+					return 3;
+				case System.DayOfWeek.Wednesday:
+					return 4;
+				case System.DayOfWeek.Thursday:
+					return 5;
+				case System.DayOfWeek.Friday:
+					return 6;
+				case System.DayOfWeek.Saturday:
+					return 7;
+				default:
+					return 1;
+			}
+		}
+
+		private System.DayOfWeek ConvertDayOfWeek(Janus.Windows.TimeLine.DayOfWeek dayOfWeek)
+		{
+			switch (dayOfWeek)
+			{
+				case Janus.Windows.TimeLine.DayOfWeek.Monday:
+					return System.DayOfWeek.Monday;
+                case Janus.Windows.TimeLine.DayOfWeek.Tuesday:
+					return System.DayOfWeek.Tuesday;
+				case Janus.Windows.TimeLine.DayOfWeek.Wednesday:
+					return System.DayOfWeek.Wednesday;
+				case Janus.Windows.TimeLine.DayOfWeek.Thursday:
+					return System.DayOfWeek.Thursday;
+				case Janus.Windows.TimeLine.DayOfWeek.Friday:
+					return System.DayOfWeek.Friday;
+				case Janus.Windows.TimeLine.DayOfWeek.Saturday:
+					return System.DayOfWeek.Saturday;
+				case Janus.Windows.TimeLine.DayOfWeek.Sunday:
+					return System.DayOfWeek.Sunday;
+				default:
+					return System.Globalization.DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek;
+			}
+		}
+
+		private int ConvertToInt(Janus.Windows.TimeLine.DayOfWeek dayOfWeek)
+		{
+			Janus.Windows.TimeLine.DayOfWeek _dayOfWeek = dayOfWeek;
+
+			switch(_dayOfWeek)
+			{
+				case Janus.Windows.TimeLine.DayOfWeek.Monday:
+					return 2;
+				case Janus.Windows.TimeLine.DayOfWeek.Tuesday:
+					return 3;
+				case Janus.Windows.TimeLine.DayOfWeek.Wednesday:
+					return 4;
+				case Janus.Windows.TimeLine.DayOfWeek.Thursday:
+					return 5;
+				case Janus.Windows.TimeLine.DayOfWeek.Friday:
+					return 6;
+				case Janus.Windows.TimeLine.DayOfWeek.Saturday:
+					return 7;
+				default:
+					return 1;
+			}
+		}
+
+		private DateTime GetFirstInWeek(System.DateTime value)
+		{
+			int dayOfWeek = this.ConvertToInt(value.DayOfWeek);
+
+			int firstWeekDay = this.ConvertToInt(this.acd);
+			
+			int days = 7;
+
+			if (dayOfWeek > firstWeekDay)
+			{
+				days = dayOfWeek - firstWeekDay;
+			}
+			else if (dayOfWeek == firstWeekDay)
+			{
+				days = 0;
+			}
+			else
+			{
+				days = 7 - (firstWeekDay - dayOfWeek);
+			}
+
+			return value.Subtract(new System.TimeSpan(days, 0, 0, 0)).Date;
+		}
+
+		#endregion
+
+		private void DrawTimeIntervals(Graphics g, StringFormat format, TimeLineFormatStyle formatStyle)
+		{			
+			RectangleF rectangleF;
+			float num2;
+			float num3;
+			
+			num2 = (float)this.ClientRectangle.Left;
+			num3 = 0f;
+			
+			DateTime _cday = this.wx;
+
+			DateTime _dayStart = new DateTime (_cday.Year, _cday.Month, 1);
+			string _dateFormat = "";
+
+			format.FormatFlags |= StringFormatFlags.FitBlackBox;
+			
+			DateTimeFormatInfo dateTimeFormat = DateTimeFormatInfo.CurrentInfo;
+			
+			Brush brush = formatStyle.GetForeBrush(this.ForeColor);
+
+			if (this.abh && this.xm == TimeLineInterval.Week)
+			{
+				_dayStart = this.GetFirstInWeek(_cday);
+
+				string dateTimePattern = dateTimeFormat.LongDatePattern.Replace ("dddd", "");
+
+				dateTimePattern = dateTimePattern.Replace ("'de'", "");
+
+				_dateFormat = dateTimePattern;
+			}
+
+			if (!this.abh || this.xm == TimeLineInterval.Month)
+			{
+				DateTime _dayNext;
+
+				do
+				{
+					_dayNext = _dayStart.AddMonths (1);
+
+					float lengthInDays = (float)(_dayNext.Subtract(_cday).TotalDays);
+					
+					num3 = num2 + (lengthInDays * this.wy);
+					
+					string _value = _cday.ToString ("MMMM", Application.CurrentCulture);
+					
+					if (this.xo.Length > 0)
+						_value = _cday.ToString (this.xo, Application.CurrentCulture);
+
+					_value += " ";
+				
+					Single _width = g.MeasureString (_value, this.aam, 0, format).Width;
+				
+					if (_width >= num3 - this.aar)
+						num2 = num3 - _width - this.aar;
+					
+					rectangleF = new RectangleF(num2, this.ClientRectangle.Top, _width, this.aan);
+
+					Rectangle B = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.aan - 13, 20, 20);
+				
+					if (brush != null)
+					{
+						g.DrawString (_value, this.aam, brush, rectangleF, format);
+					}
+					num2 = num3;
+					_cday = _dayNext;
+					_dayStart = _dayNext;
+					
+					PaintHelper.DrawMarker (g, B, formatStyle.GetMarkerBrush(this.ForeColor));
+
+				} while ((int)num2 < this.ClientRectangle.Right);
+			} 
+			else
+			{
+				DateTime _dayNext;
+				
+				do
+				{
+					_dayNext = dateTimeFormat.Calendar.AddWeeks(_dayStart, 1);
+
+					float _lengthInDays = (float)(_dayNext.Subtract(_cday).TotalDays);
+					
+					num3 = num2 + (_lengthInDays * this.wy);
+				
+					string _value = this.WeekText + " " + dateTimeFormat.Calendar.GetWeekOfYear(_cday, this.acc, System.DayOfWeek.Sunday).ToString(Application.CurrentCulture) + " " + _dayStart.ToString(_dateFormat) + " ";
+					
+					Single _width = g.MeasureString (_value, this.aam, 0, format).Width;
+				
+					if (_width > num3 - this.aar)
+						num2 = num3 - _width - this.aar;
+					
+					rectangleF  = new RectangleF(num2, this.ClientRectangle.Top, _width, this.aan);
+
+					Rectangle B = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.aan - 13, 20, 20);
+					
+					g.DrawString (_value, this.aam, SystemBrushes.ControlText, rectangleF, format);
+					
+					num2 = num3;
+
+					PaintHelper.DrawMarker (g, B, formatStyle.GetMarkerBrush(this.ForeColor));
+
+					if (_dayNext.Year > _cday.Year)
+						_dayNext = new DateTime(_dayNext.Year, 1, 1);
+
+					_cday = _dayNext;
+					_dayStart = _dayNext;
+					
+				} while ((int)num2 < this.ClientRectangle.Right);
+			}
+		}
+
+		private void DrawDayHours(Graphics g, StringFormat format, TimeLineFormatStyle formatStyle)
+		{
+			RectangleF rectangleF;
+			float num2;
+			float num3;
+			
+			num2 = (float)this.ClientRectangle.Left;
+			num3 = 0f;
+			
+			DateTime currentDate = this.wx;
+			DateTime nextDate = this.wx.Date;
+
+			Brush brush = formatStyle.GetForeBrush (this.ForeColor);
+
+			do
+			{
+				nextDate = nextDate.AddDays(1d);
+
+				float lengthInDays = (float)(nextDate.Subtract(currentDate).TotalDays);
+
+				num3 = num2 + ((lengthInDays * 24) * this.wy);
+				
+				string _value = currentDate.ToLongDateString() + " ";
+				
+				if (this.xo.Length > 0)
+					_value = currentDate.ToString (this.xo, Application.CurrentCulture) + " ";
+				
+				Single _width = g.MeasureString (_value, this.aam, 0, format).Width;
+				
+				if (_width >= num3 - this.aar)
+					num2 = num3 - _width - this.aar;
+				
+				rectangleF = new RectangleF(num2, this.ClientRectangle.Top, _width, this.aan);
+				
+				Rectangle B = new Rectangle ((int)rectangleF.Right, this.ClientRectangle.Top + this.aan - 13, 20, 20);
+				
+				if (brush != null)
+				{
+					g.DrawString (_value, this.aam, brush, rectangleF, format);
+				}
+
+				num2 = num3;
+				currentDate = nextDate;
+
+				PaintHelper.DrawMarker (g, B, formatStyle.GetMarkerBrush (this.ForeColor));
+
+			} while ((int)num2 < this.ClientRectangle.Right);			
+		}
+
+		private void DrawYearMonths(Graphics g, StringFormat format, TimeLineFormatStyle formatStyle)
+		{			
+			RectangleF rectangleF;
+			float num2;
+			float num3;
+			
+			num2 = (float)this.ClientRectangle.Left;
+			num3 = 0f;
+			
+			DateTime currentDate = this.wx.Date;
+			DateTime nextDate = new DateTime(currentDate.Year, 1, 1);
+
+			string dateFormat = "";
+
+			Brush brush = formatStyle.GetForeBrush(this.ForeColor);
+
+			do
+			{
+				nextDate = nextDate.AddYears(1);
+
+				float lengthInDays = (float)(nextDate.Subtract(currentDate).TotalDays);
+
+				num3 = num2 + (lengthInDays * this.wy);
+				
+				if (this.xo.Length > 0)
+					dateFormat = currentDate.ToString (this.xo, Application.CurrentCulture) + " ";
+				else if (this.acf != string.Empty)
+					dateFormat = this.acf + " " + currentDate.Year.ToString (Application.CurrentCulture) + " ";
+				else
+					dateFormat = currentDate.Year.ToString (Application.CurrentCulture) + " ";
+				
+				Single _width = g.MeasureString (dateFormat, this.aam, 0, format).Width;
+				
+				if (_width >= num3 - this.aar)
+					num2 = num3 - _width - this.aar;
+				
+				rectangleF = new RectangleF(num2, this.ClientRectangle.Top, _width, this.aan);
+				
+				Rectangle C = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.aan - 13, 20, 20);
+				
+				if (brush != null)
+				{
+					g.DrawString (dateFormat, this.aam, brush, rectangleF, format);
+				}
+				
+				num2 = num3;
+				currentDate = nextDate;
+
+				PaintHelper.DrawMarker (g, C, formatStyle.GetMarkerBrush (this.ForeColor));
+
+			} while ((int)num2 < this.ClientRectangle.Right);
+		}
+
+		/// <summary>
+		/// Gets or sets the text used before the week number in the upper header.
+		/// </summary>
+		[DefaultValue("Week"), Localizable(true)]
+		[Description("The text used before the week number in the upper header when the ShowWeekNumbers property is set to true.")]
+		public string WeekText		
+		{
+			get
+			{
+				return this.ace;
+			}
+			set
+			{
+				if (this.ace != value)
+				{
+					this.ace = value;
+					this.Invalidate ();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the text used before the year in the upper header.
+		/// </summary>
+		[DefaultValue("Year")]
+		[Description("The text used before the year in the upper header when the Interval property is set to Year.")]
+		[Localizable(true)]
+		public string YearText
+		{
+			get
+			{
+				return this.acf;
+			}
+			set
+			{
+				if (this.acf != value)
+				{
+					this.acf = value;
+					this.Invalidate ();
+				}
+			}
+		}
+
+		private void DrawUpperHeader(Graphics g, Rectangle rectangle)
+		{			
+			this.ach = this.ClientRectangle;
+			this.ach.Y = this.ach.Y + this.aan + 1;
+			this.ach.Height = this.aao;
+
+			Brush brush = null;
+
+			bool _drawingUpperHeaderVisualStyles = this.IsVisualStyles(ThemedArea.LowerHeader);
+
+			TimeLineFormatStyle _formatStyle = new TimeLineFormatStyle(this.abp, this.GetEffectiveBackColor(), this.GetEffectiveFont(), this.GetEffectiveForeColor());
+			TimeLineFormatStyle _lastTimeLineStyle = null;
+
+            if (_drawingUpperHeaderVisualStyles)
+            {
+                brush = new LinearGradientBrush(this.ach, JNSAJ.BlendColors(SystemColors.Window, this.aas.BackColor, 0.1f), SystemColors.Window, 90f);
+            }
+            else
+            {
+                brush = _formatStyle.GetRenderer(this.ach);
+            }
+
+			if (brush != null)
+			{
+				g.FillRectangle(brush, this.ach);
+			}
+
+			if (_formatStyle.BackgroundImage != null)
+				this.DrawBackgroundImage(g, this.ach, _formatStyle.BackgroundImage, _formatStyle.BackgroundImageDrawMode, rectangle);
+
+			if (this.abe.Start != DateTime.MinValue && this.acj == FocusZone.LowerHeader)
+			{
+                if (!this.ContainsFocus && this.abl != Janus.Windows.TimeLine.HideSelection.Highlight)
+                {
+                    if (this.abl == Janus.Windows.TimeLine.HideSelection.HighlightInactive)
+                        _lastTimeLineStyle = _formatStyle.MergeWith (this.abm);
+                }
+                else
+                    _lastTimeLineStyle = _formatStyle.MergeWith (this.abk);
+
+                double _x = ((this.GetRelativeCurrentDate(this.zx, this.abe.Start) - this.aae) * this.wy) + this.ClientRectangle.Left;
+
+                double _width = (this.GetClientWidth() / this.aak) * this.wy;
+				
+                RectangleF backRectangle = new RectangleF((float)_x, this.ach.Y, (float)_width, this.ach.Height);
+
+                if (_lastTimeLineStyle != null)
+                    brush = _lastTimeLineStyle.GetRenderer(Rectangle.Ceiling(backRectangle));
+					
+                if (brush != null)
+                    g.FillRectangle(brush, backRectangle);
+
+                if (_lastTimeLineStyle != null && _lastTimeLineStyle.BackgroundImage != null)
+					this.DrawBackgroundImage(g, Rectangle.Ceiling(backRectangle), _lastTimeLineStyle.BackgroundImage, _lastTimeLineStyle.BackgroundImageDrawMode, rectangle);
+
+                if (_lastTimeLineStyle != null)
+                    _lastTimeLineStyle.UnloadRenderer();				
+			}
+			
+            if (this.xm == TimeLineInterval.Week)
+            {
+                this.DrawMonthDays(g, this.ach, _formatStyle);
+            }
+            else if (this.xm == TimeLineInterval.Month)
+            {
+                this.DrawWeekDayNames(g, this.ach, _formatStyle);
+            }
+            else if (this.xm == TimeLineInterval.Year)
+            {
+                this.DrawMonthDayNames(g, this.ach, _formatStyle);
+            }
+            else
+            {
+                this.DrawDayHours(g, this.ach, _formatStyle);
+            }
+
+			if (_drawingUpperHeaderVisualStyles)
+			{
+				g.DrawLine (SystemPens.ControlLightLight, this.ach.Left, this.ach.Top, this.ach.Right - 1, this.ach.Top);
+			}
+
+			_formatStyle.UnloadRenderer();
+		}
+
+		private void DrawMonthDayNames(Graphics g, Rectangle rectangle, TimeLineFormatStyle formatStyle)
+		{
+			Brush brush = formatStyle.GetForeBrush(this.ForeColor);
+
+			StringFormat format = new StringFormat();
+			format.FormatFlags |= StringFormatFlags.NoWrap;
+			format.LineAlignment = StringAlignment.Far;
+			format.Alignment = StringAlignment.Near;
+
+			DateTimeFormatInfo dateTimeFormat = DateTimeFormatInfo.CurrentInfo;
+			RectangleF textLayoutRect = new RectangleF (this.zv, rectangle.Top, this.wy, rectangle.Height - 10);
+			float startTime = this.zv;
+			DateTime day = wx.Date;
+
+			Pen pen = new Pen(ControlPaint.DarkDark(SystemColors.Window));
+
+			float num = textLayoutRect.Bottom - 1;
+            
+			string month;
+			int days = 0;
+			DateTime dayNext = new DateTime (wx.Year, wx.Month, 1);
+			dayNext = dayNext.AddMonths(1);
+
+
+			float num2;
+			float num3;
+
+			int _firstDayCount;
+
+			num2 = (float)this.ClientRectangle.Left;
+			num3 = 0f;
+
+			_firstDayCount = 0;
+
+			
+			do
+			{				
+				month = dateTimeFormat.GetMonthName(day.Month);
+				
+				days = dateTimeFormat.Calendar.GetDaysInMonth(day.Year, day.Month) * this.wy;
+				
+				float lengthInDays = (float)(dayNext.Subtract(day).TotalDays);
+
+				num3 = num2 + ((lengthInDays - _firstDayCount) * this.wy);
+				
+				float _width = g.MeasureString (month, this.aap, 0, format).Width;
+				
+				if (_width >= num3 - this.aaq)
+					num2 = num3 - _width - this.aaq;
+				
+				textLayoutRect = new RectangleF (num2, rectangle.Top + 2, _width, rectangle.Height - 12);
+
+
+				if (brush != null)
+				{
+					g.DrawString (month, this.aap, brush, textLayoutRect, format);
+				}
+				g.DrawLine(pen, startTime + this.wy, num, startTime + this.wy, num + 9);
+				g.DrawLine(pen, startTime + 1 + this.wy, num, startTime + 1 + this.wy, num + 9);
+				startTime += days;
+
+				num2 = num3;
+
+				if (day.Day > 1)
+					day = new DateTime(day.Year, day.Month, 1);
+
+				day = day.AddMonths (1);
+				dayNext = day.AddMonths(1);
+
+				_firstDayCount = 0;
+
+			} while ((int)num2 < this.ClientRectangle.Right);
+
+
+			for (startTime = ClientRectangle.Left; startTime < ClientRectangle.Right; startTime += this.wy)
+			{
+				g.DrawLine(pen, startTime, num + 3, startTime, num + 9);
+			}
+
+			g.DrawLine(pen, rectangle.Left, rectangle.Bottom, rectangle.Right - 1, rectangle.Bottom);
+		}
+	}
+}
