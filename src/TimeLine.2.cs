@@ -718,7 +718,7 @@ namespace Janus.Windows.TimeLine
 					
 					num3 = num2 + (_lengthInDays * this.wy);
 				
-					string _value = this.WeekText + " " + dateTimeFormat.Calendar.GetWeekOfYear(_cday, this.acc, System.DayOfWeek.Sunday).ToString(Application.CurrentCulture) + " " + _dayStart.ToString(_dateFormat) + " ";
+					string _value = this.WeekText + " " + dateTimeFormat.Calendar.GetWeekOfYear(_cday, this.acc, this.ConvertDayOfWeek(this.acd)).ToString(Application.CurrentCulture) + " " + _dayStart.ToString(_dateFormat) + " ";
 					
 					Single _width = g.MeasureString (_value, this.aam, 0, format).Width;
 				

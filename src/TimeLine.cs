@@ -213,7 +213,7 @@ namespace Janus.Windows.TimeLine
 		protected internal override void OnScrollFindNext(EventArgs e)
 		{
 			TimeLineGroupRow timeLineGroupRow = null;
-			// zk is scanned from the end, stopping at a group row whose a().a().a().a() is null;
+			// zk is scanned from the end, stopping at a group row whose a().RowGroup.Nodes.a() is null;
 			// otherwise the last one kept is the group row nearest the start of zk.
 			int index = this.zk.Count - 1;
 			while (index >= 0)
@@ -221,7 +221,7 @@ namespace Janus.Windows.TimeLine
 				if (this.zk[index].GroupRow != null)
 				{
 					timeLineGroupRow = this.zk[index].GroupRow;
-					if (timeLineGroupRow.a().a().a().a() == null)
+					if (timeLineGroupRow.a().RowGroup.Nodes.a() == null)
 					{
 						break;
 					}
@@ -238,13 +238,13 @@ namespace Janus.Windows.TimeLine
 			}
 			else
 			{
-				if (timeLineGroupRow.a().a().a().a() == null)
+				if (timeLineGroupRow.a().RowGroup.Nodes.a() == null)
 				{
-					nodes = timeLineGroupRow.a().a().a();
+					nodes = timeLineGroupRow.a().RowGroup.Nodes;
 				}
 				else
 				{
-					groupNode = timeLineGroupRow.a().a();
+					groupNode = timeLineGroupRow.a().RowGroup;
 					nodes = this.yw;
 				}
 			}
@@ -298,13 +298,13 @@ namespace Janus.Windows.TimeLine
 			JNSY found = null;
 			if (row != null)
 			{
-				if (row.a().a().a() == null)
+				if (row.RowGroup.Nodes.a() == null)
 				{
-					nodes = row.a().a();
+					nodes = row.RowGroup.Nodes;
 				}
 				else
 				{
-					groupNode = row.a();
+					groupNode = row.RowGroup;
 					nodes = this.yw;
 				}
 			}
@@ -366,7 +366,7 @@ namespace Janus.Windows.TimeLine
 			if (this.abb != null)
 			{
 				this.b(this.abb);
-				this.EnsureNodeVisible(this.abb.a());
+				this.EnsureNodeVisible(this.abb.RowGroup);
 			}
 		}
 		private void SelectNextItem(JNSQ row, DateTime startTime, int itemIndex, int rowIndex)
@@ -376,13 +376,13 @@ namespace Janus.Windows.TimeLine
 			JNSY found = null;
 			if (row != null)
 			{
-				if (row.a().a().a() == null)
+				if (row.RowGroup.Nodes.a() == null)
 				{
-					nodes = row.a().a();
+					nodes = row.RowGroup.Nodes;
 				}
 				else
 				{
-					groupNode = row.a();
+					groupNode = row.RowGroup;
 					nodes = this.yw;
 				}
 			}
@@ -448,7 +448,7 @@ namespace Janus.Windows.TimeLine
 			if (this.abb != null)
 			{
 				this.b(this.abb);
-				this.EnsureNodeVisible(this.abb.a());
+				this.EnsureNodeVisible(this.abb.RowGroup);
 			}
 		}
 		public void EnsureVisible(TimeLineItem item)
@@ -465,7 +465,7 @@ namespace Janus.Windows.TimeLine
 				this.n();
 				this.aaj = false;
 			}
-			JNSY node = this.FindNode(this.yp.a(), item);
+			JNSY node = this.FindNode(this.yp.Nodes, item);
 			if (node != null)
 			{
 				this.EnsureNodeVisible(node);
@@ -475,9 +475,9 @@ namespace Janus.Windows.TimeLine
 		{
 			foreach (JNSY node in nodes)
 			{
-				if (node.a() != null)
+				if (node.Nodes != null)
 				{
-					JNSY childNode = this.FindNode(node.a(), item);
+					JNSY childNode = this.FindNode(node.Nodes, item);
 					if (childNode == null)
 					{
 						continue;
@@ -503,11 +503,11 @@ namespace Janus.Windows.TimeLine
 			bool expanded = false;
 			// Every collapsed ancestor is expanded, and the layout is rebuilt only once, after the
 			// loop.
-			for (JNSY parent = node.a(); parent != null; parent = parent.a())
+			for (JNSY parent = node.Parent; parent != null; parent = parent.Parent)
 			{
-				if (!parent.a())
+				if (!parent.IsExpanded)
 				{
-					parent.a(true);
+					parent.IsExpanded = true;
 					expanded = true;
 				}
 			}
@@ -560,7 +560,7 @@ namespace Janus.Windows.TimeLine
 				if (this.zk[index].GroupRow != null)
 				{
 					timeLineGroupRow = this.zk[index].GroupRow;
-					if (timeLineGroupRow.a().a().a().a() == null)
+					if (timeLineGroupRow.a().RowGroup.Nodes.a() == null)
 					{
 						break;
 					}
@@ -572,13 +572,13 @@ namespace Janus.Windows.TimeLine
 			JNSY found = null;
 			if (timeLineGroupRow != null)
 			{
-				if (timeLineGroupRow.a().a().a().a() == null)
+				if (timeLineGroupRow.a().RowGroup.Nodes.a() == null)
 				{
-					nodes = timeLineGroupRow.a().a().a();
+					nodes = timeLineGroupRow.a().RowGroup.Nodes;
 				}
 				else
 				{
-					groupNode = timeLineGroupRow.a().a();
+					groupNode = timeLineGroupRow.a().RowGroup;
 					nodes = this.yw;
 				}
 			}
@@ -780,13 +780,13 @@ namespace Janus.Windows.TimeLine
 		{
 			// The themed pen is owned by aas and released in ReleasePaintResources; otherwise a
 			// new Pen is created on every call.
-			if (this.a(ThemedArea.Border))
+			if (this.IsVisualStyles(ThemedArea.Border))
 			{
 				if (this.aas == null)
 				{
 					this.aas = new JNSU(this.xc.Images[0], this.xc.Images[1], SystemColors.ControlText);
 				}
-				return this.aas.b();
+				return this.aas.GetPen();
 			}
 			return new Pen(SystemColors.ControlDarkDark);
 		}
@@ -840,7 +840,7 @@ namespace Janus.Windows.TimeLine
 				Region clip2 = new Region(new Rectangle(rectangle.Left, rectangle.Top, rectangle.Width, rectangle.Height + 1));
 				e.Graphics.Clip = clip2;
 				this.a(e.Graphics, e.ClipRectangle);
-				this.b(e.Graphics, e.ClipRectangle);
+				this.DrawUpperHeader(e.Graphics, e.ClipRectangle);
 				clip2.Dispose();
 				clip2 = null;
 				// Items are clipped to the right of the group indent; with three xr entries and
@@ -869,7 +869,7 @@ namespace Janus.Windows.TimeLine
 		{
 			if (this.aas != null)
 			{
-				this.aas.ajr();
+				this.aas.Dispose();
 				this.aas = null;
 			}
 			this.hq.m();
@@ -887,11 +887,11 @@ namespace Janus.Windows.TimeLine
 			if (this.xr.Count > 0)
 			{
 				TimeLineGroupRow timeLineGroupRow = null;
-				foreach (JNSY node in this.yp.a())
+				foreach (JNSY node in this.yp.Nodes)
 				{
-					if (node.a() == RowType.Group)
+					if (node.RowType == RowType.Group)
 					{
-						timeLineGroupRow = this.a(node.b(), node.a().Index);
+						timeLineGroupRow = this.GetRow(node.Value, node.Group.Index);
 						if (timeLineGroupRow != null)
 						{
 							arrayList.Add(timeLineGroupRow);
@@ -921,18 +921,18 @@ namespace Janus.Windows.TimeLine
 			try
 			{
 				JNSQ row = this.GetRowAt(x, y);
-				if (row != null && row.a() != RowType.Empty)
+				if (row != null && row.RowType != RowType.Empty)
 				{
-					if (row.a() == RowType.Group)
+					if (row.RowType == RowType.Group)
 					{
-						return this.a(row.a().b(), row.c());
+						return this.GetRow(row.RowGroup.Value, row.c());
 					}
 					// From a non-group row, parents are walked up to the nearest group row.
-					for (row = row.a(); row != null; row = row.a())
+					for (row = row.Parent; row != null; row = row.Parent)
 					{
-						if (row.a() == RowType.Group)
+						if (row.RowType == RowType.Group)
 						{
-							return this.a(row.a().b(), row.c());
+							return this.GetRow(row.RowGroup.Value, row.c());
 						}
 					}
 				}
@@ -954,7 +954,7 @@ namespace Janus.Windows.TimeLine
 				// The first row in yv that contains the point wins.
 				foreach (JNSQ row in this.yv)
 				{
-					if (row.a().Contains(x, y))
+					if (row.CaptionBounds.Contains(x, y))
 					{
 						return row;
 					}
@@ -966,7 +966,7 @@ namespace Janus.Windows.TimeLine
 		{
 			foreach (JNSQ row in this.yv)
 			{
-				if (row.a() == RowType.Group && row.a() == node)
+				if (row.RowType == RowType.Group && row.RowGroup == node)
 				{
 					return row;
 				}
@@ -1008,11 +1008,11 @@ namespace Janus.Windows.TimeLine
 			{
 				foreach (JNSQ row in this.yv)
 				{
-					if (row.a().Contains(x, y))
+					if (row.CaptionBounds.Contains(x, y))
 					{
-						if (row.a() == RowType.Group)
+						if (row.RowType == RowType.Group)
 						{
-							if (row.b().Contains(x, y))
+							if (row.IconBounds.Contains(x, y))
 							{
 								return TimeLineArea.ExpandBox;
 							}
@@ -1122,7 +1122,7 @@ namespace Janus.Windows.TimeLine
 			{
 				foreach (JNSQ row in this.yv)
 				{
-					if (row.a() == RowType.Group && row.c() == item.a() && row.b() == item.b() - 1)
+					if (row.RowType == RowType.Group && row.c() == item.a() && row.b() == item.b() - 1)
 					{
 						this.SelectPreviousItem(row, item.StartTime, item.afy, item.c());
 					}
@@ -1186,7 +1186,7 @@ namespace Janus.Windows.TimeLine
 			{
 				foreach (JNSQ row in this.yv)
 				{
-					if (row.a() == RowType.Group && row.c() == item.a() && row.b() == item.b() - 1)
+					if (row.RowType == RowType.Group && row.c() == item.a() && row.b() == item.b() - 1)
 					{
 						this.SelectNextItem(row, item.StartTime, item.afy, item.c());
 					}
@@ -1210,7 +1210,7 @@ namespace Janus.Windows.TimeLine
 			}
 			foreach (JNSQ row in this.yv)
 			{
-				if (row.a() == RowType.Group && row.c() == item.a() && row.b() == item.b() - 1)
+				if (row.RowType == RowType.Group && row.c() == item.a() && row.b() == item.b() - 1)
 				{
 					this.SelectNextItem(row, item.StartTime, item.afy, item.c());
 					return this.abc;
@@ -1228,7 +1228,7 @@ namespace Janus.Windows.TimeLine
 			}
 			foreach (JNSQ row in this.yv)
 			{
-				if (row.a() == RowType.Group && row.c() == item.a() && row.b() == item.b() - 1)
+				if (row.RowType == RowType.Group && row.c() == item.a() && row.b() == item.b() - 1)
 				{
 					this.SelectPreviousItem(row, item.StartTime, item.afy, item.c());
 					return this.abc;
@@ -1274,18 +1274,18 @@ namespace Janus.Windows.TimeLine
 					{
 						this.aat.b(false);
 						// Hot-state repaints happen only when group rows are themed.
-						if (this.a(ThemedArea.GroupRows))
+						if (this.IsVisualStyles(ThemedArea.GroupRows))
 						{
-							base.Invalidate(this.aat.b());
+							base.Invalidate(this.aat.IconBounds);
 						}
 					}
 					this.aat = value;
 					if (this.aat != null)
 					{
 						this.aat.b(true);
-						if (this.a(ThemedArea.GroupRows))
+						if (this.IsVisualStyles(ThemedArea.GroupRows))
 						{
-							base.Invalidate(this.aat.b());
+							base.Invalidate(this.aat.IconBounds);
 						}
 					}
 				}
