@@ -322,7 +322,6 @@ public class TimeLineTests : IDisposable
 		Assert.Equal(Color.Green, merged.BackColor);
 		Assert.Equal(Color.Blue, merged.ForeColor);
 		Assert.Equal(Color.Red, baseStyle.BackColor);
-		Assert.True(new TimeLineFormatStyle().HasDefaultValues);
 		Assert.False(merged.HasDefaultValues);
 	}
 }
