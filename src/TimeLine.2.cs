@@ -83,6 +83,9 @@ namespace Janus.Windows.TimeLine
 
 			if (groupIndex > 0)
 				g.DrawLine(_columnPen, _left, y + 1, _left, _bottom);
+
+			if (!drawColumnsSelected)
+				_columnPen.Dispose();
 		}
 
 		/// <summary>
@@ -464,6 +467,9 @@ namespace Janus.Windows.TimeLine
 				if (_groupIndex > 0)
 					g.DrawLine(_columnPen, rectangle.Left, rectangle.Top, rectangle.Left, rectangle.Bottom - 1);
 
+				if (!drawColumnsSelected)
+					_columnPen.Dispose();
+
 				if (rectangle.Width < 0)
 					return;
 
@@ -729,7 +735,7 @@ namespace Janus.Windows.TimeLine
 
 					Rectangle B = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.aan - 13, 20, 20);
 					
-					g.DrawString (_value, this.aam, SystemBrushes.ControlText, rectangleF, format);
+					g.DrawString (_value, this.aam, brush, rectangleF, format);
 					
 					num2 = num3;
 
@@ -917,6 +923,12 @@ namespace Janus.Windows.TimeLine
 				g.FillRectangle(brush, this.ach);
 			}
 
+			if (_drawingUpperHeaderVisualStyles)
+			{
+				brush.Dispose();
+				brush = null;
+			}
+
 			if (_formatStyle.BackgroundImage != null)
 				this.DrawBackgroundImage(g, this.ach, _formatStyle.BackgroundImage, _formatStyle.BackgroundImageDrawMode, rectangle);
 
@@ -1054,6 +1066,9 @@ namespace Janus.Windows.TimeLine
 			}
 
 			g.DrawLine(pen, rectangle.Left, rectangle.Bottom, rectangle.Right - 1, rectangle.Bottom);
+
+			pen.Dispose();
+			format.Dispose();
 		}
 	}
 }
