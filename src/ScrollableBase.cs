@@ -17,8 +17,8 @@ namespace Janus.Windows.TimeLine
 		private Button findNextButton;
 		private int headerHeight;
 		private Rectangle lastClientRectangle;
-		internal int he;
-		internal DisposableCache hq = new DisposableCache();
+		internal int lastHorizontalValue;
+		internal DisposableCache paintResources = new DisposableCache();
 
 		/// <summary>
 		/// Initializes a new instance of the ScrollableBase class.
@@ -63,27 +63,27 @@ namespace Janus.Windows.TimeLine
 			}
 		}
 
-		internal JNSAM l()
+		internal JNSAM GetHorizontalScrollBar()
 		{
 			return this.horizontalScrollBar;
 		}
 
-		internal JNSAM m()
+		internal JNSAM GetVerticalScrollBar()
 		{
 			return this.verticalScrollBar;
 		}
 
-		internal int h()
+		internal int GetHeaderHeight()
 		{
 			return this.headerHeight;
 		}
 
-		internal void a(int height)
+		internal void SetHeaderHeight(int height)
 		{
 			this.headerHeight = height;
 		}
 
-		internal void i()
+		internal void InvalidateChildControls()
 		{
 			foreach (Control control in base.Controls)
 			{
@@ -91,7 +91,7 @@ namespace Janus.Windows.TimeLine
 			}
 		}
 
-		internal void a(Graphics g, JNSU renderer)
+		internal void DrawBorder(Graphics g, JNSU renderer)
 		{
 			Rectangle border = base.ClientRectangle;
 			border.Width -= 1;
@@ -198,7 +198,7 @@ namespace Janus.Windows.TimeLine.Internal
 		private ScrollableBase owner;
 		private ScrollBar bar;
 		private bool visible;
-		internal int vv;
+		internal int value;
 
 		internal JNSAM(ScrollableBase owner, ScrollBar bar, bool visible)
 		{
@@ -236,66 +236,66 @@ namespace Janus.Windows.TimeLine.Internal
 			}
 		}
 
-		internal int h()
+		internal int GetValue()
 		{
-			return this.vv;
+			return this.value;
 		}
 
-		internal int e()
+		internal int GetMinimum()
 		{
 			return this.bar.Minimum;
 		}
 
-		internal int n()
+		internal int GetLastValue()
 		{
 			return this.bar.Maximum - this.bar.LargeChange + 1;
 		}
 
-		internal int d()
+		internal int GetLargeChange()
 		{
 			return this.bar.LargeChange;
 		}
 
-		internal int f()
+		internal int GetSmallChange()
 		{
 			return this.bar.SmallChange;
 		}
 
-		internal void e(int value)
+		internal void ScrollTo(int value)
 		{
-			this.f(value);
+			this.SetValue(value);
 			this.owner.OnScrollBarMoved(this, ScrollEventType.ThumbTrack);
 		}
 
-		internal void f(int value)
+		internal void SetValue(int value)
 		{
-			this.vv = value;
-			this.o();
+			this.value = value;
+			this.ApplyValue();
 		}
 
-		internal void o()
+		internal void ApplyValue()
 		{
-			this.vv = Math.Max(this.e(), Math.Min(this.n(), this.vv));
-			this.bar.Value = this.vv;
+			this.value = Math.Max(this.GetMinimum(), Math.Min(this.GetLastValue(), this.value));
+			this.bar.Value = this.value;
 		}
 
-		internal void p()
+		internal void Center()
 		{
-			this.f((this.e() + this.n()) / 2);
+			this.SetValue((this.GetMinimum() + this.GetLastValue()) / 2);
 		}
 
 		internal void SetRange(int maximum, int largeChange)
 		{
 			this.bar.Maximum = maximum;
 			this.bar.LargeChange = largeChange;
-			this.o();
+			this.ApplyValue();
 		}
 
 		private void OnBarScroll(object sender, ScrollEventArgs e)
 		{
-			this.vv = e.NewValue;
+			this.value = e.NewValue;
 			this.owner.OnScrollBarMoved(this, e.Type);
-			e.NewValue = this.vv;
+			e.NewValue = this.value;
 		}
 	}
 }

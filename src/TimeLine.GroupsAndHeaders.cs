@@ -22,23 +22,23 @@ namespace Janus.Windows.TimeLine
 			System.Drawing.Pen _columnPen = null;
 
 			if (drawColumnsSelected)
-				_columnPen = this.aas.GetPen();
+				_columnPen = this.themeRenderer.GetPen();
 			else
 				_columnPen = new Pen (ControlPaint.Dark(_lastFormatStyle.BackColor, 0.0f));
 
-			int _bottom = y + this.zu;
-			int _left = this.ClientRectangle.Left + groupIndex * this.abs;
+			int _bottom = y + this.rowHeight;
+			int _left = this.ClientRectangle.Left + groupIndex * this.groupIndent;
 
 			if (groupIndex > 0)
 			{
-				Rectangle _backRectangle = new Rectangle (this.ClientRectangle.Left, y + 1, _left - 1, this.zu);
+				Rectangle _backRectangle = new Rectangle (this.ClientRectangle.Left, y + 1, _left - 1, this.rowHeight);
 
 				if (!drawColumnsSelected)
 				{
 					Rectangle _backTextRectangle = _backRectangle;
 					_backTextRectangle.Width = this.ClientRectangle.Width;
 
-					TimeLineGroup _group = this.xr[groupIndex - 1];
+					TimeLineGroup _group = this.groups[groupIndex - 1];
 					
 					Janus.Windows.TimeLine.TimeLineFormatStyle _formatStyle = _lastFormatStyle;
 				
@@ -70,12 +70,12 @@ namespace Janus.Windows.TimeLine
 					Rectangle _backTextRectangle = _backRectangle;
 					_backTextRectangle.Width = this.ClientRectangle.Width;
 
-					g.FillRectangle(this.aas.GetBrush(_backTextRectangle), _backRectangle);
+					g.FillRectangle(this.themeRenderer.GetBrush(_backTextRectangle), _backRectangle);
 				}
 
 				for (int i = groupIndex - 1; i > 0; i--)
 				{
-					int _backLeft = this.ClientRectangle.Left + i * this.abs;
+					int _backLeft = this.ClientRectangle.Left + i * this.groupIndent;
 
 					g.DrawLine(_columnPen, _backLeft, y, _backLeft, _bottom - 1);
 				}
@@ -96,7 +96,7 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.abx;
+				return this.formatConditions;
 			}
 		}
 
@@ -130,7 +130,7 @@ namespace Janus.Windows.TimeLine
 			}
 			else
 			{
-				this.aas.DrawButton(g, bounds, null, "", hot, false, null, false, null);
+				this.themeRenderer.DrawButton(g, bounds, null, "", hot, false, null, false, null);
 			}
 
 			if (!selected)
@@ -161,7 +161,7 @@ namespace Janus.Windows.TimeLine
 
 		internal Janus.Windows.TimeLine.TimeLineGroupRow GetRow(object value, int groupIndex)
 		{
-			foreach (TimeLineGroupRow _row in this.yu)
+			foreach (TimeLineGroupRow _row in this.groupRows)
 			{
 				if (_row.Value == value && _row.Group.Index == groupIndex)
 					return _row;
@@ -179,11 +179,11 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.aby;
+				return this.imageSource;
 			}
 			set
 			{
-				this.aby = value;
+				this.imageSource = value;
 			}
 		}
 
@@ -196,10 +196,10 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				if (this.abz == null)
-					this.abz = new System.Windows.Forms.ImageList();
+				if (this.internalImageList == null)
+					this.internalImageList = new System.Windows.Forms.ImageList();
 
-				return this.abz;
+				return this.internalImageList;
 			}
 		}
 
@@ -212,13 +212,13 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.aca;
+				return this.externalImageList;
 			}
 			set
 			{
-				if (this.aca != value)
+				if (this.externalImageList != value)
 				{
-					this.aca = value;
+					this.externalImageList = value;
 					this.Invalidate();
 				}
 			}
@@ -242,8 +242,8 @@ namespace Janus.Windows.TimeLine
 						return _image;
 				}
 
-				if (this.zl != -1)
-					return this.GetImageList().Images[this.zl];
+				if (this.defaultImageIndex != -1)
+					return this.GetImageList().Images[this.defaultImageIndex];
 
 				return null;
 			}
@@ -276,11 +276,11 @@ namespace Janus.Windows.TimeLine
 						return _width;
 				}
 
-				if (this.zl != -1)
+				if (this.defaultImageIndex != -1)
 				{
 					System.Windows.Forms.ImageList _defaultImageList = this.GetImageList();
 
-					if (this.zl < _defaultImageList.Images.Count)
+					if (this.defaultImageIndex < _defaultImageList.Images.Count)
 						return _defaultImageList.ImageSize.Width;
 				}
 
@@ -294,36 +294,36 @@ namespace Janus.Windows.TimeLine
 
 		internal System.Windows.Forms.ImageList GetImageList()
 		{
-			if (this.aby == Janus.Windows.TimeLine.ImageSource.ExternalImageList)
-				return this.aca;
+			if (this.imageSource == Janus.Windows.TimeLine.ImageSource.ExternalImageList)
+				return this.externalImageList;
 
-			return this.abz;
+			return this.internalImageList;
 		}
 
 		internal bool IsInitializing
 		{
 			get
 			{
-				return this.acb;
+				return this.isInitializing;
 			}
 		}
 
 		void System.ComponentModel.ISupportInitialize.BeginInit()
 		{
-			this.acb = true;
+			this.isInitializing = true;
 		}
 
 		void System.ComponentModel.ISupportInitialize.EndInit()
 		{
-			if (this.acb)
+			if (this.isInitializing)
 			{
-				this.acb = false;
-				this.xd = this.xf.GetDefaultLayout();
+				this.isInitializing = false;
+				this.currentLayout = this.layouts.GetDefaultLayout();
 
-				if (this.xd != null && !object.ReferenceEquals(this.xd, this.xe))
+				if (this.currentLayout != null && !object.ReferenceEquals(this.currentLayout, this.appliedLayout))
 				{
-					this.xd.IsCurrent = true;
-					this.xd.Apply(this);
+					this.currentLayout.IsCurrent = true;
+					this.currentLayout.Apply(this);
 					this.ApplyLayout();
 				}
 
@@ -339,14 +339,14 @@ namespace Janus.Windows.TimeLine
 				if (row.Image != null)
 					return row.Image;
 
-				if (this.aby == Janus.Windows.TimeLine.ImageSource.ExternalImageList)
+				if (this.imageSource == Janus.Windows.TimeLine.ImageSource.ExternalImageList)
 				{
-					if (this.aca != null && row.ImageIndex != -1)
-						return this.aca.Images[row.ImageIndex];
+					if (this.externalImageList != null && row.ImageIndex != -1)
+						return this.externalImageList.Images[row.ImageIndex];
 				}
-				else if (this.abz != null && row.ImageIndex != -1)
+				else if (this.internalImageList != null && row.ImageIndex != -1)
 				{
-					return this.abz.Images[row.ImageIndex];
+					return this.internalImageList.Images[row.ImageIndex];
 				}
 			}
 			catch
@@ -366,10 +366,10 @@ namespace Janus.Windows.TimeLine
 			
 			if (item != null)
 			{
-				int _left = this.ClientRectangle.Left + this.abs * _groupIndex;
+				int _left = this.ClientRectangle.Left + this.groupIndent * _groupIndex;
 
-				Rectangle rectangle = new Rectangle(_left, y, this.ClientRectangle.Width + 1, this.zu);
-				Rectangle _imageRectangle = new Rectangle(_left + ((this.abs - 14) / 2) + _groupIndex, y + (this.zu - 14) / 2, 14, 14);
+				Rectangle rectangle = new Rectangle(_left, y, this.ClientRectangle.Width + 1, this.rowHeight);
+				Rectangle _imageRectangle = new Rectangle(_left + ((this.groupIndent - 14) / 2) + _groupIndex, y + (this.rowHeight - 14) / 2, 14, 14);
 
 				item.CaptionBounds = rectangle;
 				item.IconBounds = _imageRectangle;
@@ -384,28 +384,28 @@ namespace Janus.Windows.TimeLine
 
 				if (item.IsSelected)
 				{
-					if (!this.ContainsFocus && this.abl != Janus.Windows.TimeLine.HideSelection.Highlight)
+					if (!this.ContainsFocus && this.hideSelection != Janus.Windows.TimeLine.HideSelection.Highlight)
 					{
-						if (this.abl == Janus.Windows.TimeLine.HideSelection.HighlightInactive)
-							_lastTimeLineStyle = _lastTimeLineStyle.MergeWith (this.abm);
+						if (this.hideSelection == Janus.Windows.TimeLine.HideSelection.HighlightInactive)
+							_lastTimeLineStyle = _lastTimeLineStyle.MergeWith (this.inactiveSelectionFormatStyle);
 					}
 					else
-						_lastTimeLineStyle = _lastTimeLineStyle.MergeWith (this.abk);
+						_lastTimeLineStyle = _lastTimeLineStyle.MergeWith (this.selectionFormatStyle);
 				}
 				
-				Rectangle _textRectangle = new Rectangle (_left + this.abs + 5, rectangle.Top, rectangle.Width - _left + 1, this.zu);
+				Rectangle _textRectangle = new Rectangle (_left + this.groupIndent + 5, rectangle.Top, rectangle.Width - _left + 1, this.rowHeight);
 				Rectangle _textRectangle2 = _textRectangle;
 
 				System.Drawing.Pen _columnPen = null;
 					
 				if (drawColumnsSelected)
-					_columnPen = this.aas.GetPen();
+					_columnPen = this.themeRenderer.GetPen();
 				else
 					_columnPen = new Pen (ControlPaint.Dark(_lastTimeLineStyle.BackColor, 0.0f));
 
 				if (_groupIndex > 0)
 				{
-					Rectangle _backRectangle = new Rectangle (this.ClientRectangle.Left, rectangle.Top, _left, this.zu);
+					Rectangle _backRectangle = new Rectangle (this.ClientRectangle.Left, rectangle.Top, _left, this.rowHeight);
 
 					if (!drawColumnsSelected)
 					{
@@ -434,21 +434,21 @@ namespace Janus.Windows.TimeLine
 						Rectangle _backTextRectangle = _backRectangle;
 						_backTextRectangle.Width = this.ClientRectangle.Width;
 
-						g.FillRectangle(this.aas.GetBrush(_backTextRectangle), _backRectangle);
+						g.FillRectangle(this.themeRenderer.GetBrush(_backTextRectangle), _backRectangle);
 					}
 						
 					for (int i = _groupIndex - 1; i > 0; i--)
 					{
-						int _backLeft = this.ClientRectangle.Left + i * this.abs;
+						int _backLeft = this.ClientRectangle.Left + i * this.groupIndent;
 
-						g.DrawLine(_columnPen, _backLeft, y, _backLeft, y + this.zu - 1);
+						g.DrawLine(_columnPen, _backLeft, y, _backLeft, y + this.rowHeight - 1);
 					}
 				}
 				
 				Brush backBrushLocal = null;
 
 				if (drawColumnsSelected && !item.IsSelected)
-					g.FillRectangle(this.aas.GetBrush(rectangle), rectangle);
+					g.FillRectangle(this.themeRenderer.GetBrush(rectangle), rectangle);
 				else
 				{
 					backBrushLocal = _lastTimeLineStyle.GetRenderer(rectangle);
@@ -496,7 +496,7 @@ namespace Janus.Windows.TimeLine
 					g.DrawString (_groupCaption, _lastTimeLineStyle.SetFontFor(this.Font), brush2, (RectangleF)_textRectangle, format);
 				}
 
-				this.DrawRowColumnGlyph (g, _imageRectangle, this.abt, _lastTimeLineStyle, item.IsExpanded, drawColumnsSelected, item.HasExpandBounds);				
+				this.DrawRowColumnGlyph (g, _imageRectangle, this.appearance, _lastTimeLineStyle, item.IsExpanded, drawColumnsSelected, item.HasExpandBounds);				
 				_lastTimeLineStyle.UnloadRenderer();
 			}
 		}
@@ -514,13 +514,13 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.acc;
+				return this.weekRule;
 			}
 			set
 			{
-				if (this.acc != value)
+				if (this.weekRule != value)
 				{					
-					this.acc = value;
+					this.weekRule = value;
 					this.Invalidate();
 				}
 			}
@@ -535,13 +535,13 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.acd;
+				return this.firstDayOfWeek;
 			}
 			set
 			{
-				if (this.acd != value)
+				if (this.firstDayOfWeek != value)
 				{
-					this.acd = value;
+					this.firstDayOfWeek = value;
 				}
 			}
 		}
@@ -619,7 +619,7 @@ namespace Janus.Windows.TimeLine
 		{
 			int dayOfWeek = this.ConvertToInt(value.DayOfWeek);
 
-			int firstWeekDay = this.ConvertToInt(this.acd);
+			int firstWeekDay = this.ConvertToInt(this.firstDayOfWeek);
 			
 			int days = 7;
 
@@ -650,7 +650,7 @@ namespace Janus.Windows.TimeLine
 			num2 = (float)this.ClientRectangle.Left;
 			num3 = 0f;
 			
-			DateTime _cday = this.wx;
+			DateTime _cday = this.firstDate;
 
 			DateTime _dayStart = new DateTime (_cday.Year, _cday.Month, 1);
 			string _dateFormat = "";
@@ -661,7 +661,7 @@ namespace Janus.Windows.TimeLine
 			
 			Brush brush = formatStyle.GetForeBrush(this.ForeColor);
 
-			if (this.abh && this.xm == TimeLineInterval.Week)
+			if (this.showWeekNumbers && this.interval == TimeLineInterval.Week)
 			{
 				_dayStart = this.GetFirstInWeek(_cday);
 
@@ -672,7 +672,7 @@ namespace Janus.Windows.TimeLine
 				_dateFormat = dateTimePattern;
 			}
 
-			if (!this.abh || this.xm == TimeLineInterval.Month)
+			if (!this.showWeekNumbers || this.interval == TimeLineInterval.Month)
 			{
 				DateTime _dayNext;
 
@@ -682,27 +682,27 @@ namespace Janus.Windows.TimeLine
 
 					float lengthInDays = (float)(_dayNext.Subtract(_cday).TotalDays);
 					
-					num3 = num2 + (lengthInDays * this.wy);
+					num3 = num2 + (lengthInDays * this.cellWidth);
 					
 					string _value = _cday.ToString ("MMMM", Application.CurrentCulture);
 					
-					if (this.xo.Length > 0)
-						_value = _cday.ToString (this.xo, Application.CurrentCulture);
+					if (this.upperScaleDateFormat.Length > 0)
+						_value = _cday.ToString (this.upperScaleDateFormat, Application.CurrentCulture);
 
 					_value += " ";
 				
-					Single _width = g.MeasureString (_value, this.aam, 0, format).Width;
+					Single _width = g.MeasureString (_value, this.upperScaleFont, 0, format).Width;
 				
-					if (_width >= num3 - this.aar)
-						num2 = num3 - _width - this.aar;
+					if (_width >= num3 - this.upperScaleTextMargin)
+						num2 = num3 - _width - this.upperScaleTextMargin;
 					
-					rectangleF = new RectangleF(num2, this.ClientRectangle.Top, _width, this.aan);
+					rectangleF = new RectangleF(num2, this.ClientRectangle.Top, _width, this.upperScaleHeight);
 
-					Rectangle B = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.aan - 13, 20, 20);
+					Rectangle B = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.upperScaleHeight - 13, 20, 20);
 				
 					if (brush != null)
 					{
-						g.DrawString (_value, this.aam, brush, rectangleF, format);
+						g.DrawString (_value, this.upperScaleFont, brush, rectangleF, format);
 					}
 					num2 = num3;
 					_cday = _dayNext;
@@ -722,20 +722,20 @@ namespace Janus.Windows.TimeLine
 
 					float _lengthInDays = (float)(_dayNext.Subtract(_cday).TotalDays);
 					
-					num3 = num2 + (_lengthInDays * this.wy);
+					num3 = num2 + (_lengthInDays * this.cellWidth);
 				
-					string _value = this.WeekText + " " + dateTimeFormat.Calendar.GetWeekOfYear(_cday, this.acc, this.ConvertDayOfWeek(this.acd)).ToString(Application.CurrentCulture) + " " + _dayStart.ToString(_dateFormat) + " ";
+					string _value = this.WeekText + " " + dateTimeFormat.Calendar.GetWeekOfYear(_cday, this.weekRule, this.ConvertDayOfWeek(this.firstDayOfWeek)).ToString(Application.CurrentCulture) + " " + _dayStart.ToString(_dateFormat) + " ";
 					
-					Single _width = g.MeasureString (_value, this.aam, 0, format).Width;
+					Single _width = g.MeasureString (_value, this.upperScaleFont, 0, format).Width;
 				
-					if (_width > num3 - this.aar)
-						num2 = num3 - _width - this.aar;
+					if (_width > num3 - this.upperScaleTextMargin)
+						num2 = num3 - _width - this.upperScaleTextMargin;
 					
-					rectangleF  = new RectangleF(num2, this.ClientRectangle.Top, _width, this.aan);
+					rectangleF  = new RectangleF(num2, this.ClientRectangle.Top, _width, this.upperScaleHeight);
 
-					Rectangle B = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.aan - 13, 20, 20);
+					Rectangle B = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.upperScaleHeight - 13, 20, 20);
 					
-					g.DrawString (_value, this.aam, brush, rectangleF, format);
+					g.DrawString (_value, this.upperScaleFont, brush, rectangleF, format);
 					
 					num2 = num3;
 
@@ -760,8 +760,8 @@ namespace Janus.Windows.TimeLine
 			num2 = (float)this.ClientRectangle.Left;
 			num3 = 0f;
 			
-			DateTime currentDate = this.wx;
-			DateTime nextDate = this.wx.Date;
+			DateTime currentDate = this.firstDate;
+			DateTime nextDate = this.firstDate.Date;
 
 			Brush brush = formatStyle.GetForeBrush (this.ForeColor);
 
@@ -771,25 +771,25 @@ namespace Janus.Windows.TimeLine
 
 				float lengthInDays = (float)(nextDate.Subtract(currentDate).TotalDays);
 
-				num3 = num2 + ((lengthInDays * 24) * this.wy);
+				num3 = num2 + ((lengthInDays * 24) * this.cellWidth);
 				
 				string _value = currentDate.ToLongDateString() + " ";
 				
-				if (this.xo.Length > 0)
-					_value = currentDate.ToString (this.xo, Application.CurrentCulture) + " ";
+				if (this.upperScaleDateFormat.Length > 0)
+					_value = currentDate.ToString (this.upperScaleDateFormat, Application.CurrentCulture) + " ";
 				
-				Single _width = g.MeasureString (_value, this.aam, 0, format).Width;
+				Single _width = g.MeasureString (_value, this.upperScaleFont, 0, format).Width;
 				
-				if (_width >= num3 - this.aar)
-					num2 = num3 - _width - this.aar;
+				if (_width >= num3 - this.upperScaleTextMargin)
+					num2 = num3 - _width - this.upperScaleTextMargin;
 				
-				rectangleF = new RectangleF(num2, this.ClientRectangle.Top, _width, this.aan);
+				rectangleF = new RectangleF(num2, this.ClientRectangle.Top, _width, this.upperScaleHeight);
 				
-				Rectangle B = new Rectangle ((int)rectangleF.Right, this.ClientRectangle.Top + this.aan - 13, 20, 20);
+				Rectangle B = new Rectangle ((int)rectangleF.Right, this.ClientRectangle.Top + this.upperScaleHeight - 13, 20, 20);
 				
 				if (brush != null)
 				{
-					g.DrawString (_value, this.aam, brush, rectangleF, format);
+					g.DrawString (_value, this.upperScaleFont, brush, rectangleF, format);
 				}
 
 				num2 = num3;
@@ -809,7 +809,7 @@ namespace Janus.Windows.TimeLine
 			num2 = (float)this.ClientRectangle.Left;
 			num3 = 0f;
 			
-			DateTime currentDate = this.wx.Date;
+			DateTime currentDate = this.firstDate.Date;
 			DateTime nextDate = new DateTime(currentDate.Year, 1, 1);
 
 			string dateFormat = "";
@@ -822,27 +822,27 @@ namespace Janus.Windows.TimeLine
 
 				float lengthInDays = (float)(nextDate.Subtract(currentDate).TotalDays);
 
-				num3 = num2 + (lengthInDays * this.wy);
+				num3 = num2 + (lengthInDays * this.cellWidth);
 				
-				if (this.xo.Length > 0)
-					dateFormat = currentDate.ToString (this.xo, Application.CurrentCulture) + " ";
-				else if (this.acf != string.Empty)
-					dateFormat = this.acf + " " + currentDate.Year.ToString (Application.CurrentCulture) + " ";
+				if (this.upperScaleDateFormat.Length > 0)
+					dateFormat = currentDate.ToString (this.upperScaleDateFormat, Application.CurrentCulture) + " ";
+				else if (this.yearText != string.Empty)
+					dateFormat = this.yearText + " " + currentDate.Year.ToString (Application.CurrentCulture) + " ";
 				else
 					dateFormat = currentDate.Year.ToString (Application.CurrentCulture) + " ";
 				
-				Single _width = g.MeasureString (dateFormat, this.aam, 0, format).Width;
+				Single _width = g.MeasureString (dateFormat, this.upperScaleFont, 0, format).Width;
 				
-				if (_width >= num3 - this.aar)
-					num2 = num3 - _width - this.aar;
+				if (_width >= num3 - this.upperScaleTextMargin)
+					num2 = num3 - _width - this.upperScaleTextMargin;
 				
-				rectangleF = new RectangleF(num2, this.ClientRectangle.Top, _width, this.aan);
+				rectangleF = new RectangleF(num2, this.ClientRectangle.Top, _width, this.upperScaleHeight);
 				
-				Rectangle C = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.aan - 13, 20, 20);
+				Rectangle C = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.upperScaleHeight - 13, 20, 20);
 				
 				if (brush != null)
 				{
-					g.DrawString (dateFormat, this.aam, brush, rectangleF, format);
+					g.DrawString (dateFormat, this.upperScaleFont, brush, rectangleF, format);
 				}
 				
 				num2 = num3;
@@ -862,13 +862,13 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.ace;
+				return this.weekText;
 			}
 			set
 			{
-				if (this.ace != value)
+				if (this.weekText != value)
 				{
-					this.ace = value;
+					this.weekText = value;
 					this.Invalidate ();
 				}
 			}
@@ -884,43 +884,43 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.acf;
+				return this.yearText;
 			}
 			set
 			{
-				if (this.acf != value)
+				if (this.yearText != value)
 				{
-					this.acf = value;
+					this.yearText = value;
 					this.Invalidate ();
 				}
 			}
 		}
 
-		private void DrawUpperHeader(Graphics g, Rectangle rectangle)
+		private void DrawLowerHeader(Graphics g, Rectangle rectangle)
 		{			
-			this.ach = this.ClientRectangle;
-			this.ach.Y = this.ach.Y + this.aan + 1;
-			this.ach.Height = this.aao;
+			this.lowerScaleBounds = this.ClientRectangle;
+			this.lowerScaleBounds.Y = this.lowerScaleBounds.Y + this.upperScaleHeight + 1;
+			this.lowerScaleBounds.Height = this.lowerScaleHeight;
 
 			Brush brush = null;
 
 			bool _drawingUpperHeaderVisualStyles = this.IsVisualStyles(ThemedArea.LowerHeader);
 
-			TimeLineFormatStyle _formatStyle = new TimeLineFormatStyle(this.abp, this.GetEffectiveBackColor(), this.GetEffectiveFont(), this.GetEffectiveForeColor());
+			TimeLineFormatStyle _formatStyle = new TimeLineFormatStyle(this.headerFormatStyle, this.GetEffectiveBackColor(), this.GetEffectiveFont(), this.GetEffectiveForeColor());
 			TimeLineFormatStyle _lastTimeLineStyle = null;
 
             if (_drawingUpperHeaderVisualStyles)
             {
-                brush = new LinearGradientBrush(this.ach, JNSAJ.BlendColors(SystemColors.Window, this.aas.BackColor, 0.1f), SystemColors.Window, 90f);
+                brush = new LinearGradientBrush(this.lowerScaleBounds, JNSAJ.BlendColors(SystemColors.Window, this.themeRenderer.BackColor, 0.1f), SystemColors.Window, 90f);
             }
             else
             {
-                brush = _formatStyle.GetRenderer(this.ach);
+                brush = _formatStyle.GetRenderer(this.lowerScaleBounds);
             }
 
 			if (brush != null)
 			{
-				g.FillRectangle(brush, this.ach);
+				g.FillRectangle(brush, this.lowerScaleBounds);
 			}
 
 			if (_drawingUpperHeaderVisualStyles)
@@ -930,23 +930,23 @@ namespace Janus.Windows.TimeLine
 			}
 
 			if (_formatStyle.BackgroundImage != null)
-				this.DrawBackgroundImage(g, this.ach, _formatStyle.BackgroundImage, _formatStyle.BackgroundImageDrawMode, rectangle);
+				this.DrawBackgroundImage(g, this.lowerScaleBounds, _formatStyle.BackgroundImage, _formatStyle.BackgroundImageDrawMode, rectangle);
 
-			if (this.abe.Start != DateTime.MinValue && this.acj == FocusZone.LowerHeader)
+			if (this.selectedRange.Start != DateTime.MinValue && this.focusZone == FocusZone.LowerHeader)
 			{
-                if (!this.ContainsFocus && this.abl != Janus.Windows.TimeLine.HideSelection.Highlight)
+                if (!this.ContainsFocus && this.hideSelection != Janus.Windows.TimeLine.HideSelection.Highlight)
                 {
-                    if (this.abl == Janus.Windows.TimeLine.HideSelection.HighlightInactive)
-                        _lastTimeLineStyle = _formatStyle.MergeWith (this.abm);
+                    if (this.hideSelection == Janus.Windows.TimeLine.HideSelection.HighlightInactive)
+                        _lastTimeLineStyle = _formatStyle.MergeWith (this.inactiveSelectionFormatStyle);
                 }
                 else
-                    _lastTimeLineStyle = _formatStyle.MergeWith (this.abk);
+                    _lastTimeLineStyle = _formatStyle.MergeWith (this.selectionFormatStyle);
 
-                double _x = ((this.GetRelativeCurrentDate(this.zx, this.abe.Start) - this.aae) * this.wy) + this.ClientRectangle.Left;
+                double _x = ((this.GetRelativeCurrentDate(this.scaleOrigin, this.selectedRange.Start) - this.firstDateCells) * this.cellWidth) + this.ClientRectangle.Left;
 
-                double _width = (this.GetClientWidth() / this.aak) * this.wy;
+                double _width = (this.GetClientWidth() / this.cellMinutes) * this.cellWidth;
 				
-                RectangleF backRectangle = new RectangleF((float)_x, this.ach.Y, (float)_width, this.ach.Height);
+                RectangleF backRectangle = new RectangleF((float)_x, this.lowerScaleBounds.Y, (float)_width, this.lowerScaleBounds.Height);
 
                 if (_lastTimeLineStyle != null)
                     brush = _lastTimeLineStyle.GetRenderer(Rectangle.Ceiling(backRectangle));
@@ -961,26 +961,26 @@ namespace Janus.Windows.TimeLine
                     _lastTimeLineStyle.UnloadRenderer();				
 			}
 			
-            if (this.xm == TimeLineInterval.Week)
+            if (this.interval == TimeLineInterval.Week)
             {
-                this.DrawMonthDays(g, this.ach, _formatStyle);
+                this.DrawMonthDays(g, this.lowerScaleBounds, _formatStyle);
             }
-            else if (this.xm == TimeLineInterval.Month)
+            else if (this.interval == TimeLineInterval.Month)
             {
-                this.DrawWeekDayNames(g, this.ach, _formatStyle);
+                this.DrawWeekDayNames(g, this.lowerScaleBounds, _formatStyle);
             }
-            else if (this.xm == TimeLineInterval.Year)
+            else if (this.interval == TimeLineInterval.Year)
             {
-                this.DrawMonthDayNames(g, this.ach, _formatStyle);
+                this.DrawMonthDayNames(g, this.lowerScaleBounds, _formatStyle);
             }
             else
             {
-                this.DrawDayHours(g, this.ach, _formatStyle);
+                this.DrawDayHours(g, this.lowerScaleBounds, _formatStyle);
             }
 
 			if (_drawingUpperHeaderVisualStyles)
 			{
-				g.DrawLine (SystemPens.ControlLightLight, this.ach.Left, this.ach.Top, this.ach.Right - 1, this.ach.Top);
+				g.DrawLine (SystemPens.ControlLightLight, this.lowerScaleBounds.Left, this.lowerScaleBounds.Top, this.lowerScaleBounds.Right - 1, this.lowerScaleBounds.Top);
 			}
 
 			_formatStyle.UnloadRenderer();
@@ -996,9 +996,9 @@ namespace Janus.Windows.TimeLine
 			format.Alignment = StringAlignment.Near;
 
 			DateTimeFormatInfo dateTimeFormat = DateTimeFormatInfo.CurrentInfo;
-			RectangleF textLayoutRect = new RectangleF (this.zv, rectangle.Top, this.wy, rectangle.Height - 10);
-			float startTime = this.zv;
-			DateTime day = wx.Date;
+			RectangleF textLayoutRect = new RectangleF (this.firstCellLeft, rectangle.Top, this.cellWidth, rectangle.Height - 10);
+			float startTime = this.firstCellLeft;
+			DateTime day = firstDate.Date;
 
 			Pen pen = new Pen(ControlPaint.DarkDark(SystemColors.Window));
 
@@ -1006,7 +1006,7 @@ namespace Janus.Windows.TimeLine
             
 			string month;
 			int days = 0;
-			DateTime dayNext = new DateTime (wx.Year, wx.Month, 1);
+			DateTime dayNext = new DateTime (firstDate.Year, firstDate.Month, 1);
 			dayNext = dayNext.AddMonths(1);
 
 
@@ -1025,26 +1025,26 @@ namespace Janus.Windows.TimeLine
 			{				
 				month = dateTimeFormat.GetMonthName(day.Month);
 				
-				days = dateTimeFormat.Calendar.GetDaysInMonth(day.Year, day.Month) * this.wy;
+				days = dateTimeFormat.Calendar.GetDaysInMonth(day.Year, day.Month) * this.cellWidth;
 				
 				float lengthInDays = (float)(dayNext.Subtract(day).TotalDays);
 
-				num3 = num2 + ((lengthInDays - _firstDayCount) * this.wy);
+				num3 = num2 + ((lengthInDays - _firstDayCount) * this.cellWidth);
 				
-				float _width = g.MeasureString (month, this.aap, 0, format).Width;
+				float _width = g.MeasureString (month, this.lowerScaleFont, 0, format).Width;
 				
-				if (_width >= num3 - this.aaq)
-					num2 = num3 - _width - this.aaq;
+				if (_width >= num3 - this.lowerScaleTextMargin)
+					num2 = num3 - _width - this.lowerScaleTextMargin;
 				
 				textLayoutRect = new RectangleF (num2, rectangle.Top + 2, _width, rectangle.Height - 12);
 
 
 				if (brush != null)
 				{
-					g.DrawString (month, this.aap, brush, textLayoutRect, format);
+					g.DrawString (month, this.lowerScaleFont, brush, textLayoutRect, format);
 				}
-				g.DrawLine(pen, startTime + this.wy, num, startTime + this.wy, num + 9);
-				g.DrawLine(pen, startTime + 1 + this.wy, num, startTime + 1 + this.wy, num + 9);
+				g.DrawLine(pen, startTime + this.cellWidth, num, startTime + this.cellWidth, num + 9);
+				g.DrawLine(pen, startTime + 1 + this.cellWidth, num, startTime + 1 + this.cellWidth, num + 9);
 				startTime += days;
 
 				num2 = num3;
@@ -1060,7 +1060,7 @@ namespace Janus.Windows.TimeLine
 			} while ((int)num2 < this.ClientRectangle.Right);
 
 
-			for (startTime = ClientRectangle.Left; startTime < ClientRectangle.Right; startTime += this.wy)
+			for (startTime = ClientRectangle.Left; startTime < ClientRectangle.Right; startTime += this.cellWidth)
 			{
 				g.DrawLine(pen, startTime, num + 3, startTime, num + 9);
 			}

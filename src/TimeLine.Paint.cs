@@ -12,30 +12,30 @@ namespace Janus.Windows.TimeLine
 		/// <summary>
 		/// Measures the lower scale's font: the strip's height and the label spacing.
 		/// </summary>
-		private void a(Graphics graphics)
+		private void MeasureLowerScaleFont(Graphics graphics)
 		{
-			this.aao = (int)this.aap.GetHeight(graphics) + 20;
-			this.aaq = (int)graphics.MeasureString(global::b.a("\r"), this.aap, 0).Width;
+			this.lowerScaleHeight = (int)this.lowerScaleFont.GetHeight(graphics) + 20;
+			this.lowerScaleTextMargin = (int)graphics.MeasureString(global::b.a("\r"), this.lowerScaleFont, 0).Width;
 		}
 
 		/// <summary>
 		/// Measures both scale fonts, sets the header height and lays out again.
 		/// </summary>
-		private void b(Graphics graphics)
+		private void MeasureScaleFonts(Graphics graphics)
 		{
-			this.aah = false;
-			this.a(graphics);
-			this.aar = (int)graphics.MeasureString(global::b.a("z"), this.aam, 0).Width;
-			this.aan = (int)this.aam.GetHeight(graphics) + 14;
-			base.a(this.aan + this.aao);
-			this.H();
-			this.P();
+			this.scaleFontsChanged = false;
+			this.MeasureLowerScaleFont(graphics);
+			this.upperScaleTextMargin = (int)graphics.MeasureString(global::b.a("z"), this.upperScaleFont, 0).Width;
+			this.upperScaleHeight = (int)this.upperScaleFont.GetHeight(graphics) + 14;
+			base.SetHeaderHeight(this.upperScaleHeight + this.lowerScaleHeight);
+			this.UpdateScale();
+			this.ApplyPendingChanges();
 		}
 
 		/// <summary>
 		/// Fills the background and draws the control's BackgroundImage over it.
 		/// </summary>
-		private void a(Graphics g, Rectangle bounds, Image image, Rectangle clipRectangle)
+		private void DrawBackground(Graphics g, Rectangle bounds, Image image, Rectangle clipRectangle)
 		{
 			using (SolidBrush brush = new SolidBrush(this.GetEffectiveBackColor()))
 			{
@@ -68,12 +68,12 @@ namespace Janus.Windows.TimeLine
 		/// <summary>
 		/// Draws the upper scale: days over hour cells, months or weeks over day cells, years over months.
 		/// </summary>
-		private void a(Graphics g, Rectangle clipRectangle)
+		private void DrawUpperHeader(Graphics g, Rectangle clipRectangle)
 		{
 			Rectangle bounds = this.ClientRectangle;
-			bounds.Height = this.aan;
-			this.acg = bounds;
-			TimeLineFormatStyle formatStyle = new TimeLineFormatStyle(this.abp, this.GetEffectiveBackColor(), this.GetEffectiveFont(), this.GetEffectiveForeColor());
+			bounds.Height = this.upperScaleHeight;
+			this.upperScaleBounds = bounds;
+			TimeLineFormatStyle formatStyle = new TimeLineFormatStyle(this.headerFormatStyle, this.GetEffectiveBackColor(), this.GetEffectiveFont(), this.GetEffectiveForeColor());
 			Brush brush = formatStyle.GetRenderer(bounds);
 			if (brush != null)
 			{
@@ -86,11 +86,11 @@ namespace Janus.Windows.TimeLine
 			StringFormat format = new StringFormat();
 			format.FormatFlags |= StringFormatFlags.NoWrap;
 			format.LineAlignment = StringAlignment.Center;
-			if (this.xm == TimeLineInterval.Day)
+			if (this.interval == TimeLineInterval.Day)
 			{
 				this.DrawDayHours(g, format, formatStyle);
 			}
-			else if (this.xm == TimeLineInterval.Year)
+			else if (this.interval == TimeLineInterval.Year)
 			{
 				this.DrawYearMonths(g, format, formatStyle);
 			}
@@ -104,7 +104,7 @@ namespace Janus.Windows.TimeLine
 
 		private void DrawDayHours(Graphics g, Rectangle rectangle, TimeLineFormatStyle formatStyle)
 		{
-			string hourFormat = this.aax == TimeFormat.TwelveHours ? "h tt" : "HH:mm";
+			string hourFormat = this.timeFormat == TimeFormat.TwelveHours ? "h tt" : "HH:mm";
 			this.DrawCellLabels(g, rectangle, formatStyle, delegate(DateTime cell) { return cell.ToString(hourFormat, Application.CurrentCulture); });
 		}
 
@@ -130,12 +130,12 @@ namespace Janus.Windows.TimeLine
 			format.Alignment = StringAlignment.Center;
 			Pen pen = new Pen(ControlPaint.DarkDark(SystemColors.Window));
 			float tickTop = rectangle.Bottom - 8;
-			DateTime cell = this.zx.AddMinutes(Math.Floor(this.aae) * this.aak);
-			for (float x = this.zv; x < this.ClientRectangle.Right; x += this.wy)
+			DateTime cell = this.scaleOrigin.AddMinutes(Math.Floor(this.firstDateCells) * this.cellMinutes);
+			for (float x = this.firstCellLeft; x < this.ClientRectangle.Right; x += this.cellWidth)
 			{
-				g.DrawString(label(cell), this.aap, brush, new RectangleF(x, rectangle.Top + 2, this.wy, rectangle.Height - 12), format);
+				g.DrawString(label(cell), this.lowerScaleFont, brush, new RectangleF(x, rectangle.Top + 2, this.cellWidth, rectangle.Height - 12), format);
 				g.DrawLine(pen, x, tickTop, x, rectangle.Bottom);
-				cell = cell.AddMinutes(this.aak);
+				cell = cell.AddMinutes(this.cellMinutes);
 			}
 			g.DrawLine(pen, rectangle.Left, rectangle.Bottom, rectangle.Right - 1, rectangle.Bottom);
 			pen.Dispose();
@@ -146,23 +146,23 @@ namespace Janus.Windows.TimeLine
 		/// Draws the rows shown from the top row: group rows with their captions and expand boxes, and
 		/// the indent of the lane rows; sets the bounds that GetRowAt and HitTest read.
 		/// </summary>
-		private void a(Graphics g, Rectangle clipRectangle, StringFormat format)
+		private void DrawRows(Graphics g, Rectangle clipRectangle, StringFormat format)
 		{
-			foreach (JNSQ row in this.yv)
+			foreach (JNSQ row in this.rows)
 			{
 				row.CaptionBounds = Rectangle.Empty;
 				row.IconBounds = Rectangle.Empty;
 			}
-			if (this.abv == null)
+			if (this.topRow == null)
 			{
 				return;
 			}
 			bool drawColumnsSelected = this.IsVisualStyles(ThemedArea.GroupRows);
 			TimeLineFormatStyle formatStyle = new TimeLineFormatStyle(null, this.GetEffectiveBackColor(), this.GetEffectiveFont(), this.GetEffectiveForeColor());
 			JNSQ previousRow = null;
-			for (int i = this.abv.b(); i < this.yv.Count && this.GetRowTop(i) < this.ClientRectangle.Bottom; i++)
+			for (int i = this.topRow.GetIndex(); i < this.rows.Count && this.GetRowTop(i) < this.ClientRectangle.Bottom; i++)
 			{
-				JNSQ row = (JNSQ)this.yv[i];
+				JNSQ row = (JNSQ)this.rows[i];
 				int y = this.GetRowTop(i);
 				if (row.RowType == RowType.Group)
 				{
@@ -170,9 +170,9 @@ namespace Janus.Windows.TimeLine
 				}
 				else
 				{
-					this.DrawGroupIndent(g, row, y, row.c(), drawColumnsSelected, formatStyle);
-					int left = this.ClientRectangle.Left + row.c() * this.abs;
-					row.CaptionBounds = new Rectangle(left + 1, y, this.ClientRectangle.Right - left - 1, this.zu);
+					this.DrawGroupIndent(g, row, y, row.GetGroupIndex(), drawColumnsSelected, formatStyle);
+					int left = this.ClientRectangle.Left + row.GetGroupIndex() * this.groupIndent;
+					row.CaptionBounds = new Rectangle(left + 1, y, this.ClientRectangle.Right - left - 1, this.rowHeight);
 				}
 				previousRow = row;
 			}
@@ -182,35 +182,35 @@ namespace Janus.Windows.TimeLine
 		/// Draws the item boxes laid out by o(): the base style, then each format condition the item
 		/// meets, then the selection style; the item's image and its text.
 		/// </summary>
-		private void a(Graphics g, StringFormat format, Rectangle clipRectangle)
+		private void DrawItems(Graphics g, StringFormat format, Rectangle clipRectangle)
 		{
 			TimeLineFormatStyle baseStyle = new TimeLineFormatStyle(null, this.GetEffectiveBackColor(), this.GetEffectiveFont(), this.GetEffectiveForeColor());
 			Pen borderPen = new Pen(SystemColors.ControlDark);
-			this.hq.Add(borderPen);
-			foreach (TimeLineItem item in this.zz)
+			this.paintResources.Add(borderPen);
+			foreach (TimeLineItem item in this.visibleItems)
 			{
-				Rectangle box = Rectangle.Round(item.agq);
+				Rectangle box = Rectangle.Round(item.bounds);
 				if (!box.IntersectsWith(clipRectangle))
 				{
 					continue;
 				}
 				TimeLineFormatStyle formatStyle = baseStyle;
-				foreach (TimeLineFormatCondition condition in this.abx)
+				foreach (TimeLineFormatCondition condition in this.formatConditions)
 				{
-					if (condition.b(item))
+					if (condition.Matches(item))
 					{
 						formatStyle = formatStyle.MergeWith(condition.FormatStyle);
 					}
 				}
-				if (this.zk.Contains(item))
+				if (this.selectedItems.Contains(item))
 				{
-					if (this.ContainsFocus || this.abl == HideSelection.Highlight)
+					if (this.ContainsFocus || this.hideSelection == HideSelection.Highlight)
 					{
-						formatStyle = formatStyle.MergeWith(this.abk);
+						formatStyle = formatStyle.MergeWith(this.selectionFormatStyle);
 					}
 					else
 					{
-						formatStyle = formatStyle.MergeWith(this.abm);
+						formatStyle = formatStyle.MergeWith(this.inactiveSelectionFormatStyle);
 					}
 				}
 				Brush backBrush = formatStyle.GetRenderer(box);
@@ -244,24 +244,24 @@ namespace Janus.Windows.TimeLine
 			switch (this.HitTest(e.X, e.Y))
 			{
 			case TimeLineArea.TimeLineItem:
-				this.a(FocusZone.Items);
-				this.q(this.GetItemAt(e.X, e.Y));
+				this.SetFocusZone(FocusZone.Items);
+				this.SelectItem(this.GetItemAt(e.X, e.Y));
 				break;
 			case TimeLineArea.ExpandBox:
 				JNSQ row = this.GetRowAt(e.X, e.Y);
 				row.RowGroup.IsExpanded = !row.IsExpanded;
-				this.aai = true;
+				this.rowsChanged = true;
 				base.Invalidate();
 				break;
 			case TimeLineArea.GroupRow:
-				this.a(FocusZone.Items);
-				this.b(this.GetRowAt(e.X, e.Y));
+				this.SetFocusZone(FocusZone.Items);
+				this.SelectRow(this.GetRowAt(e.X, e.Y));
 				break;
 			case TimeLineArea.LowerHeader:
-				double cell = Math.Floor((e.X - this.ClientRectangle.Left) / (double)this.wy + this.aae);
-				this.abe.Start = this.zx.AddMinutes(cell * this.aak);
-				this.abe.End = this.abe.Start.AddMinutes(this.aak);
-				this.a(FocusZone.LowerHeader);
+				double cell = Math.Floor((e.X - this.ClientRectangle.Left) / (double)this.cellWidth + this.firstDateCells);
+				this.selectedRange.Start = this.scaleOrigin.AddMinutes(cell * this.cellMinutes);
+				this.selectedRange.End = this.selectedRange.Start.AddMinutes(this.cellMinutes);
+				this.SetFocusZone(FocusZone.LowerHeader);
 				break;
 			}
 		}
@@ -284,11 +284,11 @@ namespace Janus.Windows.TimeLine
 		/// <summary>
 		/// Shows the item's ToolTipText under its box.
 		/// </summary>
-		private void n(TimeLineItem item)
+		private void ShowToolTip(TimeLineItem item)
 		{
 			ToolTip toolTip = new ToolTip();
-			toolTip.Show(item.ToolTipText, this, (int)item.agq.Left, (int)item.agq.Bottom + 2);
-			this.aav = toolTip;
+			toolTip.Show(item.ToolTipText, this, (int)item.bounds.Left, (int)item.bounds.Bottom + 2);
+			this.toolTip = toolTip;
 		}
 	}
 }

@@ -14,74 +14,74 @@ namespace Janus.Windows.TimeLine
 		// Pixels a cell of the lower scale, by Interval: Day (hours), Week, Month and Year (days).
 		private static readonly int[] CellWidths = new int[] { 40, 60, 28, 4 };
 
-		private TimeLineItemCollection zi;
-		private TimeLineItemCollection zj;
-		private List<TimeLineItem> zk;
-		private TimeLineGroupCollection xr;
-		private JNSY yp;
-		private JNSZ yw;
-		private ArrayList yu;
-		private ArrayList yv;
-		private ArrayList zz;
-		private JNSQ abv;
-		private JNSQ abb;
-		private JNSQ aat;
-		private Control aba;
-		private TimeLineItem abc;
-		private TimeLineItem aaw;
-		private DateTime wx;
-		private DateTime zx;
-		private DateTime aag;
-		private int wy;
-		private int zu;
-		private int abs;
-		private int aan;
-		private int aao;
-		private int aaq;
-		private int aar;
-		private int zl;
-		private float aak;
-		private float zv;
-		private double aae;
-		private object aaz;
-		private bool ww;
-		private bool ht;
-		private bool aaj;
-		private bool aai;
-		private bool yr;
-		private bool aah;
-		private bool aal;
-		private bool acb;
-		private bool abh;
-		private ImageList xc;
-		private ImageList abz;
-		private ImageList aca;
-		private TimeLineLayout xd;
-		private TimeLineLayout xe;
-		private TimeLineLayoutCollection xf;
-		private TimeLineInterval xm;
-		private string xo;
-		private string ace;
-		private string acf;
-		private Font aam;
-		private Font aap;
-		private JNSU aas;
-		private DisposableCache aau;
-		private IDisposable aav;
-		private TimeFormat aax;
-		private DateRange abe;
-		private TimeLineFormatStyle abk;
-		private TimeLineFormatStyle abm;
-		private TimeLineFormatStyle abp;
-		private HideSelection abl;
-		private Appearance abt;
-		private TimeLineFormatConditionCollection abx;
-		private ImageSource aby;
-		private CalendarWeekRule acc;
-		private DayOfWeek acd;
-		private RectangleF acg;
-		private Rectangle ach;
-		private FocusZone acj;
+		private TimeLineItemCollection items;
+		private TimeLineItemCollection allItems;
+		private List<TimeLineItem> selectedItems;
+		private TimeLineGroupCollection groups;
+		private JNSY rootNode;
+		private JNSZ itemNodes;
+		private ArrayList groupRows;
+		private ArrayList rows;
+		private ArrayList visibleItems;
+		private JNSQ topRow;
+		private JNSQ selectedRow;
+		private JNSQ hotGroupRow;
+		private Control attachedControl;
+		private TimeLineItem currentItem;
+		private TimeLineItem toolTipItem;
+		private DateTime firstDate;
+		private DateTime scaleOrigin;
+		private DateTime lastDate;
+		private int cellWidth;
+		private int rowHeight;
+		private int groupIndent;
+		private int upperScaleHeight;
+		private int lowerScaleHeight;
+		private int lowerScaleTextMargin;
+		private int upperScaleTextMargin;
+		private int defaultImageIndex;
+		private float cellMinutes;
+		private float firstCellLeft;
+		private double firstDateCells;
+		private object mouseWheelBlocker;
+		private bool isMouseWheelBlocked;
+		private bool scrollsOnMouseWheel;
+		private bool treeChanged;
+		private bool rowsChanged;
+		private bool itemBoundsChanged;
+		private bool scaleFontsChanged;
+		private bool useThemes;
+		private bool isInitializing;
+		private bool showWeekNumbers;
+		private ImageList rendererImages;
+		private ImageList internalImageList;
+		private ImageList externalImageList;
+		private TimeLineLayout currentLayout;
+		private TimeLineLayout appliedLayout;
+		private TimeLineLayoutCollection layouts;
+		private TimeLineInterval interval;
+		private string upperScaleDateFormat;
+		private string weekText;
+		private string yearText;
+		private Font upperScaleFont;
+		private Font lowerScaleFont;
+		private JNSU themeRenderer;
+		private DisposableCache toolTipResources;
+		private IDisposable toolTip;
+		private TimeFormat timeFormat;
+		private DateRange selectedRange;
+		private TimeLineFormatStyle selectionFormatStyle;
+		private TimeLineFormatStyle inactiveSelectionFormatStyle;
+		private TimeLineFormatStyle headerFormatStyle;
+		private HideSelection hideSelection;
+		private Appearance appearance;
+		private TimeLineFormatConditionCollection formatConditions;
+		private ImageSource imageSource;
+		private CalendarWeekRule weekRule;
+		private DayOfWeek firstDayOfWeek;
+		private RectangleF upperScaleBounds;
+		private Rectangle lowerScaleBounds;
+		private FocusZone focusZone;
 		private ThemedTimeLineAreas themedAreas = ThemedTimeLineAreas.Border | ThemedTimeLineAreas.GroupRows | ThemedTimeLineAreas.LowerHeader;
 		private TimeLineFilterCondition filterCondition;
 		private ITimeLineImageProvider imageProvider;
@@ -96,37 +96,37 @@ namespace Janus.Windows.TimeLine
 		/// </summary>
 		public TimeLine()
 		{
-			this.zi = new TimeLineItemCollection(this);
-			this.zj = new TimeLineItemCollection(null);
-			this.zk = new List<TimeLineItem>();
-			this.xr = new TimeLineGroupCollection(this);
-			this.xf = new TimeLineLayoutCollection();
-			this.abx = new TimeLineFormatConditionCollection();
-			this.yu = new ArrayList();
-			this.yv = new ArrayList();
-			this.zz = new ArrayList();
-			this.zu = 21;
-			this.abs = 20;
-			this.zl = -1;
-			this.xo = "";
-			this.ht = true;
-			this.ace = "Week";
-			this.acf = "Year";
-			this.wy = TimeLine.CellWidths[0];
-			this.aak = 60f;
-			this.abk = new TimeLineFormatStyle(null, SystemColors.Highlight, null, SystemColors.HighlightText);
-			this.abm = new TimeLineFormatStyle(null, SystemColors.Control, null, SystemColors.ControlText);
-			this.abp = new TimeLineFormatStyle(null, SystemColors.Control, null, Color.Empty);
-			this.xc = new ImageList();
-			this.xc.Images.Add(new Bitmap(16, 16));
-			this.xc.Images.Add(new Bitmap(16, 16));
-			this.aam = new Font(global::b.a("\u000e;257;"), 18f);
-			this.aap = new Font(global::b.a("\u000e;257;"), 8f);
-			this.aah = true;
+			this.items = new TimeLineItemCollection(this);
+			this.allItems = new TimeLineItemCollection(null);
+			this.selectedItems = new List<TimeLineItem>();
+			this.groups = new TimeLineGroupCollection(this);
+			this.layouts = new TimeLineLayoutCollection();
+			this.formatConditions = new TimeLineFormatConditionCollection();
+			this.groupRows = new ArrayList();
+			this.rows = new ArrayList();
+			this.visibleItems = new ArrayList();
+			this.rowHeight = 21;
+			this.groupIndent = 20;
+			this.defaultImageIndex = -1;
+			this.upperScaleDateFormat = "";
+			this.scrollsOnMouseWheel = true;
+			this.weekText = "Week";
+			this.yearText = "Year";
+			this.cellWidth = TimeLine.CellWidths[0];
+			this.cellMinutes = 60f;
+			this.selectionFormatStyle = new TimeLineFormatStyle(null, SystemColors.Highlight, null, SystemColors.HighlightText);
+			this.inactiveSelectionFormatStyle = new TimeLineFormatStyle(null, SystemColors.Control, null, SystemColors.ControlText);
+			this.headerFormatStyle = new TimeLineFormatStyle(null, SystemColors.Control, null, Color.Empty);
+			this.rendererImages = new ImageList();
+			this.rendererImages.Images.Add(new Bitmap(16, 16));
+			this.rendererImages.Images.Add(new Bitmap(16, 16));
+			this.upperScaleFont = new Font(global::b.a("\u000e;257;"), 18f);
+			this.lowerScaleFont = new Font(global::b.a("\u000e;257;"), 8f);
+			this.scaleFontsChanged = true;
 			this.BackColor = SystemColors.Window;
-			this.n();
-			base.l().p();
-			this.he = base.l().h();
+			this.BuildTree();
+			base.GetHorizontalScrollBar().Center();
+			this.lastHorizontalValue = base.GetHorizontalScrollBar().GetValue();
 			this.FirstDate = DateTime.Today;
 		}
 
@@ -138,7 +138,7 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.zi;
+				return this.items;
 			}
 		}
 
@@ -150,7 +150,7 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.xr;
+				return this.groups;
 			}
 		}
 
@@ -162,7 +162,7 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.xf;
+				return this.layouts;
 			}
 		}
 
@@ -175,17 +175,17 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.xm;
+				return this.interval;
 			}
 			set
 			{
-				if (this.xm != value)
+				if (this.interval != value)
 				{
-					this.xm = value;
-					this.wy = TimeLine.CellWidths[(int)value];
-					this.aak = value == TimeLineInterval.Day ? 60f : 1440f;
-					this.aai = true;
-					this.H();
+					this.interval = value;
+					this.cellWidth = TimeLine.CellWidths[(int)value];
+					this.cellMinutes = value == TimeLineInterval.Day ? 60f : 1440f;
+					this.rowsChanged = true;
+					this.UpdateScale();
 				}
 			}
 		}
@@ -198,12 +198,12 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.wx;
+				return this.firstDate;
 			}
 			set
 			{
-				this.wx = value;
-				this.H();
+				this.firstDate = value;
+				this.UpdateScale();
 			}
 		}
 
@@ -215,11 +215,11 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.abc;
+				return this.currentItem;
 			}
 			set
 			{
-				this.q(value);
+				this.SelectItem(value);
 				this.EnsureVisible(value);
 			}
 		}
@@ -254,21 +254,21 @@ namespace Janus.Windows.TimeLine
 			set
 			{
 				this.filterCondition = value;
-				foreach (TimeLineItem item in this.zj)
+				foreach (TimeLineItem item in this.allItems)
 				{
-					bool accepted = value == null || value.b(item);
-					if (accepted && !this.zi.Contains(item))
+					bool accepted = value == null || value.Matches(item);
+					if (accepted && !this.items.Contains(item))
 					{
-						this.zi.c(item);
+						this.items.AddWithoutNotify(item);
 					}
-					else if (!accepted && this.zi.Contains(item))
+					else if (!accepted && this.items.Contains(item))
 					{
-						this.zi.d(item);
-						this.e(item);
+						this.items.RemoveWithoutNotify(item);
+						this.OnItemRemoved(item);
 					}
 				}
-				this.aaj = true;
-				this.E();
+				this.treeChanged = true;
+				this.OnItemsEdited();
 			}
 		}
 
@@ -281,11 +281,11 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.abh;
+				return this.showWeekNumbers;
 			}
 			set
 			{
-				this.abh = value;
+				this.showWeekNumbers = value;
 				base.Invalidate();
 			}
 		}
@@ -303,7 +303,7 @@ namespace Janus.Windows.TimeLine
 			set
 			{
 				this.imageProvider = value;
-				this.aai = true;
+				this.rowsChanged = true;
 				base.Invalidate();
 			}
 		}
@@ -330,38 +330,38 @@ namespace Janus.Windows.TimeLine
 
 		private bool IsVisualStyles(ThemedArea area)
 		{
-			return this.aal && (this.themedAreas & (ThemedTimeLineAreas)area) != ThemedTimeLineAreas.None;
+			return this.useThemes && (this.themedAreas & (ThemedTimeLineAreas)area) != ThemedTimeLineAreas.None;
 		}
 
 		internal double GetRelativeCurrentDate(DateTime origin, DateTime date)
 		{
-			return (date - origin).TotalMinutes / this.aak;
+			return (date - origin).TotalMinutes / this.cellMinutes;
 		}
 
 		internal double GetClientWidth()
 		{
-			return (this.abe.End - this.abe.Start).TotalMinutes;
+			return (this.selectedRange.End - this.selectedRange.Start).TotalMinutes;
 		}
 
-		private void a(FocusZone focusZone)
+		private void SetFocusZone(FocusZone focusZone)
 		{
-			this.acj = focusZone;
+			this.focusZone = focusZone;
 			base.Invalidate();
 		}
 
 		private void ApplyLayout()
 		{
-			if (this.xe != null && this.xe != this.xd)
+			if (this.appliedLayout != null && this.appliedLayout != this.currentLayout)
 			{
-				this.xe.IsCurrent = false;
+				this.appliedLayout.IsCurrent = false;
 			}
-			this.xe = this.xd;
-			this.aaj = true;
+			this.appliedLayout = this.currentLayout;
+			this.treeChanged = true;
 		}
 
 		private void UpdateTimeLine()
 		{
-			this.P();
+			this.ApplyPendingChanges();
 			base.Invalidate();
 		}
 

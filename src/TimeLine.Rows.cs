@@ -13,21 +13,21 @@ namespace Janus.Windows.TimeLine
 		/// under its parent's, in the order the values first come, and the items by StartTime under
 		/// the innermost group; yw lists the item nodes in tree order.
 		/// </summary>
-		private void n()
+		private void BuildTree()
 		{
-			this.yp = new JNSY(null, null, null);
-			this.yw = new JNSZ();
-			this.yu.Clear();
-			for (int i = 0; i < this.zi.Count; i++)
+			this.rootNode = new JNSY(null, null, null);
+			this.itemNodes = new JNSZ();
+			this.groupRows.Clear();
+			for (int i = 0; i < this.items.Count; i++)
 			{
-				this.zi[i].afy = i;
+				this.items[i].index = i;
 			}
-			foreach (TimeLineItem item in this.zi.Cast<TimeLineItem>().OrderBy(candidate => candidate.StartTime))
+			foreach (TimeLineItem item in this.items.Cast<TimeLineItem>().OrderBy(candidate => candidate.StartTime))
 			{
-				JNSY parent = this.yp;
-				for (int i = 0; i < this.xr.Count; i++)
+				JNSY parent = this.rootNode;
+				for (int i = 0; i < this.groups.Count; i++)
 				{
-					object value = item[this.xr[i].Field];
+					object value = item[this.groups[i].Field];
 					JNSY groupNode = null;
 					foreach (JNSY node in parent.Nodes)
 					{
@@ -39,17 +39,17 @@ namespace Janus.Windows.TimeLine
 					}
 					if (groupNode == null)
 					{
-						groupNode = new JNSY(parent, this.xr[i], value);
+						groupNode = new JNSY(parent, this.groups[i], value);
 						parent.Nodes.Add(groupNode);
-						this.yu.Add(groupNode.GroupRow);
+						this.groupRows.Add(groupNode.GroupRow);
 					}
 					parent = groupNode;
 				}
 				item.GroupRow = parent.GroupRow;
 				parent.Nodes.Add(new JNSY(parent, item));
 			}
-			this.AddItemNodes(this.yp.Nodes);
-			this.aai = true;
+			this.AddItemNodes(this.rootNode.Nodes);
+			this.rowsChanged = true;
 		}
 
 		private void AddItemNodes(JNSZ nodes)
@@ -62,7 +62,7 @@ namespace Janus.Windows.TimeLine
 				}
 				else
 				{
-					this.yw.Add(node);
+					this.itemNodes.Add(node);
 				}
 			}
 		}
@@ -72,12 +72,12 @@ namespace Janus.Windows.TimeLine
 		/// when there are no groups) one lane row for each lane its items need; an item whose box would
 		/// overlap an earlier one's goes to the next lane.
 		/// </summary>
-		private void p()
+		private void BuildRows()
 		{
-			this.yv.Clear();
+			this.rows.Clear();
 			using (Graphics graphics = base.CreateGraphics())
 			{
-				this.AddRows(graphics, this.yp);
+				this.AddRows(graphics, this.rootNode);
 			}
 		}
 
@@ -85,14 +85,14 @@ namespace Janus.Windows.TimeLine
 		{
 			if (node.Row != null)
 			{
-				node.Row.index = this.yv.Count;
-				this.yv.Add(node.Row);
+				node.Row.index = this.rows.Count;
+				this.rows.Add(node.Row);
 				if (!node.IsExpanded)
 				{
 					return;
 				}
 			}
-			if (node.Nodes.a() != null)
+			if (node.Nodes.GetFirstGroupNode() != null)
 			{
 				foreach (JNSY child in node.Nodes)
 				{
@@ -103,8 +103,8 @@ namespace Janus.Windows.TimeLine
 			List<double> laneEnds = new List<double>();
 			foreach (JNSY itemNode in node.Nodes)
 			{
-				TimeLineItem item = itemNode.a();
-				double left = this.GetRelativeCurrentDate(this.zx, item.StartTime) * this.wy;
+				TimeLineItem item = itemNode.GetItem();
+				double left = this.GetRelativeCurrentDate(this.scaleOrigin, item.StartTime) * this.cellWidth;
 				int lane = 0;
 				while (lane < laneEnds.Count && laneEnds[lane] > left)
 				{
@@ -116,14 +116,14 @@ namespace Janus.Windows.TimeLine
 				}
 				laneEnds[lane] = left + this.GetItemWidth(g, item);
 				item.groupIndex = node.Group == null ? 0 : node.Group.Index;
-				item.firstLaneRow = this.yv.Count;
+				item.firstLaneRow = this.rows.Count;
 				item.lane = lane;
 			}
 			for (int lane = 0; lane < laneEnds.Count; lane++)
 			{
 				JNSQ row = new JNSQ(RowType.Lane, node, node.Row);
-				row.index = this.yv.Count;
-				this.yv.Add(row);
+				row.index = this.rows.Count;
+				this.rows.Add(row);
 			}
 		}
 
@@ -134,173 +134,173 @@ namespace Janus.Windows.TimeLine
 
 		private int GetRowTop(int rowIndex)
 		{
-			return this.ClientRectangle.Top + base.h() + 2 + (rowIndex - this.abv.b()) * (this.zu - 1);
+			return this.ClientRectangle.Top + base.GetHeaderHeight() + 2 + (rowIndex - this.topRow.GetIndex()) * (this.rowHeight - 1);
 		}
 
 		/// <summary>
 		/// Lays out the boxes of the items on the rows shown and lists them in zz.
 		/// </summary>
-		private void o()
+		private void LayoutItems()
 		{
-			this.zz.Clear();
-			if (this.abv == null)
+			this.visibleItems.Clear();
+			if (this.topRow == null)
 			{
 				return;
 			}
 			using (Graphics graphics = base.CreateGraphics())
 			{
-				foreach (JNSY node in this.yw)
+				foreach (JNSY node in this.itemNodes)
 				{
-					TimeLineItem item = node.a();
-					int rowIndex = item.b() + item.c();
-					if (rowIndex < this.yv.Count && ((JNSQ)this.yv[rowIndex]).RowGroup == node.Parent)
+					TimeLineItem item = node.GetItem();
+					int rowIndex = item.GetFirstLaneRow() + item.GetLane();
+					if (rowIndex < this.rows.Count && ((JNSQ)this.rows[rowIndex]).RowGroup == node.Parent)
 					{
-						float x = (float)((this.GetRelativeCurrentDate(this.zx, item.StartTime) - this.aae) * this.wy) + this.ClientRectangle.Left;
-						item.agq = new RectangleF(x, this.GetRowTop(rowIndex) + 2, this.GetItemWidth(graphics, item), this.zu - 4);
-						this.zz.Add(item);
+						float x = (float)((this.GetRelativeCurrentDate(this.scaleOrigin, item.StartTime) - this.firstDateCells) * this.cellWidth) + this.ClientRectangle.Left;
+						item.bounds = new RectangleF(x, this.GetRowTop(rowIndex) + 2, this.GetItemWidth(graphics, item), this.rowHeight - 4);
+						this.visibleItems.Add(item);
 					}
 				}
 			}
 		}
 
-		private void o(TimeLineItem item)
+		private void LayoutItem(TimeLineItem item)
 		{
-			this.P();
+			this.ApplyPendingChanges();
 		}
 
-		private void F()
+		private void RebuildRows()
 		{
-			this.aai = false;
-			this.p();
-			this.D();
-			this.yr = true;
+			this.rowsChanged = false;
+			this.BuildRows();
+			this.UpdateVerticalScrollBar();
+			this.itemBoundsChanged = true;
 		}
 
 		/// <summary>
 		/// Sets the vertical scroll bar to the rows shown and the rows that fit, and abv to the top row.
 		/// </summary>
-		private void D()
+		private void UpdateVerticalScrollBar()
 		{
-			int rowsThatFit = Math.Max(1, (this.ClientRectangle.Height - base.h() - 2) / (this.zu - 1));
-			JNSAM scrollBar = base.m();
-			scrollBar.SetRange(Math.Max(0, this.yv.Count - 1), rowsThatFit);
-			scrollBar.Visible = this.yv.Count > rowsThatFit;
-			this.abv = this.yv.Count > 0 ? (JNSQ)this.yv[scrollBar.h()] : null;
+			int rowsThatFit = Math.Max(1, (this.ClientRectangle.Height - base.GetHeaderHeight() - 2) / (this.rowHeight - 1));
+			JNSAM scrollBar = base.GetVerticalScrollBar();
+			scrollBar.SetRange(Math.Max(0, this.rows.Count - 1), rowsThatFit);
+			scrollBar.Visible = this.rows.Count > rowsThatFit;
+			this.topRow = this.rows.Count > 0 ? (JNSQ)this.rows[scrollBar.GetValue()] : null;
 		}
 
-		private bool P()
+		private bool ApplyPendingChanges()
 		{
-			if (this.aaj)
+			if (this.treeChanged)
 			{
-				this.n();
-				this.aaj = false;
+				this.BuildTree();
+				this.treeChanged = false;
 			}
-			if (this.aai)
+			if (this.rowsChanged)
 			{
-				this.F();
+				this.RebuildRows();
 			}
-			if (this.yr)
+			if (this.itemBoundsChanged)
 			{
-				this.o();
-				this.yr = false;
+				this.LayoutItems();
+				this.itemBoundsChanged = false;
 			}
-			return this.yv.Count > 0;
+			return this.rows.Count > 0;
 		}
 
 		/// <summary>
 		/// After a resize, a font or a FirstDate change: the scale, the bars and the item boxes follow.
 		/// </summary>
-		private void H()
+		private void UpdateScale()
 		{
-			this.aae = this.GetRelativeCurrentDate(this.zx, this.wx);
-			this.zv = (float)(this.ClientRectangle.Left - (this.aae - Math.Floor(this.aae)) * this.wy);
-			this.aag = this.wx.AddMinutes(this.ClientRectangle.Width * (double)this.aak / this.wy);
-			this.D();
-			this.yr = true;
+			this.firstDateCells = this.GetRelativeCurrentDate(this.scaleOrigin, this.firstDate);
+			this.firstCellLeft = (float)(this.ClientRectangle.Left - (this.firstDateCells - Math.Floor(this.firstDateCells)) * this.cellWidth);
+			this.lastDate = this.firstDate.AddMinutes(this.ClientRectangle.Width * (double)this.cellMinutes / this.cellWidth);
+			this.UpdateVerticalScrollBar();
+			this.itemBoundsChanged = true;
 			base.Invalidate();
 		}
 
-		private JNSQ f()
+		private JNSQ GetRowToSelect()
 		{
-			JNSQ row = this.abb;
+			JNSQ row = this.selectedRow;
 			while (row != null && row.RowType != RowType.Group)
 			{
 				row = row.Parent;
 			}
-			if (row == null && this.yv.Count > 0)
+			if (row == null && this.rows.Count > 0)
 			{
-				row = (JNSQ)this.yv[0];
+				row = (JNSQ)this.rows[0];
 			}
 			return row;
 		}
 
-		private void b(JNSQ row)
+		private void SelectRow(JNSQ row)
 		{
-			this.p(null);
+			this.SetSelection(null);
 			row.IsSelected = true;
-			this.abb = row;
+			this.selectedRow = row;
 			base.Invalidate();
 		}
 
-		private void p(TimeLineItem item)
+		private void SetSelection(TimeLineItem item)
 		{
-			this.abc = item;
-			this.zk.Clear();
+			this.currentItem = item;
+			this.selectedItems.Clear();
 			if (item != null)
 			{
-				this.zk.Add(item);
+				this.selectedItems.Add(item);
 			}
-			foreach (JNSQ row in this.yv)
+			foreach (JNSQ row in this.rows)
 			{
 				row.IsSelected = false;
 			}
 		}
 
-		private void q(TimeLineItem item)
+		private void SelectItem(TimeLineItem item)
 		{
-			this.p(item);
+			this.SetSelection(item);
 			base.Invalidate();
 		}
 
-		private void f(TimeLineItem item)
+		private void OnItemAdded(TimeLineItem item)
 		{
-			this.aaj = true;
+			this.treeChanged = true;
 		}
 
-		private void g(TimeLineItem item)
+		private void OnItemChanged(TimeLineItem item)
 		{
-			this.aaj = true;
+			this.treeChanged = true;
 		}
 
-		private void e(TimeLineItem item)
+		private void OnItemRemoved(TimeLineItem item)
 		{
-			if (this.abc == item)
+			if (this.currentItem == item)
 			{
-				this.abc = null;
+				this.currentItem = null;
 			}
-			this.zk.Remove(item);
-			if (this.aaw == item)
+			this.selectedItems.Remove(item);
+			if (this.toolTipItem == item)
 			{
 				this.ToolTipItem = null;
 			}
-			this.aaj = true;
+			this.treeChanged = true;
 		}
 
-		private void E()
+		private void OnItemsEdited()
 		{
 			base.Invalidate();
 		}
 
-		private void G()
+		private void OnItemsCleared()
 		{
-			this.zj.Clear();
-			this.aaj = true;
+			this.allItems.Clear();
+			this.treeChanged = true;
 		}
 
 		internal void OnGroupsChanged()
 		{
-			this.aaj = true;
-			this.E();
+			this.treeChanged = true;
+			this.OnItemsEdited();
 		}
 	}
 }

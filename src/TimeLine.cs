@@ -21,54 +21,54 @@ namespace Janus.Windows.TimeLine
 			case EditType.Add:
 				// Only edits raised by zi touch zj; edits from other senders go straight to the
 				// per-item handlers below.
-				if (sender == this.zi)
+				if (sender == this.items)
 				{
 					// An added item rejected by FilterConditionApplied is taken back out of zi,
 					// but it is still added to zj.
-					if (this.FilterConditionApplied != null && !this.FilterConditionApplied.b(item))
+					if (this.FilterConditionApplied != null && !this.FilterConditionApplied.Matches(item))
 					{
-						this.zi.d(item);
+						this.items.RemoveWithoutNotify(item);
 					}
-					this.zj.c(item);
+					this.allItems.AddWithoutNotify(item);
 				}
-				this.f(item);
+				this.OnItemAdded(item);
 				break;
 			case EditType.Change:
-				this.g(item);
+				this.OnItemChanged(item);
 				break;
 			case EditType.Remove:
-				if (sender == this.zi)
+				if (sender == this.items)
 				{
-					this.zj.d(item);
+					this.allItems.RemoveWithoutNotify(item);
 				}
-				this.e(item);
+				this.OnItemRemoved(item);
 				// afy is reset to -1 on removal, and the selection search treats -1 as having no
 				// index.
-				item.afy = -1;
+				item.index = -1;
 				break;
 			case EditType.Clear:
-				this.p(null);
-				this.G();
+				this.SetSelection(null);
+				this.OnItemsCleared();
 				break;
 			}
-			this.E();
+			this.OnItemsEdited();
 		}
 		protected override void OnMouseWheel(MouseEventArgs e)
 		{
 			// While aaz is set or ww is true, the wheel is ignored completely, including the base
 			// handling.
-			if (this.aaz != null || this.ww)
+			if (this.mouseWheelBlocker != null || this.isMouseWheelBlocked)
 			{
 				return;
 			}
 			base.OnMouseWheel(e);
-			if (!this.ht)
+			if (!this.scrollsOnMouseWheel)
 			{
 				return;
 			}
 			// interval equals wy here, so the shift is direction * aak minutes; with aak = 60, one
 			// notch toward the user moves FirstDate 60 minutes later.
-			int interval = this.wy;
+			int interval = this.cellWidth;
 			int direction = 0;
 			if (e.Delta < 0)
 			{
@@ -78,51 +78,51 @@ namespace Janus.Windows.TimeLine
 			{
 				direction = -1;
 			}
-			float minutes = (float)(direction * ((float)interval / (float)this.wy * this.aak));
+			float minutes = (float)(direction * ((float)interval / (float)this.cellWidth * this.cellMinutes));
 			// he is stored before and after the move so a later ThumbTrack delta is measured from
 			// the bar's current value.
-			this.he = base.l().h();
-			this.FirstDate = this.wx.AddMinutes((double)minutes);
-			base.l().p();
-			this.he = base.l().h();
+			this.lastHorizontalValue = base.GetHorizontalScrollBar().GetValue();
+			this.FirstDate = this.firstDate.AddMinutes((double)minutes);
+			base.GetHorizontalScrollBar().Center();
+			this.lastHorizontalValue = base.GetHorizontalScrollBar().GetValue();
 		}
 		public void ScrollUp(int steps)
 		{
 			// When the bar is hidden these scroll helpers do nothing rather than move a bar the
 			// user can't see.
-			if (!base.m().Visible)
+			if (!base.GetVerticalScrollBar().Visible)
 			{
 				return;
 			}
-			JNSAM scrollBar = base.m();
-			scrollBar.e(scrollBar.h() - steps);
+			JNSAM scrollBar = base.GetVerticalScrollBar();
+			scrollBar.ScrollTo(scrollBar.GetValue() - steps);
 		}
 		public void ScrollDown(int steps)
 		{
-			if (!base.m().Visible)
+			if (!base.GetVerticalScrollBar().Visible)
 			{
 				return;
 			}
-			JNSAM scrollBar = base.m();
-			scrollBar.e(scrollBar.h() + steps);
+			JNSAM scrollBar = base.GetVerticalScrollBar();
+			scrollBar.ScrollTo(scrollBar.GetValue() + steps);
 		}
 		public void ScrollRight(int steps)
 		{
-			if (!base.l().Visible)
+			if (!base.GetHorizontalScrollBar().Visible)
 			{
 				return;
 			}
-			JNSAM scrollBar = base.l();
-			scrollBar.e(scrollBar.h() + steps);
+			JNSAM scrollBar = base.GetHorizontalScrollBar();
+			scrollBar.ScrollTo(scrollBar.GetValue() + steps);
 		}
 		public void ScrollLeft(int steps)
 		{
-			if (!base.l().Visible)
+			if (!base.GetHorizontalScrollBar().Visible)
 			{
 				return;
 			}
-			JNSAM scrollBar = base.l();
-			scrollBar.e(scrollBar.h() - steps);
+			JNSAM scrollBar = base.GetHorizontalScrollBar();
+			scrollBar.ScrollTo(scrollBar.GetValue() - steps);
 		}
 		protected override void OnScrollBarScroll(int scrollCode)
 		{
@@ -131,20 +131,20 @@ namespace Janus.Windows.TimeLine
 				// When P() is false, the bars are put back: codes 7, 8 and 12 reset the horizontal
 				// bar to he, and other codes set the vertical bar to abv's row, or row 0 when abv
 				// is null.
-				if (!this.P())
+				if (!this.ApplyPendingChanges())
 				{
 					if (scrollCode == 7 || scrollCode == 8 || scrollCode == 12)
 					{
-						base.l().f(this.he);
+						base.GetHorizontalScrollBar().SetValue(this.lastHorizontalValue);
 					}
 					else
 					{
 						int row = 0;
-						if (this.abv != null)
+						if (this.topRow != null)
 						{
-							row = this.abv.b();
+							row = this.topRow.GetIndex();
 						}
-						base.m().f(row);
+						base.GetVerticalScrollBar().SetValue(row);
 					}
 				}
 				else
@@ -154,31 +154,31 @@ namespace Janus.Windows.TimeLine
 					{
 						// The pixel offset is rows moved times (zu - 1); with abv.b() = 5, a new
 						// value of 3 and zu = 21, everything moves down 40 pixels.
-						int offset = this.abv.b() - base.m().h();
-						offset *= this.zu - 1;
-						this.abv = (JNSQ)this.yv[base.m().h()];
-						if (this.aba != null)
+						int offset = this.topRow.GetIndex() - base.GetVerticalScrollBar().GetValue();
+						offset *= this.rowHeight - 1;
+						this.topRow = (JNSQ)this.rows[base.GetVerticalScrollBar().GetValue()];
+						if (this.attachedControl != null)
 						{
 							// aba is hidden while it lies below the client area or above the
 							// header bottom h().
-							if (this.aba.Top + offset > base.ClientRectangle.Bottom || this.aba.Top + offset < base.h())
+							if (this.attachedControl.Top + offset > base.ClientRectangle.Bottom || this.attachedControl.Top + offset < base.GetHeaderHeight())
 							{
-								this.aba.Visible = false;
-								this.aba.Top += offset;
+								this.attachedControl.Visible = false;
+								this.attachedControl.Top += offset;
 							}
 							else
 							{
-								this.aba.Top += offset;
-								this.aba.Visible = true;
+								this.attachedControl.Top += offset;
+								this.attachedControl.Visible = true;
 							}
 						}
-						if (this.zz != null)
+						if (this.visibleItems != null)
 						{
-							foreach (TimeLineItem item in this.zz)
+							foreach (TimeLineItem item in this.visibleItems)
 							{
 								// Cached item rectangles are shifted in place, so GetItemAt stays
 								// correct without a relayout.
-								item.agq.Y += (float)offset;
+								item.bounds.Y += (float)offset;
 							}
 						}
 						base.Invalidate();
@@ -190,17 +190,17 @@ namespace Janus.Windows.TimeLine
 						case 7:
 							// At either end of its range, the horizontal bar is pushed one page
 							// d() back inside the range so it can keep scrolling.
-							if (base.l().h() == base.l().e())
+							if (base.GetHorizontalScrollBar().GetValue() == base.GetHorizontalScrollBar().GetMinimum())
 							{
-								base.l().vv = base.l().e() + base.l().d();
-								base.l().o();
+								base.GetHorizontalScrollBar().value = base.GetHorizontalScrollBar().GetMinimum() + base.GetHorizontalScrollBar().GetLargeChange();
+								base.GetHorizontalScrollBar().ApplyValue();
 							}
-							if (base.l().h() == base.l().n())
+							if (base.GetHorizontalScrollBar().GetValue() == base.GetHorizontalScrollBar().GetLastValue())
 							{
-								base.l().vv = base.l().n() - base.l().d();
-								base.l().o();
+								base.GetHorizontalScrollBar().value = base.GetHorizontalScrollBar().GetLastValue() - base.GetHorizontalScrollBar().GetLargeChange();
+								base.GetHorizontalScrollBar().ApplyValue();
 							}
-							this.he = base.l().h();
+							this.lastHorizontalValue = base.GetHorizontalScrollBar().GetValue();
 							break;
 						}
 					}
@@ -215,13 +215,13 @@ namespace Janus.Windows.TimeLine
 			TimeLineGroupRow timeLineGroupRow = null;
 			// zk is scanned from the end, stopping at a group row whose a().RowGroup.Nodes.a() is null;
 			// otherwise the last one kept is the group row nearest the start of zk.
-			int index = this.zk.Count - 1;
+			int index = this.selectedItems.Count - 1;
 			while (index >= 0)
 			{
-				if (this.zk[index].GroupRow != null)
+				if (this.selectedItems[index].GroupRow != null)
 				{
-					timeLineGroupRow = this.zk[index].GroupRow;
-					if (timeLineGroupRow.a().RowGroup.Nodes.a() == null)
+					timeLineGroupRow = this.selectedItems[index].GroupRow;
+					if (timeLineGroupRow.GetRow().RowGroup.Nodes.GetFirstGroupNode() == null)
 					{
 						break;
 					}
@@ -233,19 +233,19 @@ namespace Janus.Windows.TimeLine
 			JNSY found = null;
 			if (timeLineGroupRow == null)
 			{
-				groupNode = this.yp;
-				nodes = this.yw;
+				groupNode = this.rootNode;
+				nodes = this.itemNodes;
 			}
 			else
 			{
-				if (timeLineGroupRow.a().RowGroup.Nodes.a() == null)
+				if (timeLineGroupRow.GetRow().RowGroup.Nodes.GetFirstGroupNode() == null)
 				{
-					nodes = timeLineGroupRow.a().RowGroup.Nodes;
+					nodes = timeLineGroupRow.GetRow().RowGroup.Nodes;
 				}
 				else
 				{
-					groupNode = timeLineGroupRow.a().RowGroup;
-					nodes = this.yw;
+					groupNode = timeLineGroupRow.GetRow().RowGroup;
+					nodes = this.itemNodes;
 				}
 			}
 			if (nodes == null)
@@ -259,7 +259,7 @@ namespace Janus.Windows.TimeLine
 				{
 					// Nodes outside groupNode are skipped, and after a match the first such node
 					// ends the search.
-					if (node.a(groupNode))
+					if (node.IsDescendantOf(groupNode))
 					{
 						flag = true;
 					}
@@ -278,9 +278,9 @@ namespace Janus.Windows.TimeLine
 					// qualifying node in list order wins.
 					break;
 				}
-				if (flag && this.aag <= node.a().StartTime)
+				if (flag && this.lastDate <= node.GetItem().StartTime)
 				{
-					if (found == null || found.a().StartTime > node.a().StartTime)
+					if (found == null || found.GetItem().StartTime > node.GetItem().StartTime)
 					{
 						found = node;
 					}
@@ -288,7 +288,7 @@ namespace Janus.Windows.TimeLine
 			}
 			if (found != null)
 			{
-				this.EnsureVisible(found.a());
+				this.EnsureVisible(found.GetItem());
 			}
 		}
 		private void SelectPreviousItem(JNSQ row, DateTime startTime, int itemIndex, int rowIndex)
@@ -298,19 +298,19 @@ namespace Janus.Windows.TimeLine
 			JNSY found = null;
 			if (row != null)
 			{
-				if (row.RowGroup.Nodes.a() == null)
+				if (row.RowGroup.Nodes.GetFirstGroupNode() == null)
 				{
 					nodes = row.RowGroup.Nodes;
 				}
 				else
 				{
 					groupNode = row.RowGroup;
-					nodes = this.yw;
+					nodes = this.itemNodes;
 				}
 			}
 			else
 			{
-				nodes = this.yw;
+				nodes = this.itemNodes;
 			}
 			if (nodes == null)
 			{
@@ -319,10 +319,10 @@ namespace Janus.Windows.TimeLine
 			for (int i = nodes.Count - 1; i >= 0; i--)
 			{
 				bool flag = true;
-				JNSY node = nodes.c(i);
+				JNSY node = nodes.GetNode(i);
 				if (groupNode != null)
 				{
-					if (node.a(groupNode))
+					if (node.IsDescendantOf(groupNode))
 					{
 						flag = true;
 					}
@@ -341,10 +341,10 @@ namespace Janus.Windows.TimeLine
 				}
 				if (flag)
 				{
-					TimeLineItem candidate = node.a();
+					TimeLineItem candidate = node.GetItem();
 					// A candidate with the same StartTime counts only if its afy differs and its
 					// row c() is lower, so the current item is never picked again.
-					if (startTime >= candidate.StartTime && (startTime != candidate.StartTime || (candidate.afy != itemIndex && candidate.c() < rowIndex)) && (found == null || found.a().StartTime < candidate.StartTime))
+					if (startTime >= candidate.StartTime && (startTime != candidate.StartTime || (candidate.index != itemIndex && candidate.GetLane() < rowIndex)) && (found == null || found.GetItem().StartTime < candidate.StartTime))
 					{
 						found = node;
 					}
@@ -352,21 +352,21 @@ namespace Janus.Windows.TimeLine
 			}
 			if (found != null)
 			{
-				this.abc = found.a();
-				this.q(this.abc);
+				this.currentItem = found.GetItem();
+				this.SelectItem(this.currentItem);
 				this.EnsureNodeVisible(found);
 				this.Update();
-				this.abb = this.GetRowAt((int)this.abc.agq.Location.X, (int)this.abc.agq.Location.Y);
+				this.selectedRow = this.GetRowAt((int)this.currentItem.bounds.Location.X, (int)this.currentItem.bounds.Location.Y);
 				return;
 			}
 			// With nothing earlier, the item selection is cleared and the row from f() is selected
 			// instead.
-			this.abc = null;
-			this.abb = this.f();
-			if (this.abb != null)
+			this.currentItem = null;
+			this.selectedRow = this.GetRowToSelect();
+			if (this.selectedRow != null)
 			{
-				this.b(this.abb);
-				this.EnsureNodeVisible(this.abb.RowGroup);
+				this.SelectRow(this.selectedRow);
+				this.EnsureNodeVisible(this.selectedRow.RowGroup);
 			}
 		}
 		private void SelectNextItem(JNSQ row, DateTime startTime, int itemIndex, int rowIndex)
@@ -376,20 +376,20 @@ namespace Janus.Windows.TimeLine
 			JNSY found = null;
 			if (row != null)
 			{
-				if (row.RowGroup.Nodes.a() == null)
+				if (row.RowGroup.Nodes.GetFirstGroupNode() == null)
 				{
 					nodes = row.RowGroup.Nodes;
 				}
 				else
 				{
 					groupNode = row.RowGroup;
-					nodes = this.yw;
+					nodes = this.itemNodes;
 				}
 			}
 			else
 			{
-				groupNode = this.yp;
-				nodes = this.yw;
+				groupNode = this.rootNode;
+				nodes = this.itemNodes;
 			}
 			if (nodes == null)
 			{
@@ -400,7 +400,7 @@ namespace Janus.Windows.TimeLine
 				bool flag = true;
 				if (groupNode != null)
 				{
-					if (node.a(groupNode))
+					if (node.IsDescendantOf(groupNode))
 					{
 						flag = true;
 					}
@@ -419,9 +419,9 @@ namespace Janus.Windows.TimeLine
 				}
 				if (flag)
 				{
-					TimeLineItem candidate = node.a();
+					TimeLineItem candidate = node.GetItem();
 					// Same-time candidates must sit on a higher row c() than rowIndex.
-					if (startTime <= candidate.StartTime && (startTime != candidate.StartTime || (candidate.afy != itemIndex && candidate.c() > rowIndex)) && (found == null || found.a().StartTime > candidate.StartTime))
+					if (startTime <= candidate.StartTime && (startTime != candidate.StartTime || (candidate.index != itemIndex && candidate.GetLane() > rowIndex)) && (found == null || found.GetItem().StartTime > candidate.StartTime))
 					{
 						found = node;
 					}
@@ -429,11 +429,11 @@ namespace Janus.Windows.TimeLine
 			}
 			if (found != null)
 			{
-				this.abc = found.a();
-				this.q(this.abc);
-				this.EnsureVisible(this.abc);
+				this.currentItem = found.GetItem();
+				this.SelectItem(this.currentItem);
+				this.EnsureVisible(this.currentItem);
 				this.Update();
-				this.abb = this.GetRowAt((int)this.abc.agq.Location.X, (int)this.abc.agq.Location.Y);
+				this.selectedRow = this.GetRowAt((int)this.currentItem.bounds.Location.X, (int)this.currentItem.bounds.Location.Y);
 				return;
 			}
 			// When itemIndex is -1 and nothing lies ahead, the search falls back to looking
@@ -443,29 +443,29 @@ namespace Janus.Windows.TimeLine
 				this.SelectPreviousItem(row, startTime, itemIndex, rowIndex);
 				return;
 			}
-			this.abc = null;
-			this.abb = this.f();
-			if (this.abb != null)
+			this.currentItem = null;
+			this.selectedRow = this.GetRowToSelect();
+			if (this.selectedRow != null)
 			{
-				this.b(this.abb);
-				this.EnsureNodeVisible(this.abb.RowGroup);
+				this.SelectRow(this.selectedRow);
+				this.EnsureNodeVisible(this.selectedRow.RowGroup);
 			}
 		}
 		public void EnsureVisible(TimeLineItem item)
 		{
-			this.P();
+			this.ApplyPendingChanges();
 			if (item == null)
 			{
 				return;
 			}
 			// A missing yp is built on demand, and aaj is cleared so OnPaint does not build it
 			// again.
-			if (this.yp == null)
+			if (this.rootNode == null)
 			{
-				this.n();
-				this.aaj = false;
+				this.BuildTree();
+				this.treeChanged = false;
 			}
-			JNSY node = this.FindNode(this.yp.Nodes, item);
+			JNSY node = this.FindNode(this.rootNode.Nodes, item);
 			if (node != null)
 			{
 				this.EnsureNodeVisible(node);
@@ -486,7 +486,7 @@ namespace Janus.Windows.TimeLine
 				}
 				else
 				{
-					if (node.a() == item)
+					if (node.GetItem() == item)
 					{
 						return node;
 					}
@@ -496,7 +496,7 @@ namespace Janus.Windows.TimeLine
 		}
 		private void EnsureNodeVisible(JNSY node)
 		{
-			if (node.a() == null)
+			if (node.GetItem() == null)
 			{
 				return;
 			}
@@ -513,32 +513,32 @@ namespace Janus.Windows.TimeLine
 			}
 			if (expanded)
 			{
-				this.p();
-				this.D();
+				this.BuildRows();
+				this.UpdateVerticalScrollBar();
 				base.Invalidate();
 			}
-			int rowIndex = node.a().b() + node.a().c();
+			int rowIndex = node.GetItem().GetFirstLaneRow() + node.GetItem().GetLane();
 			// A row below the page becomes its last visible row; with h() = 10, d() = 5 and
 			// rowIndex = 17, the value becomes 13.
-			if (base.m().h() + base.m().d() < rowIndex + 1)
+			if (base.GetVerticalScrollBar().GetValue() + base.GetVerticalScrollBar().GetLargeChange() < rowIndex + 1)
 			{
-				base.m().e(rowIndex + 1 - base.m().d());
+				base.GetVerticalScrollBar().ScrollTo(rowIndex + 1 - base.GetVerticalScrollBar().GetLargeChange());
 			}
 			else
 			{
-				if (base.m().h() > rowIndex)
+				if (base.GetVerticalScrollBar().GetValue() > rowIndex)
 				{
-					base.m().e(rowIndex);
+					base.GetVerticalScrollBar().ScrollTo(rowIndex);
 				}
 			}
 			int indentMinutes = 0;
-			if (node.a().a() > 0)
+			if (node.GetItem().GetGroupIndex() > 0)
 			{
 				// The indent width abs * level is turned into minutes on the scale, plus 1. For
 				// example, abs = 20, level 2, wy = 40 and aak = 60 give 61 minutes.
-				indentMinutes = (int)((float)(this.abs * node.a().a()) / (float)this.wy * this.aak) + 1;
+				indentMinutes = (int)((float)(this.groupIndent * node.GetItem().GetGroupIndex()) / (float)this.cellWidth * this.cellMinutes) + 1;
 			}
-			DateTime startTime = node.a().StartTime;
+			DateTime startTime = node.GetItem().StartTime;
 			// Subtracting minutes from DateTime.MinValue would throw, so that case uses zx
 			// instead.
 			if (startTime > DateTime.MinValue)
@@ -547,20 +547,20 @@ namespace Janus.Windows.TimeLine
 			}
 			else
 			{
-				this.FirstDate = this.zx;
+				this.FirstDate = this.scaleOrigin;
 			}
-			this.o(node.a());
+			this.LayoutItem(node.GetItem());
 		}
 		protected internal override void OnScrollFindPrevious(EventArgs e)
 		{
 			TimeLineGroupRow timeLineGroupRow = null;
-			int index = this.zk.Count - 1;
+			int index = this.selectedItems.Count - 1;
 			while (index >= 0)
 			{
-				if (this.zk[index].GroupRow != null)
+				if (this.selectedItems[index].GroupRow != null)
 				{
-					timeLineGroupRow = this.zk[index].GroupRow;
-					if (timeLineGroupRow.a().RowGroup.Nodes.a() == null)
+					timeLineGroupRow = this.selectedItems[index].GroupRow;
+					if (timeLineGroupRow.GetRow().RowGroup.Nodes.GetFirstGroupNode() == null)
 					{
 						break;
 					}
@@ -572,19 +572,19 @@ namespace Janus.Windows.TimeLine
 			JNSY found = null;
 			if (timeLineGroupRow != null)
 			{
-				if (timeLineGroupRow.a().RowGroup.Nodes.a() == null)
+				if (timeLineGroupRow.GetRow().RowGroup.Nodes.GetFirstGroupNode() == null)
 				{
-					nodes = timeLineGroupRow.a().RowGroup.Nodes;
+					nodes = timeLineGroupRow.GetRow().RowGroup.Nodes;
 				}
 				else
 				{
-					groupNode = timeLineGroupRow.a().RowGroup;
-					nodes = this.yw;
+					groupNode = timeLineGroupRow.GetRow().RowGroup;
+					nodes = this.itemNodes;
 				}
 			}
 			else
 			{
-				nodes = this.yw;
+				nodes = this.itemNodes;
 			}
 			if (nodes == null)
 			{
@@ -593,10 +593,10 @@ namespace Janus.Windows.TimeLine
 			for (int i = nodes.Count - 1; i >= 0; i--)
 			{
 				bool flag = true;
-				JNSY node = nodes.c(i);
+				JNSY node = nodes.GetNode(i);
 				if (groupNode != null)
 				{
-					if (node.a(groupNode))
+					if (node.IsDescendantOf(groupNode))
 					{
 						flag = true;
 					}
@@ -615,9 +615,9 @@ namespace Janus.Windows.TimeLine
 				}
 				// Only items starting before FirstDate wx qualify; the list is walked backward to
 				// find the latest of them.
-				if (flag && this.wx > node.a().StartTime)
+				if (flag && this.firstDate > node.GetItem().StartTime)
 				{
-					if (found == null || found.a().StartTime < node.a().StartTime)
+					if (found == null || found.GetItem().StartTime < node.GetItem().StartTime)
 					{
 						found = node;
 					}
@@ -636,65 +636,65 @@ namespace Janus.Windows.TimeLine
 			{
 			case ScrollEventType.SmallDecrement:
 				steps = -1;
-				interval = this.wy;
+				interval = this.cellWidth;
 				break;
 			case ScrollEventType.SmallIncrement:
 				steps = 1;
-				interval = this.wy;
+				interval = this.cellWidth;
 				break;
 			case ScrollEventType.LargeDecrement:
 				// Integer division: a page d() smaller than f() gives a page step of 0.
-				steps = -base.l().d() / base.l().f();
-				interval = this.wy;
+				steps = -base.GetHorizontalScrollBar().GetLargeChange() / base.GetHorizontalScrollBar().GetSmallChange();
+				interval = this.cellWidth;
 				break;
 			case ScrollEventType.LargeIncrement:
-				steps = base.l().d() / base.l().f();
-				interval = this.wy;
+				steps = base.GetHorizontalScrollBar().GetLargeChange() / base.GetHorizontalScrollBar().GetSmallChange();
+				interval = this.cellWidth;
 				break;
 			case ScrollEventType.ThumbPosition:
-				interval = this.wy;
+				interval = this.cellWidth;
 				break;
 			case ScrollEventType.EndScroll:
-				interval = this.wy;
+				interval = this.cellWidth;
 				break;
 			case ScrollEventType.ThumbTrack:
-				steps = base.l().h() - this.he;
+				steps = base.GetHorizontalScrollBar().GetValue() - this.lastHorizontalValue;
 				// ThumbTrack uses a fixed interval of 8 per bar unit; with wy = 16 and aak = 60,
 				// one unit moves 30 minutes.
 				interval = 8;
 				break;
 			}
-			if (this.xm == TimeLineInterval.Year)
+			if (this.interval == TimeLineInterval.Year)
 			{
 				if (eventType == ScrollEventType.ThumbTrack)
 				{
-					interval = this.wy;
+					interval = this.cellWidth;
 				}
 				else
 				{
 					// In Year mode, button and page steps are scaled by the days in wx's month, so
 					// in January a small step moves 31 * aak minutes.
-					interval *= DateTimeFormatInfo.CurrentInfo.Calendar.GetDaysInMonth(this.wx.Year, this.wx.Month);
+					interval *= DateTimeFormatInfo.CurrentInfo.Calendar.GetDaysInMonth(this.firstDate.Year, this.firstDate.Month);
 				}
 			}
-			float minutes = (float)steps * ((float)interval / (float)this.wy * this.aak);
-			this.he = base.l().h();
-			this.FirstDate = this.wx.AddMinutes((double)minutes);
+			float minutes = (float)steps * ((float)interval / (float)this.cellWidth * this.cellMinutes);
+			this.lastHorizontalValue = base.GetHorizontalScrollBar().GetValue();
+			this.FirstDate = this.firstDate.AddMinutes((double)minutes);
 		}
 		internal bool UseThemes
 		{
 			get
 			{
-				return this.aal;
+				return this.useThemes;
 			}
 			set
 			{
-				if (this.aal != value)
+				if (this.useThemes != value)
 				{
-					this.aal = value;
+					this.useThemes = value;
 					base.Invalidate();
 					// base.i() runs only when the themes setting actually changes.
-					base.i();
+					base.InvalidateChildControls();
 				}
 			}
 		}
@@ -703,22 +703,22 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.aam;
+				return this.upperScaleFont;
 			}
 			set
 			{
-				if (this.aam != value)
+				if (this.upperScaleFont != value)
 				{
-					this.aam = value;
+					this.upperScaleFont = value;
 					Graphics graphics = base.CreateGraphics();
-					this.aar = (int)graphics.MeasureString(global::b.a("z"), this.aam, 0).Width;
+					this.upperScaleTextMargin = (int)graphics.MeasureString(global::b.a("z"), this.upperScaleFont, 0).Width;
 					// The upper header height is the font height plus 14; together with aao, it
 					// sets the total header height passed to base.a.
-					this.aan = (int)this.aam.GetHeight(graphics) + 14;
+					this.upperScaleHeight = (int)this.upperScaleFont.GetHeight(graphics) + 14;
 					graphics.Dispose();
 					graphics = null;
-					base.a(this.aan + this.aao);
-					this.H();
+					base.SetHeaderHeight(this.upperScaleHeight + this.lowerScaleHeight);
+					this.UpdateScale();
 				}
 			}
 		}
@@ -726,7 +726,7 @@ namespace Janus.Windows.TimeLine
 		{
 			// Serialization is skipped only when the font equals the default that
 			// ResetLowerScaleFont assigns.
-			return !this.aap.Equals(new Font(global::b.a("\u000e;257;"), 8f));
+			return !this.lowerScaleFont.Equals(new Font(global::b.a("\u000e;257;"), 8f));
 		}
 		public void ResetLowerScaleFont()
 		{
@@ -734,7 +734,7 @@ namespace Janus.Windows.TimeLine
 		}
 		public bool ShouldSerializeUpperScaleFont()
 		{
-			return !this.aam.Equals(new Font(global::b.a("\u000e;257;"), 18f));
+			return !this.upperScaleFont.Equals(new Font(global::b.a("\u000e;257;"), 18f));
 		}
 		public void ResetUpperScaleFont()
 		{
@@ -745,27 +745,27 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.aap;
+				return this.lowerScaleFont;
 			}
 			set
 			{
-				if (this.aap != value)
+				if (this.lowerScaleFont != value)
 				{
 					// A null LowerScaleFont is rejected before anything is measured.
 					if (value == null)
 					{
 						throw new ArgumentNullException();
 					}
-					this.aap = value;
+					this.lowerScaleFont = value;
 					Graphics graphics = base.CreateGraphics();
-					this.a(graphics);
+					this.MeasureLowerScaleFont(graphics);
 					// The lower header pads the font height by 20 rather than 14.
-					this.aao = (int)this.aap.GetHeight(graphics) + 20;
-					this.aaq = (int)graphics.MeasureString(global::b.a("\r"), this.aap, 0).Width;
+					this.lowerScaleHeight = (int)this.lowerScaleFont.GetHeight(graphics) + 20;
+					this.lowerScaleTextMargin = (int)graphics.MeasureString(global::b.a("\r"), this.lowerScaleFont, 0).Width;
 					graphics.Dispose();
 					graphics = null;
-					base.a(this.aan + this.aao);
-					this.H();
+					base.SetHeaderHeight(this.upperScaleHeight + this.lowerScaleHeight);
+					this.UpdateScale();
 				}
 			}
 		}
@@ -782,11 +782,11 @@ namespace Janus.Windows.TimeLine
 			// new Pen is created on every call.
 			if (this.IsVisualStyles(ThemedArea.Border))
 			{
-				if (this.aas == null)
+				if (this.themeRenderer == null)
 				{
-					this.aas = new JNSU(this.xc.Images[0], this.xc.Images[1], SystemColors.ControlText);
+					this.themeRenderer = new JNSU(this.rendererImages.Images[0], this.rendererImages.Images[1], SystemColors.ControlText);
 				}
-				return this.aas.GetPen();
+				return this.themeRenderer.GetPen();
 			}
 			return new Pen(SystemColors.ControlDarkDark);
 		}
@@ -794,12 +794,12 @@ namespace Janus.Windows.TimeLine
 		{
 			try
 			{
-				if (this.ThemedAreas != ThemedTimeLineAreas.None && JNSV.a())
+				if (this.ThemedAreas != ThemedTimeLineAreas.None && JNSV.IsEnabled())
 				{
 					this.UseThemes = true;
-					if (this.aas == null)
+					if (this.themeRenderer == null)
 					{
-						this.aas = new JNSU(this.xc.Images[0], this.xc.Images[1], SystemColors.ControlText);
+						this.themeRenderer = new JNSU(this.rendererImages.Images[0], this.rendererImages.Images[1], SystemColors.ControlText);
 					}
 				}
 				else
@@ -808,54 +808,54 @@ namespace Janus.Windows.TimeLine
 				}
 				// Pending rebuilds flagged by aaj, aai, yr and aah are applied before anything is
 				// drawn.
-				if (this.aaj)
+				if (this.treeChanged)
 				{
-					this.n();
-					this.aaj = false;
+					this.BuildTree();
+					this.treeChanged = false;
 				}
-				if (this.aai)
+				if (this.rowsChanged)
 				{
-					this.F();
+					this.RebuildRows();
 				}
-				if (this.yr)
+				if (this.itemBoundsChanged)
 				{
-					this.o();
-					this.yr = false;
+					this.LayoutItems();
+					this.itemBoundsChanged = false;
 				}
-				if (this.aah)
+				if (this.scaleFontsChanged)
 				{
-					this.b(e.Graphics);
+					this.MeasureScaleFonts(e.Graphics);
 				}
-				this.a(e.Graphics, base.ClientRectangle, this.BackgroundImage, e.ClipRectangle);
+				this.DrawBackground(e.Graphics, base.ClientRectangle, this.BackgroundImage, e.ClipRectangle);
 				StringFormat stringFormat = new StringFormat();
 				stringFormat.FormatFlags |= StringFormatFlags.NoWrap;
 				stringFormat.FormatFlags |= StringFormatFlags.FitBlackBox;
 				stringFormat.LineAlignment = StringAlignment.Center;
 				stringFormat.Trimming = StringTrimming.EllipsisCharacter;
 				Rectangle rectangle = base.ClientRectangle;
-				rectangle.Height = base.h() + 1;
-				this.a(e.Graphics, e.ClipRectangle, stringFormat);
+				rectangle.Height = base.GetHeaderHeight() + 1;
+				this.DrawRows(e.Graphics, e.ClipRectangle, stringFormat);
 				Region clip = e.Graphics.Clip;
 				// The first clip covers only the header strip, h() + 1 pixels high.
 				Region clip2 = new Region(new Rectangle(rectangle.Left, rectangle.Top, rectangle.Width, rectangle.Height + 1));
 				e.Graphics.Clip = clip2;
-				this.a(e.Graphics, e.ClipRectangle);
 				this.DrawUpperHeader(e.Graphics, e.ClipRectangle);
+				this.DrawLowerHeader(e.Graphics, e.ClipRectangle);
 				clip2.Dispose();
 				clip2 = null;
 				// Items are clipped to the right of the group indent; with three xr entries and
 				// abs = 20, they start 41 pixels from the left.
-				int left = (this.xr.Count - 1) * this.abs + rectangle.Left + 1;
-				clip2 = new Region(new Rectangle(left, base.h() + rectangle.Top + 1, base.ClientRectangle.Width - left, base.ClientRectangle.Height - base.h()));
+				int left = (this.groups.Count - 1) * this.groupIndent + rectangle.Left + 1;
+				clip2 = new Region(new Rectangle(left, base.GetHeaderHeight() + rectangle.Top + 1, base.ClientRectangle.Width - left, base.ClientRectangle.Height - base.GetHeaderHeight()));
 				e.Graphics.Clip = clip2;
-				this.a(e.Graphics, stringFormat, e.ClipRectangle);
+				this.DrawItems(e.Graphics, stringFormat, e.ClipRectangle);
 				clip2.Dispose();
 				clip2 = null;
 				// The caller's clip is restored before the border and base painting.
 				e.Graphics.Clip = clip;
 				stringFormat.Dispose();
 				stringFormat = null;
-				base.a(e.Graphics, this.aas);
+				base.DrawBorder(e.Graphics, this.themeRenderer);
 				// aas is disposed after every paint and recreated on the next one.
 				this.ReleasePaintResources();
 			}
@@ -867,27 +867,27 @@ namespace Janus.Windows.TimeLine
 		}
 		private void ReleasePaintResources()
 		{
-			if (this.aas != null)
+			if (this.themeRenderer != null)
 			{
-				this.aas.Dispose();
-				this.aas = null;
+				this.themeRenderer.Dispose();
+				this.themeRenderer = null;
 			}
-			this.hq.m();
+			this.paintResources.DisposeAll();
 		}
 		protected override void OnClientResize()
 		{
 			base.OnClientResize();
-			this.H();
+			this.UpdateScale();
 		}
 		public TimeLineGroupRow[] GetGroupRows()
 		{
 			ArrayList arrayList = new ArrayList();
 			// Without grouping the result is an empty array, and group nodes that give no row are
 			// skipped.
-			if (this.xr.Count > 0)
+			if (this.groups.Count > 0)
 			{
 				TimeLineGroupRow timeLineGroupRow = null;
-				foreach (JNSY node in this.yp.Nodes)
+				foreach (JNSY node in this.rootNode.Nodes)
 				{
 					if (node.RowType == RowType.Group)
 					{
@@ -925,14 +925,14 @@ namespace Janus.Windows.TimeLine
 				{
 					if (row.RowType == RowType.Group)
 					{
-						return this.GetRow(row.RowGroup.Value, row.c());
+						return this.GetRow(row.RowGroup.Value, row.GetGroupIndex());
 					}
 					// From a non-group row, parents are walked up to the nearest group row.
 					for (row = row.Parent; row != null; row = row.Parent)
 					{
 						if (row.RowType == RowType.Group)
 						{
-							return this.GetRow(row.RowGroup.Value, row.c());
+							return this.GetRow(row.RowGroup.Value, row.GetGroupIndex());
 						}
 					}
 				}
@@ -949,10 +949,10 @@ namespace Janus.Windows.TimeLine
 		}
 		private JNSQ GetRowAt(int x, int y)
 		{
-			if (this.yv != null)
+			if (this.rows != null)
 			{
 				// The first row in yv that contains the point wins.
-				foreach (JNSQ row in this.yv)
+				foreach (JNSQ row in this.rows)
 				{
 					if (row.CaptionBounds.Contains(x, y))
 					{
@@ -964,7 +964,7 @@ namespace Janus.Windows.TimeLine
 		}
 		private JNSQ GetGroupRowOfNode(JNSY node)
 		{
-			foreach (JNSQ row in this.yv)
+			foreach (JNSQ row in this.rows)
 			{
 				if (row.RowType == RowType.Group && row.RowGroup == node)
 				{
@@ -991,11 +991,11 @@ namespace Janus.Windows.TimeLine
 			}
 			// Headers are tested before items, items before rows, and GroupIndent is returned for
 			// any other point inside the client area.
-			if (this.acg.Contains((float)x, (float)y))
+			if (this.upperScaleBounds.Contains((float)x, (float)y))
 			{
 				return TimeLineArea.UpperHeader;
 			}
-			if (this.ach.Contains(x, y))
+			if (this.lowerScaleBounds.Contains(x, y))
 			{
 				return TimeLineArea.LowerHeader;
 			}
@@ -1004,9 +1004,9 @@ namespace Janus.Windows.TimeLine
 			{
 				return TimeLineArea.TimeLineItem;
 			}
-			if (this.yv != null)
+			if (this.rows != null)
 			{
-				foreach (JNSQ row in this.yv)
+				foreach (JNSQ row in this.rows)
 				{
 					if (row.CaptionBounds.Contains(x, y))
 					{
@@ -1031,7 +1031,7 @@ namespace Janus.Windows.TimeLine
 		{
 			DateTime dateTime = DateTime.MaxValue;
 			TimeLineItem firstItem = null;
-			foreach (TimeLineItem candidate in this.zi)
+			foreach (TimeLineItem candidate in this.items)
 			{
 				// Strict < keeps the first of equal start times, and an item starting at
 				// DateTime.MaxValue is never chosen. With zi empty, focus still moves but
@@ -1042,7 +1042,7 @@ namespace Janus.Windows.TimeLine
 					firstItem = candidate;
 				}
 			}
-			this.a(FocusZone.Items);
+			this.SetFocusZone(FocusZone.Items);
 			if (firstItem != null)
 			{
 				this.CurrentItem = firstItem;
@@ -1052,7 +1052,7 @@ namespace Janus.Windows.TimeLine
 		{
 			DateTime dateTime = DateTime.MinValue;
 			TimeLineItem lastItem = null;
-			foreach (TimeLineItem candidate in this.zi)
+			foreach (TimeLineItem candidate in this.items)
 			{
 				// Strict > means an item starting at DateTime.MinValue is never chosen.
 				if (candidate.StartTime > dateTime)
@@ -1061,7 +1061,7 @@ namespace Janus.Windows.TimeLine
 					lastItem = candidate;
 				}
 			}
-			this.a(FocusZone.Items);
+			this.SetFocusZone(FocusZone.Items);
 			if (lastItem != null)
 			{
 				this.CurrentItem = lastItem;
@@ -1082,20 +1082,20 @@ namespace Janus.Windows.TimeLine
 			}
 			DateTime startTime = item.StartTime;
 			DateTime dateTime = DateTime.MinValue;
-			int rowIndex = item.c();
+			int rowIndex = item.GetLane();
 			TimeLineItem previousItem = null;
-			foreach (TimeLineItem candidate in this.zi)
+			foreach (TimeLineItem candidate in this.items)
 			{
 				DateTime candidateStart = candidate.StartTime;
 				// Using >= means later entries in zi win ties at the same StartTime; an item with
 				// the same time as item counts only on a lower row c().
-				if (candidateStart <= startTime && candidateStart >= dateTime && (candidateStart != startTime || (!item.Equals(candidate) && candidate.c() < rowIndex)))
+				if (candidateStart <= startTime && candidateStart >= dateTime && (candidateStart != startTime || (!item.Equals(candidate) && candidate.GetLane() < rowIndex)))
 				{
 					dateTime = candidateStart;
 					previousItem = candidate;
 				}
 			}
-			this.a(FocusZone.Items);
+			this.SetFocusZone(FocusZone.Items);
 			if (previousItem != null)
 			{
 				this.CurrentItem = previousItem;
@@ -1107,33 +1107,33 @@ namespace Janus.Windows.TimeLine
 			{
 				throw new ArgumentNullException();
 			}
-			if (!sameGroup && this.xr.Count > 0)
+			if (!sameGroup && this.groups.Count > 0)
 			{
 				this.MovePrevious(item);
 				return;
 			}
-			if (this.xr.Count == 0)
+			if (this.groups.Count == 0)
 			{
 				// Without grouping the row is yv[item.c()]; otherwise it is the group row with c()
 				// equal to item.a() and b() one less than item.b().
-				this.SelectPreviousItem((JNSQ)this.yv[item.c()], item.StartTime, item.afy, item.c());
+				this.SelectPreviousItem((JNSQ)this.rows[item.GetLane()], item.StartTime, item.index, item.GetLane());
 			}
 			else
 			{
-				foreach (JNSQ row in this.yv)
+				foreach (JNSQ row in this.rows)
 				{
-					if (row.RowType == RowType.Group && row.c() == item.a() && row.b() == item.b() - 1)
+					if (row.RowType == RowType.Group && row.GetGroupIndex() == item.GetGroupIndex() && row.GetIndex() == item.GetFirstLaneRow() - 1)
 					{
-						this.SelectPreviousItem(row, item.StartTime, item.afy, item.c());
+						this.SelectPreviousItem(row, item.StartTime, item.index, item.GetLane());
 					}
 				}
 			}
-			this.a(FocusZone.Items);
+			this.SetFocusZone(FocusZone.Items);
 			// abc holds the result of SelectPreviousItem; null means no item was found.
-			if (this.abc != null)
+			if (this.currentItem != null)
 			{
-				this.EnsureVisible(this.abc);
-				this.q(this.abc);
+				this.EnsureVisible(this.currentItem);
+				this.SelectItem(this.currentItem);
 			}
 		}
 		public void MoveNext()
@@ -1152,16 +1152,16 @@ namespace Janus.Windows.TimeLine
 			DateTime startTime = item.StartTime;
 			DateTime dateTime = DateTime.MaxValue;
 			TimeLineItem nextItem = null;
-			foreach (TimeLineItem candidate in this.zi)
+			foreach (TimeLineItem candidate in this.items)
 			{
 				DateTime candidateStart = candidate.StartTime;
-				if (candidateStart >= startTime && candidateStart < dateTime && (candidateStart != startTime || (!item.Equals(candidate) && candidate.c() > item.c())))
+				if (candidateStart >= startTime && candidateStart < dateTime && (candidateStart != startTime || (!item.Equals(candidate) && candidate.GetLane() > item.GetLane())))
 				{
 					dateTime = candidateStart;
 					nextItem = candidate;
 				}
 			}
-			this.a(FocusZone.Items);
+			this.SetFocusZone(FocusZone.Items);
 			if (nextItem != null)
 			{
 				this.CurrentItem = nextItem;
@@ -1173,47 +1173,47 @@ namespace Janus.Windows.TimeLine
 			{
 				throw new ArgumentNullException();
 			}
-			if (!sameGroup && this.xr.Count > 0)
+			if (!sameGroup && this.groups.Count > 0)
 			{
 				this.MoveNext(item);
 				return;
 			}
-			if (this.xr.Count == 0)
+			if (this.groups.Count == 0)
 			{
-				this.SelectNextItem((JNSQ)this.yv[item.c()], item.StartTime, item.afy, item.c());
+				this.SelectNextItem((JNSQ)this.rows[item.GetLane()], item.StartTime, item.index, item.GetLane());
 			}
 			else
 			{
-				foreach (JNSQ row in this.yv)
+				foreach (JNSQ row in this.rows)
 				{
-					if (row.RowType == RowType.Group && row.c() == item.a() && row.b() == item.b() - 1)
+					if (row.RowType == RowType.Group && row.GetGroupIndex() == item.GetGroupIndex() && row.GetIndex() == item.GetFirstLaneRow() - 1)
 					{
-						this.SelectNextItem(row, item.StartTime, item.afy, item.c());
+						this.SelectNextItem(row, item.StartTime, item.index, item.GetLane());
 					}
 				}
 			}
-			this.a(FocusZone.Items);
-			if (this.abc != null)
+			this.SetFocusZone(FocusZone.Items);
+			if (this.currentItem != null)
 			{
-				this.EnsureVisible(this.abc);
-				this.q(this.abc);
+				this.EnsureVisible(this.currentItem);
+				this.SelectItem(this.currentItem);
 			}
 		}
 		public TimeLineItem GetNextItem(TimeLineItem item)
 		{
 			// Unlike a plain query, this also moves the selection, because SelectNextItem sets abc
 			// and calls q.
-			if (this.xr.Count == 0)
+			if (this.groups.Count == 0)
 			{
-				this.SelectNextItem((JNSQ)this.yv[item.c()], item.StartTime, item.afy, item.c());
-				return this.abc;
+				this.SelectNextItem((JNSQ)this.rows[item.GetLane()], item.StartTime, item.index, item.GetLane());
+				return this.currentItem;
 			}
-			foreach (JNSQ row in this.yv)
+			foreach (JNSQ row in this.rows)
 			{
-				if (row.RowType == RowType.Group && row.c() == item.a() && row.b() == item.b() - 1)
+				if (row.RowType == RowType.Group && row.GetGroupIndex() == item.GetGroupIndex() && row.GetIndex() == item.GetFirstLaneRow() - 1)
 				{
-					this.SelectNextItem(row, item.StartTime, item.afy, item.c());
-					return this.abc;
+					this.SelectNextItem(row, item.StartTime, item.index, item.GetLane());
+					return this.currentItem;
 				}
 			}
 			// Null when no group row matches item.
@@ -1221,30 +1221,30 @@ namespace Janus.Windows.TimeLine
 		}
 		public TimeLineItem GetPreviousItem(TimeLineItem item)
 		{
-			if (this.xr.Count == 0)
+			if (this.groups.Count == 0)
 			{
-				this.SelectPreviousItem((JNSQ)this.yv[item.c()], item.StartTime, item.afy, item.c());
-				return this.abc;
+				this.SelectPreviousItem((JNSQ)this.rows[item.GetLane()], item.StartTime, item.index, item.GetLane());
+				return this.currentItem;
 			}
-			foreach (JNSQ row in this.yv)
+			foreach (JNSQ row in this.rows)
 			{
-				if (row.RowType == RowType.Group && row.c() == item.a() && row.b() == item.b() - 1)
+				if (row.RowType == RowType.Group && row.GetGroupIndex() == item.GetGroupIndex() && row.GetIndex() == item.GetFirstLaneRow() - 1)
 				{
-					this.SelectPreviousItem(row, item.StartTime, item.afy, item.c());
-					return this.abc;
+					this.SelectPreviousItem(row, item.StartTime, item.index, item.GetLane());
+					return this.currentItem;
 				}
 			}
 			return null;
 		}
 		public TimeLineItem GetItemAt(int x, int y)
 		{
-			if (this.zz == null)
+			if (this.visibleItems == null)
 			{
 				return null;
 			}
-			foreach (TimeLineItem item in this.zz)
+			foreach (TimeLineItem item in this.visibleItems)
 			{
-				if (item.agq.Contains((float)x, (float)y))
+				if (item.bounds.Contains((float)x, (float)y))
 				{
 					return item;
 				}
@@ -1264,28 +1264,28 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.aat;
+				return this.hotGroupRow;
 			}
 			set
 			{
-				if (this.aat != value)
+				if (this.hotGroupRow != value)
 				{
-					if (this.aat != null)
+					if (this.hotGroupRow != null)
 					{
-						this.aat.b(false);
+						this.hotGroupRow.SetHot(false);
 						// Hot-state repaints happen only when group rows are themed.
 						if (this.IsVisualStyles(ThemedArea.GroupRows))
 						{
-							base.Invalidate(this.aat.IconBounds);
+							base.Invalidate(this.hotGroupRow.IconBounds);
 						}
 					}
-					this.aat = value;
-					if (this.aat != null)
+					this.hotGroupRow = value;
+					if (this.hotGroupRow != null)
 					{
-						this.aat.b(true);
+						this.hotGroupRow.SetHot(true);
 						if (this.IsVisualStyles(ThemedArea.GroupRows))
 						{
-							base.Invalidate(this.aat.IconBounds);
+							base.Invalidate(this.hotGroupRow.IconBounds);
 						}
 					}
 				}
@@ -1295,32 +1295,32 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.aaw;
+				return this.toolTipItem;
 			}
 			set
 			{
-				if (this.aaw != value)
+				if (this.toolTipItem != value)
 				{
 					// The previous item's tooltip resources are released before the new item is
 					// stored.
-					if (this.aaw != null)
+					if (this.toolTipItem != null)
 					{
-						if (this.aav != null)
+						if (this.toolTip != null)
 						{
-							this.aav.Dispose();
-							this.aav = null;
+							this.toolTip.Dispose();
+							this.toolTip = null;
 						}
-						if (this.aau != null)
+						if (this.toolTipResources != null)
 						{
-							this.aau.m();
-							this.aau = null;
+							this.toolTipResources.DisposeAll();
+							this.toolTipResources = null;
 						}
 					}
-					this.aaw = value;
+					this.toolTipItem = value;
 					// A tooltip is created only for an item whose ToolTipText is not empty.
-					if (this.aaw != null && this.aaw.ToolTipText.Length > 0)
+					if (this.toolTipItem != null && this.toolTipItem.ToolTipText.Length > 0)
 					{
-						this.n(this.aaw);
+						this.ShowToolTip(this.toolTipItem);
 					}
 				}
 			}
@@ -1330,15 +1330,15 @@ namespace Janus.Windows.TimeLine
 		{
 			get
 			{
-				return this.aax;
+				return this.timeFormat;
 			}
 			set
 			{
-				if (this.aax != value)
+				if (this.timeFormat != value)
 				{
-					this.aax = value;
+					this.timeFormat = value;
 					// Only the Day scale is repainted when the hour format changes.
-					if (this.xm == TimeLineInterval.Day)
+					if (this.interval == TimeLineInterval.Day)
 					{
 						this.Invalidate();
 					}

@@ -19,7 +19,7 @@ namespace Janus.Windows.TimeLine
 			this.value = value;
 		}
 
-		internal bool b(TimeLineItem item)
+		internal bool Matches(TimeLineItem item)
 		{
 			return object.Equals(item[this.field], this.value);
 		}

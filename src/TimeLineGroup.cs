@@ -211,7 +211,7 @@ namespace Janus.Windows.TimeLine
 			}
 		}
 
-		internal JNSQ a()
+		internal JNSQ GetRow()
 		{
 			return this.row;
 		}

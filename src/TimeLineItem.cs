@@ -18,8 +18,8 @@ namespace Janus.Windows.TimeLine
 		private Hashtable values = new Hashtable();
 		private TimeLineGroupRow groupRow;
 		internal TimeLineItemCollection collection;
-		internal int afy = -1;
-		internal RectangleF agq;
+		internal int index = -1;
+		internal RectangleF bounds;
 		internal int groupIndex;
 		internal int firstLaneRow;
 		internal int lane;
@@ -132,17 +132,17 @@ namespace Janus.Windows.TimeLine
 			}
 		}
 
-		internal int a()
+		internal int GetGroupIndex()
 		{
 			return this.groupIndex;
 		}
 
-		internal int b()
+		internal int GetFirstLaneRow()
 		{
 			return this.firstLaneRow;
 		}
 
-		internal int c()
+		internal int GetLane()
 		{
 			return this.lane;
 		}
@@ -196,7 +196,7 @@ namespace Janus.Windows.TimeLine
 		/// </summary>
 		public void Add(TimeLineItem item)
 		{
-			this.c(item);
+			this.AddWithoutNotify(item);
 			item.collection = this;
 			this.Notify(item, EditType.Add);
 		}
@@ -206,7 +206,7 @@ namespace Janus.Windows.TimeLine
 		/// </summary>
 		public void Remove(TimeLineItem item)
 		{
-			this.d(item);
+			this.RemoveWithoutNotify(item);
 			item.collection = null;
 			this.Notify(item, EditType.Remove);
 		}
@@ -236,12 +236,12 @@ namespace Janus.Windows.TimeLine
 			return this.items.GetEnumerator();
 		}
 
-		internal void c(TimeLineItem item)
+		internal void AddWithoutNotify(TimeLineItem item)
 		{
 			this.items.Add(item);
 		}
 
-		internal void d(TimeLineItem item)
+		internal void RemoveWithoutNotify(TimeLineItem item)
 		{
 			this.items.Remove(item);
 		}

@@ -124,7 +124,7 @@ namespace Janus.Windows.TimeLine.Internal
 	/// </summary>
 	internal class JNSV
 	{
-		internal static bool a()
+		internal static bool IsEnabled()
 		{
 			return Application.RenderWithVisualStyles;
 		}
@@ -153,7 +153,7 @@ namespace Janus.Windows.TimeLine.Internal
 			this.items.Add(item);
 		}
 
-		internal void m()
+		internal void DisposeAll()
 		{
 			foreach (IDisposable item in this.items)
 			{

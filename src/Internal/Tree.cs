@@ -37,7 +37,7 @@ namespace Janus.Windows.TimeLine.Internal
 			this.item = item;
 		}
 
-		internal TimeLineItem a()
+		internal TimeLineItem GetItem()
 		{
 			return this.item;
 		}
@@ -82,7 +82,7 @@ namespace Janus.Windows.TimeLine.Internal
 			}
 		}
 
-		internal bool a(JNSY node)
+		internal bool IsDescendantOf(JNSY node)
 		{
 			for (JNSY ancestor = this.parent; ancestor != null; ancestor = ancestor.parent)
 			{
@@ -100,12 +100,12 @@ namespace Janus.Windows.TimeLine.Internal
 	/// </summary>
 	internal class JNSZ : ArrayList
 	{
-		internal JNSY c(int index)
+		internal JNSY GetNode(int index)
 		{
 			return (JNSY)this[index];
 		}
 
-		internal JNSY a()
+		internal JNSY GetFirstGroupNode()
 		{
 			foreach (JNSY node in this)
 			{
@@ -182,17 +182,17 @@ namespace Janus.Windows.TimeLine.Internal
 
 		internal Rectangle IconBounds { get; set; }
 
-		internal int b()
+		internal int GetIndex()
 		{
 			return this.index;
 		}
 
-		internal int c()
+		internal int GetGroupIndex()
 		{
 			return this.rowGroup.Group == null ? 0 : this.rowGroup.Group.Index;
 		}
 
-		internal void b(bool hot)
+		internal void SetHot(bool hot)
 		{
 			this.hot = hot;
 		}
