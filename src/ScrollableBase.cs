@@ -11,8 +11,8 @@ namespace Janus.Windows.TimeLine
 	/// </summary>
 	public class ScrollableBase : Control
 	{
-		private JNSAM horizontalScrollBar;
-		private JNSAM verticalScrollBar;
+		private ScrollBarWrapper horizontalScrollBar;
+		private ScrollBarWrapper verticalScrollBar;
 		private Button findPreviousButton;
 		private Button findNextButton;
 		private int headerHeight;
@@ -26,8 +26,8 @@ namespace Janus.Windows.TimeLine
 		public ScrollableBase()
 		{
 			base.SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.Selectable, true);
-			this.horizontalScrollBar = new JNSAM(this, new HScrollBar(), true);
-			this.verticalScrollBar = new JNSAM(this, new VScrollBar(), false);
+			this.horizontalScrollBar = new ScrollBarWrapper(this, new HScrollBar(), true);
+			this.verticalScrollBar = new ScrollBarWrapper(this, new VScrollBar(), false);
 			this.findPreviousButton = this.CreateFindButton("<", delegate { this.OnScrollFindPrevious(EventArgs.Empty); });
 			this.findNextButton = this.CreateFindButton(">", delegate { this.OnScrollFindNext(EventArgs.Empty); });
 		}
@@ -63,12 +63,12 @@ namespace Janus.Windows.TimeLine
 			}
 		}
 
-		internal JNSAM GetHorizontalScrollBar()
+		internal ScrollBarWrapper GetHorizontalScrollBar()
 		{
 			return this.horizontalScrollBar;
 		}
 
-		internal JNSAM GetVerticalScrollBar()
+		internal ScrollBarWrapper GetVerticalScrollBar()
 		{
 			return this.verticalScrollBar;
 		}
@@ -91,7 +91,7 @@ namespace Janus.Windows.TimeLine
 			}
 		}
 
-		internal void DrawBorder(Graphics g, JNSU renderer)
+		internal void DrawBorder(Graphics g, ThemeRenderer renderer)
 		{
 			Rectangle border = base.ClientRectangle;
 			border.Width -= 1;
@@ -138,7 +138,7 @@ namespace Janus.Windows.TimeLine
 			}
 		}
 
-		internal void OnScrollBarMoved(JNSAM scrollBar, ScrollEventType type)
+		internal void OnScrollBarMoved(ScrollBarWrapper scrollBar, ScrollEventType type)
 		{
 			if (scrollBar == this.horizontalScrollBar)
 			{
@@ -193,14 +193,14 @@ namespace Janus.Windows.TimeLine.Internal
 	/// <summary>
 	/// A scroll bar of ScrollableBase: it keeps its own value and visibility and tells its owner when it moves.
 	/// </summary>
-	internal class JNSAM
+	internal class ScrollBarWrapper
 	{
 		private ScrollableBase owner;
 		private ScrollBar bar;
 		private bool visible;
 		internal int value;
 
-		internal JNSAM(ScrollableBase owner, ScrollBar bar, bool visible)
+		internal ScrollBarWrapper(ScrollableBase owner, ScrollBar bar, bool visible)
 		{
 			this.owner = owner;
 			this.bar = bar;

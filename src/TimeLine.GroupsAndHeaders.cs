@@ -17,7 +17,7 @@ namespace Janus.Windows.TimeLine
 	{
 		#region Columns drawing
 
-		private void DrawGroupIndent(System.Drawing.Graphics g, Janus.Windows.TimeLine.Internal.JNSQ item, int y, int groupIndex, bool drawColumnsSelected, Janus.Windows.TimeLine.TimeLineFormatStyle _lastFormatStyle)
+		private void DrawGroupIndent(System.Drawing.Graphics g, Janus.Windows.TimeLine.Internal.TimeLineRow item, int y, int groupIndex, bool drawColumnsSelected, Janus.Windows.TimeLine.TimeLineFormatStyle _lastFormatStyle)
 		{
 			System.Drawing.Pen _columnPen = null;
 
@@ -357,7 +357,7 @@ namespace Janus.Windows.TimeLine
 			return null;
 		}
 
-		private void DrawGroupColumns(System.Drawing.Graphics g, int y, Janus.Windows.TimeLine.Internal.JNSQ item, StringFormat format, Janus.Windows.TimeLine.Internal.JNSQ previousItem, bool drawColumnsSelected, Janus.Windows.TimeLine.TimeLineGroup group, Janus.Windows.TimeLine.TimeLineFormatStyle _lastFormatStyle, Rectangle clipRectangle)
+		private void DrawGroupColumns(System.Drawing.Graphics g, int y, Janus.Windows.TimeLine.Internal.TimeLineRow item, StringFormat format, Janus.Windows.TimeLine.Internal.TimeLineRow previousItem, bool drawColumnsSelected, Janus.Windows.TimeLine.TimeLineGroup group, Janus.Windows.TimeLine.TimeLineFormatStyle _lastFormatStyle, Rectangle clipRectangle)
 		{
 			object _value = item.RowGroup.Value;
 			int _groupIndex = item.RowGroup.Group.Index;
@@ -911,7 +911,7 @@ namespace Janus.Windows.TimeLine
 
             if (_drawingUpperHeaderVisualStyles)
             {
-                brush = new LinearGradientBrush(this.lowerScaleBounds, JNSAJ.BlendColors(SystemColors.Window, this.themeRenderer.BackColor, 0.1f), SystemColors.Window, 90f);
+                brush = new LinearGradientBrush(this.lowerScaleBounds, ColorHelper.BlendColors(SystemColors.Window, this.themeRenderer.BackColor, 0.1f), SystemColors.Window, 90f);
             }
             else
             {

@@ -148,7 +148,7 @@ namespace Janus.Windows.TimeLine
 		/// </summary>
 		private void DrawRows(Graphics g, Rectangle clipRectangle, StringFormat format)
 		{
-			foreach (JNSQ row in this.rows)
+			foreach (TimeLineRow row in this.rows)
 			{
 				row.CaptionBounds = Rectangle.Empty;
 				row.IconBounds = Rectangle.Empty;
@@ -159,10 +159,10 @@ namespace Janus.Windows.TimeLine
 			}
 			bool drawColumnsSelected = this.IsVisualStyles(ThemedArea.GroupRows);
 			TimeLineFormatStyle formatStyle = new TimeLineFormatStyle(null, this.GetEffectiveBackColor(), this.GetEffectiveFont(), this.GetEffectiveForeColor());
-			JNSQ previousRow = null;
+			TimeLineRow previousRow = null;
 			for (int i = this.topRow.GetIndex(); i < this.rows.Count && this.GetRowTop(i) < this.ClientRectangle.Bottom; i++)
 			{
-				JNSQ row = (JNSQ)this.rows[i];
+				TimeLineRow row = (TimeLineRow)this.rows[i];
 				int y = this.GetRowTop(i);
 				if (row.RowType == RowType.Group)
 				{
@@ -179,7 +179,7 @@ namespace Janus.Windows.TimeLine
 		}
 
 		/// <summary>
-		/// Draws the item boxes laid out by o(): the base style, then each format condition the item
+		/// Draws the item boxes laid out by LayoutItems(): the base style, then each format condition the item
 		/// meets, then the selection style; the item's image and its text.
 		/// </summary>
 		private void DrawItems(Graphics g, StringFormat format, Rectangle clipRectangle)
@@ -248,7 +248,7 @@ namespace Janus.Windows.TimeLine
 				this.SelectItem(this.GetItemAt(e.X, e.Y));
 				break;
 			case TimeLineArea.ExpandBox:
-				JNSQ row = this.GetRowAt(e.X, e.Y);
+				TimeLineRow row = this.GetRowAt(e.X, e.Y);
 				row.RowGroup.IsExpanded = !row.IsExpanded;
 				this.rowsChanged = true;
 				base.Invalidate();
@@ -269,7 +269,7 @@ namespace Janus.Windows.TimeLine
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			base.OnMouseMove(e);
-			JNSQ row = this.GetRowAt(e.X, e.Y);
+			TimeLineRow row = this.GetRowAt(e.X, e.Y);
 			this.HotGroupRow = row != null && row.RowType == RowType.Group ? row : null;
 			this.ToolTipItem = this.GetItemAt(e.X, e.Y);
 		}

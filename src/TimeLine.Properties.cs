@@ -18,14 +18,14 @@ namespace Janus.Windows.TimeLine
 		private TimeLineItemCollection allItems;
 		private List<TimeLineItem> selectedItems;
 		private TimeLineGroupCollection groups;
-		private JNSY rootNode;
-		private JNSZ itemNodes;
+		private TimeLineNode rootNode;
+		private TimeLineNodeCollection itemNodes;
 		private ArrayList groupRows;
 		private ArrayList rows;
 		private ArrayList visibleItems;
-		private JNSQ topRow;
-		private JNSQ selectedRow;
-		private JNSQ hotGroupRow;
+		private TimeLineRow topRow;
+		private TimeLineRow selectedRow;
+		private TimeLineRow hotGroupRow;
 		private Control attachedControl;
 		private TimeLineItem currentItem;
 		private TimeLineItem toolTipItem;
@@ -65,7 +65,7 @@ namespace Janus.Windows.TimeLine
 		private string yearText;
 		private Font upperScaleFont;
 		private Font lowerScaleFont;
-		private JNSU themeRenderer;
+		private ThemeRenderer themeRenderer;
 		private DisposableCache toolTipResources;
 		private IDisposable toolTip;
 		private TimeFormat timeFormat;

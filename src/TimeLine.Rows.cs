@@ -11,12 +11,12 @@ namespace Janus.Windows.TimeLine
 		/// <summary>
 		/// Builds the tree from the items and the groups: a group node for each value of each group
 		/// under its parent's, in the order the values first come, and the items by StartTime under
-		/// the innermost group; yw lists the item nodes in tree order.
+		/// the innermost group; itemNodes lists the item nodes in tree order.
 		/// </summary>
 		private void BuildTree()
 		{
-			this.rootNode = new JNSY(null, null, null);
-			this.itemNodes = new JNSZ();
+			this.rootNode = new TimeLineNode(null, null, null);
+			this.itemNodes = new TimeLineNodeCollection();
 			this.groupRows.Clear();
 			for (int i = 0; i < this.items.Count; i++)
 			{
@@ -24,12 +24,12 @@ namespace Janus.Windows.TimeLine
 			}
 			foreach (TimeLineItem item in this.items.Cast<TimeLineItem>().OrderBy(candidate => candidate.StartTime))
 			{
-				JNSY parent = this.rootNode;
+				TimeLineNode parent = this.rootNode;
 				for (int i = 0; i < this.groups.Count; i++)
 				{
 					object value = item[this.groups[i].Field];
-					JNSY groupNode = null;
-					foreach (JNSY node in parent.Nodes)
+					TimeLineNode groupNode = null;
+					foreach (TimeLineNode node in parent.Nodes)
 					{
 						if (object.Equals(node.Value, value))
 						{
@@ -39,22 +39,22 @@ namespace Janus.Windows.TimeLine
 					}
 					if (groupNode == null)
 					{
-						groupNode = new JNSY(parent, this.groups[i], value);
+						groupNode = new TimeLineNode(parent, this.groups[i], value);
 						parent.Nodes.Add(groupNode);
 						this.groupRows.Add(groupNode.GroupRow);
 					}
 					parent = groupNode;
 				}
 				item.GroupRow = parent.GroupRow;
-				parent.Nodes.Add(new JNSY(parent, item));
+				parent.Nodes.Add(new TimeLineNode(parent, item));
 			}
 			this.AddItemNodes(this.rootNode.Nodes);
 			this.rowsChanged = true;
 		}
 
-		private void AddItemNodes(JNSZ nodes)
+		private void AddItemNodes(TimeLineNodeCollection nodes)
 		{
-			foreach (JNSY node in nodes)
+			foreach (TimeLineNode node in nodes)
 			{
 				if (node.Nodes != null)
 				{
@@ -81,7 +81,7 @@ namespace Janus.Windows.TimeLine
 			}
 		}
 
-		private void AddRows(Graphics g, JNSY node)
+		private void AddRows(Graphics g, TimeLineNode node)
 		{
 			if (node.Row != null)
 			{
@@ -94,14 +94,14 @@ namespace Janus.Windows.TimeLine
 			}
 			if (node.Nodes.GetFirstGroupNode() != null)
 			{
-				foreach (JNSY child in node.Nodes)
+				foreach (TimeLineNode child in node.Nodes)
 				{
 					this.AddRows(g, child);
 				}
 				return;
 			}
 			List<double> laneEnds = new List<double>();
-			foreach (JNSY itemNode in node.Nodes)
+			foreach (TimeLineNode itemNode in node.Nodes)
 			{
 				TimeLineItem item = itemNode.GetItem();
 				double left = this.GetRelativeCurrentDate(this.scaleOrigin, item.StartTime) * this.cellWidth;
@@ -121,7 +121,7 @@ namespace Janus.Windows.TimeLine
 			}
 			for (int lane = 0; lane < laneEnds.Count; lane++)
 			{
-				JNSQ row = new JNSQ(RowType.Lane, node, node.Row);
+				TimeLineRow row = new TimeLineRow(RowType.Lane, node, node.Row);
 				row.index = this.rows.Count;
 				this.rows.Add(row);
 			}
@@ -138,7 +138,7 @@ namespace Janus.Windows.TimeLine
 		}
 
 		/// <summary>
-		/// Lays out the boxes of the items on the rows shown and lists them in zz.
+		/// Lays out the boxes of the items on the rows shown and lists them in visibleItems.
 		/// </summary>
 		private void LayoutItems()
 		{
@@ -149,11 +149,11 @@ namespace Janus.Windows.TimeLine
 			}
 			using (Graphics graphics = base.CreateGraphics())
 			{
-				foreach (JNSY node in this.itemNodes)
+				foreach (TimeLineNode node in this.itemNodes)
 				{
 					TimeLineItem item = node.GetItem();
 					int rowIndex = item.GetFirstLaneRow() + item.GetLane();
-					if (rowIndex < this.rows.Count && ((JNSQ)this.rows[rowIndex]).RowGroup == node.Parent)
+					if (rowIndex < this.rows.Count && ((TimeLineRow)this.rows[rowIndex]).RowGroup == node.Parent)
 					{
 						float x = (float)((this.GetRelativeCurrentDate(this.scaleOrigin, item.StartTime) - this.firstDateCells) * this.cellWidth) + this.ClientRectangle.Left;
 						item.bounds = new RectangleF(x, this.GetRowTop(rowIndex) + 2, this.GetItemWidth(graphics, item), this.rowHeight - 4);
@@ -177,15 +177,15 @@ namespace Janus.Windows.TimeLine
 		}
 
 		/// <summary>
-		/// Sets the vertical scroll bar to the rows shown and the rows that fit, and abv to the top row.
+		/// Sets the vertical scroll bar to the rows shown and the rows that fit, and topRow to the top row.
 		/// </summary>
 		private void UpdateVerticalScrollBar()
 		{
 			int rowsThatFit = Math.Max(1, (this.ClientRectangle.Height - base.GetHeaderHeight() - 2) / (this.rowHeight - 1));
-			JNSAM scrollBar = base.GetVerticalScrollBar();
+			ScrollBarWrapper scrollBar = base.GetVerticalScrollBar();
 			scrollBar.SetRange(Math.Max(0, this.rows.Count - 1), rowsThatFit);
 			scrollBar.Visible = this.rows.Count > rowsThatFit;
-			this.topRow = this.rows.Count > 0 ? (JNSQ)this.rows[scrollBar.GetValue()] : null;
+			this.topRow = this.rows.Count > 0 ? (TimeLineRow)this.rows[scrollBar.GetValue()] : null;
 		}
 
 		private bool ApplyPendingChanges()
@@ -220,21 +220,21 @@ namespace Janus.Windows.TimeLine
 			base.Invalidate();
 		}
 
-		private JNSQ GetRowToSelect()
+		private TimeLineRow GetRowToSelect()
 		{
-			JNSQ row = this.selectedRow;
+			TimeLineRow row = this.selectedRow;
 			while (row != null && row.RowType != RowType.Group)
 			{
 				row = row.Parent;
 			}
 			if (row == null && this.rows.Count > 0)
 			{
-				row = (JNSQ)this.rows[0];
+				row = (TimeLineRow)this.rows[0];
 			}
 			return row;
 		}
 
-		private void SelectRow(JNSQ row)
+		private void SelectRow(TimeLineRow row)
 		{
 			this.SetSelection(null);
 			row.IsSelected = true;
@@ -250,7 +250,7 @@ namespace Janus.Windows.TimeLine
 			{
 				this.selectedItems.Add(item);
 			}
-			foreach (JNSQ row in this.rows)
+			foreach (TimeLineRow row in this.rows)
 			{
 				row.IsSelected = false;
 			}

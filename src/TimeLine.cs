@@ -12,19 +12,19 @@ namespace Janus.Windows.TimeLine
 	public partial class TimeLine : ScrollableBase, JNSAD, JNSAF, JNSAN, ISupportInitialize, IJanusXmlLayoutsSupport, IJanusControl, IJanusFieldOwner
 	{
 		/// <summary>
-		/// E() runs after every edit type, including Clear.
+		/// OnItemsEdited() runs after every edit type, including Clear.
 		/// </summary>
 		internal void OnItemsChanged(object sender, TimeLineItem item, EditType editType)
 		{
 			switch (editType)
 			{
 			case EditType.Add:
-				// Only edits raised by zi touch zj; edits from other senders go straight to the
+				// Only edits raised by items touch allItems; edits from other senders go straight to the
 				// per-item handlers below.
 				if (sender == this.items)
 				{
-					// An added item rejected by FilterConditionApplied is taken back out of zi,
-					// but it is still added to zj.
+					// An added item rejected by FilterConditionApplied is taken back out of items,
+					// but it is still added to allItems.
 					if (this.FilterConditionApplied != null && !this.FilterConditionApplied.Matches(item))
 					{
 						this.items.RemoveWithoutNotify(item);
@@ -42,7 +42,7 @@ namespace Janus.Windows.TimeLine
 					this.allItems.RemoveWithoutNotify(item);
 				}
 				this.OnItemRemoved(item);
-				// afy is reset to -1 on removal, and the selection search treats -1 as having no
+				// index is reset to -1 on removal, and the selection search treats -1 as having no
 				// index.
 				item.index = -1;
 				break;
@@ -55,7 +55,7 @@ namespace Janus.Windows.TimeLine
 		}
 		protected override void OnMouseWheel(MouseEventArgs e)
 		{
-			// While aaz is set or ww is true, the wheel is ignored completely, including the base
+			// While mouseWheelBlocker is set or isMouseWheelBlocked is true, the wheel is ignored completely, including the base
 			// handling.
 			if (this.mouseWheelBlocker != null || this.isMouseWheelBlocked)
 			{
@@ -66,7 +66,7 @@ namespace Janus.Windows.TimeLine
 			{
 				return;
 			}
-			// interval equals wy here, so the shift is direction * aak minutes; with aak = 60, one
+			// interval equals cellWidth here, so the shift is direction * cellMinutes minutes; with cellMinutes = 60, one
 			// notch toward the user moves FirstDate 60 minutes later.
 			int interval = this.cellWidth;
 			int direction = 0;
@@ -79,7 +79,7 @@ namespace Janus.Windows.TimeLine
 				direction = -1;
 			}
 			float minutes = (float)(direction * ((float)interval / (float)this.cellWidth * this.cellMinutes));
-			// he is stored before and after the move so a later ThumbTrack delta is measured from
+			// lastHorizontalValue is stored before and after the move so a later ThumbTrack delta is measured from
 			// the bar's current value.
 			this.lastHorizontalValue = base.GetHorizontalScrollBar().GetValue();
 			this.FirstDate = this.firstDate.AddMinutes((double)minutes);
@@ -94,7 +94,7 @@ namespace Janus.Windows.TimeLine
 			{
 				return;
 			}
-			JNSAM scrollBar = base.GetVerticalScrollBar();
+			ScrollBarWrapper scrollBar = base.GetVerticalScrollBar();
 			scrollBar.ScrollTo(scrollBar.GetValue() - steps);
 		}
 		public void ScrollDown(int steps)
@@ -103,7 +103,7 @@ namespace Janus.Windows.TimeLine
 			{
 				return;
 			}
-			JNSAM scrollBar = base.GetVerticalScrollBar();
+			ScrollBarWrapper scrollBar = base.GetVerticalScrollBar();
 			scrollBar.ScrollTo(scrollBar.GetValue() + steps);
 		}
 		public void ScrollRight(int steps)
@@ -112,7 +112,7 @@ namespace Janus.Windows.TimeLine
 			{
 				return;
 			}
-			JNSAM scrollBar = base.GetHorizontalScrollBar();
+			ScrollBarWrapper scrollBar = base.GetHorizontalScrollBar();
 			scrollBar.ScrollTo(scrollBar.GetValue() + steps);
 		}
 		public void ScrollLeft(int steps)
@@ -121,15 +121,15 @@ namespace Janus.Windows.TimeLine
 			{
 				return;
 			}
-			JNSAM scrollBar = base.GetHorizontalScrollBar();
+			ScrollBarWrapper scrollBar = base.GetHorizontalScrollBar();
 			scrollBar.ScrollTo(scrollBar.GetValue() - steps);
 		}
 		protected override void OnScrollBarScroll(int scrollCode)
 		{
 			try
 			{
-				// When P() is false, the bars are put back: codes 7, 8 and 12 reset the horizontal
-				// bar to he, and other codes set the vertical bar to abv's row, or row 0 when abv
+				// When ApplyPendingChanges() is false, the bars are put back: codes 7, 8 and 12 reset the horizontal
+				// bar to lastHorizontalValue, and other codes set the vertical bar to topRow's row, or row 0 when topRow
 				// is null.
 				if (!this.ApplyPendingChanges())
 				{
@@ -152,15 +152,15 @@ namespace Janus.Windows.TimeLine
 					// Codes below 7 shift what is already laid out instead of rebuilding it.
 					if (scrollCode < 7)
 					{
-						// The pixel offset is rows moved times (zu - 1); with abv.b() = 5, a new
-						// value of 3 and zu = 21, everything moves down 40 pixels.
+						// The pixel offset is rows moved times (rowHeight - 1); with topRow.GetIndex() = 5, a new
+						// value of 3 and rowHeight = 21, everything moves down 40 pixels.
 						int offset = this.topRow.GetIndex() - base.GetVerticalScrollBar().GetValue();
 						offset *= this.rowHeight - 1;
-						this.topRow = (JNSQ)this.rows[base.GetVerticalScrollBar().GetValue()];
+						this.topRow = (TimeLineRow)this.rows[base.GetVerticalScrollBar().GetValue()];
 						if (this.attachedControl != null)
 						{
-							// aba is hidden while it lies below the client area or above the
-							// header bottom h().
+							// attachedControl is hidden while it lies below the client area or above the
+							// header bottom GetHeaderHeight().
 							if (this.attachedControl.Top + offset > base.ClientRectangle.Bottom || this.attachedControl.Top + offset < base.GetHeaderHeight())
 							{
 								this.attachedControl.Visible = false;
@@ -189,7 +189,7 @@ namespace Janus.Windows.TimeLine
 						{
 						case 7:
 							// At either end of its range, the horizontal bar is pushed one page
-							// d() back inside the range so it can keep scrolling.
+							// GetLargeChange() back inside the range so it can keep scrolling.
 							if (base.GetHorizontalScrollBar().GetValue() == base.GetHorizontalScrollBar().GetMinimum())
 							{
 								base.GetHorizontalScrollBar().value = base.GetHorizontalScrollBar().GetMinimum() + base.GetHorizontalScrollBar().GetLargeChange();
@@ -213,8 +213,8 @@ namespace Janus.Windows.TimeLine
 		protected internal override void OnScrollFindNext(EventArgs e)
 		{
 			TimeLineGroupRow timeLineGroupRow = null;
-			// zk is scanned from the end, stopping at a group row whose a().RowGroup.Nodes.a() is null;
-			// otherwise the last one kept is the group row nearest the start of zk.
+			// selectedItems is scanned from the end, stopping at a group row whose GetRow().RowGroup.Nodes.GetFirstGroupNode() is null;
+			// otherwise the last one kept is the group row nearest the start of selectedItems.
 			int index = this.selectedItems.Count - 1;
 			while (index >= 0)
 			{
@@ -228,9 +228,9 @@ namespace Janus.Windows.TimeLine
 				}
 				index--;
 			}
-			JNSZ nodes = null;
-			JNSY groupNode = null;
-			JNSY found = null;
+			TimeLineNodeCollection nodes = null;
+			TimeLineNode groupNode = null;
+			TimeLineNode found = null;
 			if (timeLineGroupRow == null)
 			{
 				groupNode = this.rootNode;
@@ -252,7 +252,7 @@ namespace Janus.Windows.TimeLine
 			{
 				return;
 			}
-			foreach (JNSY node in nodes)
+			foreach (TimeLineNode node in nodes)
 			{
 				bool flag = true;
 				if (groupNode != null)
@@ -291,11 +291,11 @@ namespace Janus.Windows.TimeLine
 				this.EnsureVisible(found.GetItem());
 			}
 		}
-		private void SelectPreviousItem(JNSQ row, DateTime startTime, int itemIndex, int rowIndex)
+		private void SelectPreviousItem(TimeLineRow row, DateTime startTime, int itemIndex, int rowIndex)
 		{
-			JNSZ nodes = null;
-			JNSY groupNode = null;
-			JNSY found = null;
+			TimeLineNodeCollection nodes = null;
+			TimeLineNode groupNode = null;
+			TimeLineNode found = null;
 			if (row != null)
 			{
 				if (row.RowGroup.Nodes.GetFirstGroupNode() == null)
@@ -319,7 +319,7 @@ namespace Janus.Windows.TimeLine
 			for (int i = nodes.Count - 1; i >= 0; i--)
 			{
 				bool flag = true;
-				JNSY node = nodes.GetNode(i);
+				TimeLineNode node = nodes.GetNode(i);
 				if (groupNode != null)
 				{
 					if (node.IsDescendantOf(groupNode))
@@ -342,8 +342,8 @@ namespace Janus.Windows.TimeLine
 				if (flag)
 				{
 					TimeLineItem candidate = node.GetItem();
-					// A candidate with the same StartTime counts only if its afy differs and its
-					// row c() is lower, so the current item is never picked again.
+					// A candidate with the same StartTime counts only if its index differs and its
+					// lane GetLane() is lower, so the current item is never picked again.
 					if (startTime >= candidate.StartTime && (startTime != candidate.StartTime || (candidate.index != itemIndex && candidate.GetLane() < rowIndex)) && (found == null || found.GetItem().StartTime < candidate.StartTime))
 					{
 						found = node;
@@ -359,7 +359,7 @@ namespace Janus.Windows.TimeLine
 				this.selectedRow = this.GetRowAt((int)this.currentItem.bounds.Location.X, (int)this.currentItem.bounds.Location.Y);
 				return;
 			}
-			// With nothing earlier, the item selection is cleared and the row from f() is selected
+			// With nothing earlier, the item selection is cleared and the row from GetRowToSelect() is selected
 			// instead.
 			this.currentItem = null;
 			this.selectedRow = this.GetRowToSelect();
@@ -369,11 +369,11 @@ namespace Janus.Windows.TimeLine
 				this.EnsureNodeVisible(this.selectedRow.RowGroup);
 			}
 		}
-		private void SelectNextItem(JNSQ row, DateTime startTime, int itemIndex, int rowIndex)
+		private void SelectNextItem(TimeLineRow row, DateTime startTime, int itemIndex, int rowIndex)
 		{
-			JNSZ nodes = null;
-			JNSY groupNode = null;
-			JNSY found = null;
+			TimeLineNodeCollection nodes = null;
+			TimeLineNode groupNode = null;
+			TimeLineNode found = null;
 			if (row != null)
 			{
 				if (row.RowGroup.Nodes.GetFirstGroupNode() == null)
@@ -395,7 +395,7 @@ namespace Janus.Windows.TimeLine
 			{
 				return;
 			}
-			foreach (JNSY node in nodes)
+			foreach (TimeLineNode node in nodes)
 			{
 				bool flag = true;
 				if (groupNode != null)
@@ -420,7 +420,7 @@ namespace Janus.Windows.TimeLine
 				if (flag)
 				{
 					TimeLineItem candidate = node.GetItem();
-					// Same-time candidates must sit on a higher row c() than rowIndex.
+					// Same-time candidates must sit on a higher lane GetLane() than rowIndex.
 					if (startTime <= candidate.StartTime && (startTime != candidate.StartTime || (candidate.index != itemIndex && candidate.GetLane() > rowIndex)) && (found == null || found.GetItem().StartTime > candidate.StartTime))
 					{
 						found = node;
@@ -458,26 +458,26 @@ namespace Janus.Windows.TimeLine
 			{
 				return;
 			}
-			// A missing yp is built on demand, and aaj is cleared so OnPaint does not build it
+			// A missing rootNode is built on demand, and treeChanged is cleared so OnPaint does not build it
 			// again.
 			if (this.rootNode == null)
 			{
 				this.BuildTree();
 				this.treeChanged = false;
 			}
-			JNSY node = this.FindNode(this.rootNode.Nodes, item);
+			TimeLineNode node = this.FindNode(this.rootNode.Nodes, item);
 			if (node != null)
 			{
 				this.EnsureNodeVisible(node);
 			}
 		}
-		private JNSY FindNode(JNSZ nodes, TimeLineItem item)
+		private TimeLineNode FindNode(TimeLineNodeCollection nodes, TimeLineItem item)
 		{
-			foreach (JNSY node in nodes)
+			foreach (TimeLineNode node in nodes)
 			{
 				if (node.Nodes != null)
 				{
-					JNSY childNode = this.FindNode(node.Nodes, item);
+					TimeLineNode childNode = this.FindNode(node.Nodes, item);
 					if (childNode == null)
 					{
 						continue;
@@ -494,7 +494,7 @@ namespace Janus.Windows.TimeLine
 			}
 			return null;
 		}
-		private void EnsureNodeVisible(JNSY node)
+		private void EnsureNodeVisible(TimeLineNode node)
 		{
 			if (node.GetItem() == null)
 			{
@@ -503,7 +503,7 @@ namespace Janus.Windows.TimeLine
 			bool expanded = false;
 			// Every collapsed ancestor is expanded, and the layout is rebuilt only once, after the
 			// loop.
-			for (JNSY parent = node.Parent; parent != null; parent = parent.Parent)
+			for (TimeLineNode parent = node.Parent; parent != null; parent = parent.Parent)
 			{
 				if (!parent.IsExpanded)
 				{
@@ -518,7 +518,7 @@ namespace Janus.Windows.TimeLine
 				base.Invalidate();
 			}
 			int rowIndex = node.GetItem().GetFirstLaneRow() + node.GetItem().GetLane();
-			// A row below the page becomes its last visible row; with h() = 10, d() = 5 and
+			// A row below the page becomes its last visible row; with GetValue() = 10, GetLargeChange() = 5 and
 			// rowIndex = 17, the value becomes 13.
 			if (base.GetVerticalScrollBar().GetValue() + base.GetVerticalScrollBar().GetLargeChange() < rowIndex + 1)
 			{
@@ -534,12 +534,12 @@ namespace Janus.Windows.TimeLine
 			int indentMinutes = 0;
 			if (node.GetItem().GetGroupIndex() > 0)
 			{
-				// The indent width abs * level is turned into minutes on the scale, plus 1. For
-				// example, abs = 20, level 2, wy = 40 and aak = 60 give 61 minutes.
+				// The indent width groupIndent * level is turned into minutes on the scale, plus 1. For
+				// example, groupIndent = 20, level 2, cellWidth = 40 and cellMinutes = 60 give 61 minutes.
 				indentMinutes = (int)((float)(this.groupIndent * node.GetItem().GetGroupIndex()) / (float)this.cellWidth * this.cellMinutes) + 1;
 			}
 			DateTime startTime = node.GetItem().StartTime;
-			// Subtracting minutes from DateTime.MinValue would throw, so that case uses zx
+			// Subtracting minutes from DateTime.MinValue would throw, so that case uses scaleOrigin
 			// instead.
 			if (startTime > DateTime.MinValue)
 			{
@@ -567,9 +567,9 @@ namespace Janus.Windows.TimeLine
 				}
 				index--;
 			}
-			JNSZ nodes = null;
-			JNSY groupNode = null;
-			JNSY found = null;
+			TimeLineNodeCollection nodes = null;
+			TimeLineNode groupNode = null;
+			TimeLineNode found = null;
 			if (timeLineGroupRow != null)
 			{
 				if (timeLineGroupRow.GetRow().RowGroup.Nodes.GetFirstGroupNode() == null)
@@ -593,7 +593,7 @@ namespace Janus.Windows.TimeLine
 			for (int i = nodes.Count - 1; i >= 0; i--)
 			{
 				bool flag = true;
-				JNSY node = nodes.GetNode(i);
+				TimeLineNode node = nodes.GetNode(i);
 				if (groupNode != null)
 				{
 					if (node.IsDescendantOf(groupNode))
@@ -613,7 +613,7 @@ namespace Janus.Windows.TimeLine
 				{
 					break;
 				}
-				// Only items starting before FirstDate wx qualify; the list is walked backward to
+				// Only items starting before FirstDate qualify; the list is walked backward to
 				// find the latest of them.
 				if (flag && this.firstDate > node.GetItem().StartTime)
 				{
@@ -643,7 +643,7 @@ namespace Janus.Windows.TimeLine
 				interval = this.cellWidth;
 				break;
 			case ScrollEventType.LargeDecrement:
-				// Integer division: a page d() smaller than f() gives a page step of 0.
+				// Integer division: a page GetLargeChange() smaller than GetSmallChange() gives a page step of 0.
 				steps = -base.GetHorizontalScrollBar().GetLargeChange() / base.GetHorizontalScrollBar().GetSmallChange();
 				interval = this.cellWidth;
 				break;
@@ -659,7 +659,7 @@ namespace Janus.Windows.TimeLine
 				break;
 			case ScrollEventType.ThumbTrack:
 				steps = base.GetHorizontalScrollBar().GetValue() - this.lastHorizontalValue;
-				// ThumbTrack uses a fixed interval of 8 per bar unit; with wy = 16 and aak = 60,
+				// ThumbTrack uses a fixed interval of 8 per bar unit; with cellWidth = 16 and cellMinutes = 60,
 				// one unit moves 30 minutes.
 				interval = 8;
 				break;
@@ -672,8 +672,8 @@ namespace Janus.Windows.TimeLine
 				}
 				else
 				{
-					// In Year mode, button and page steps are scaled by the days in wx's month, so
-					// in January a small step moves 31 * aak minutes.
+					// In Year mode, button and page steps are scaled by the days in firstDate's month, so
+					// in January a small step moves 31 * cellMinutes minutes.
 					interval *= DateTimeFormatInfo.CurrentInfo.Calendar.GetDaysInMonth(this.firstDate.Year, this.firstDate.Month);
 				}
 			}
@@ -693,7 +693,7 @@ namespace Janus.Windows.TimeLine
 				{
 					this.useThemes = value;
 					base.Invalidate();
-					// base.i() runs only when the themes setting actually changes.
+					// base.InvalidateChildControls() runs only when the themes setting actually changes.
 					base.InvalidateChildControls();
 				}
 			}
@@ -712,7 +712,7 @@ namespace Janus.Windows.TimeLine
 					this.upperScaleFont = value;
 					Graphics graphics = base.CreateGraphics();
 					this.upperScaleTextMargin = (int)graphics.MeasureString(global::b.a("z"), this.upperScaleFont, 0).Width;
-					// The upper header height is the font height plus 14; together with aao, it
+					// The upper header height is the font height plus 14; together with lowerScaleHeight, it
 					// sets the total header height passed to base.a.
 					this.upperScaleHeight = (int)this.upperScaleFont.GetHeight(graphics) + 14;
 					graphics.Dispose();
@@ -778,13 +778,13 @@ namespace Janus.Windows.TimeLine
 		}
 		internal Pen GetBorderPen()
 		{
-			// The themed pen is owned by aas and released in ReleasePaintResources; otherwise a
+			// The themed pen is owned by themeRenderer and released in ReleasePaintResources; otherwise a
 			// new Pen is created on every call.
 			if (this.IsVisualStyles(ThemedArea.Border))
 			{
 				if (this.themeRenderer == null)
 				{
-					this.themeRenderer = new JNSU(this.rendererImages.Images[0], this.rendererImages.Images[1], SystemColors.ControlText);
+					this.themeRenderer = new ThemeRenderer(this.rendererImages.Images[0], this.rendererImages.Images[1], SystemColors.ControlText);
 				}
 				return this.themeRenderer.GetPen();
 			}
@@ -794,19 +794,19 @@ namespace Janus.Windows.TimeLine
 		{
 			try
 			{
-				if (this.ThemedAreas != ThemedTimeLineAreas.None && JNSV.IsEnabled())
+				if (this.ThemedAreas != ThemedTimeLineAreas.None && ThemeSupport.IsEnabled())
 				{
 					this.UseThemes = true;
 					if (this.themeRenderer == null)
 					{
-						this.themeRenderer = new JNSU(this.rendererImages.Images[0], this.rendererImages.Images[1], SystemColors.ControlText);
+						this.themeRenderer = new ThemeRenderer(this.rendererImages.Images[0], this.rendererImages.Images[1], SystemColors.ControlText);
 					}
 				}
 				else
 				{
 					this.UseThemes = false;
 				}
-				// Pending rebuilds flagged by aaj, aai, yr and aah are applied before anything is
+				// Pending rebuilds flagged by treeChanged, rowsChanged, itemBoundsChanged and scaleFontsChanged are applied before anything is
 				// drawn.
 				if (this.treeChanged)
 				{
@@ -836,15 +836,15 @@ namespace Janus.Windows.TimeLine
 				rectangle.Height = base.GetHeaderHeight() + 1;
 				this.DrawRows(e.Graphics, e.ClipRectangle, stringFormat);
 				Region clip = e.Graphics.Clip;
-				// The first clip covers only the header strip, h() + 1 pixels high.
+				// The first clip covers only the header strip, GetHeaderHeight() + 1 pixels high.
 				Region clip2 = new Region(new Rectangle(rectangle.Left, rectangle.Top, rectangle.Width, rectangle.Height + 1));
 				e.Graphics.Clip = clip2;
 				this.DrawUpperHeader(e.Graphics, e.ClipRectangle);
 				this.DrawLowerHeader(e.Graphics, e.ClipRectangle);
 				clip2.Dispose();
 				clip2 = null;
-				// Items are clipped to the right of the group indent; with three xr entries and
-				// abs = 20, they start 41 pixels from the left.
+				// Items are clipped to the right of the group indent; with three groups and
+				// groupIndent = 20, they start 41 pixels from the left.
 				int left = (this.groups.Count - 1) * this.groupIndent + rectangle.Left + 1;
 				clip2 = new Region(new Rectangle(left, base.GetHeaderHeight() + rectangle.Top + 1, base.ClientRectangle.Width - left, base.ClientRectangle.Height - base.GetHeaderHeight()));
 				e.Graphics.Clip = clip2;
@@ -856,7 +856,7 @@ namespace Janus.Windows.TimeLine
 				stringFormat.Dispose();
 				stringFormat = null;
 				base.DrawBorder(e.Graphics, this.themeRenderer);
-				// aas is disposed after every paint and recreated on the next one.
+				// themeRenderer is disposed after every paint and recreated on the next one.
 				this.ReleasePaintResources();
 			}
 			catch
@@ -887,7 +887,7 @@ namespace Janus.Windows.TimeLine
 			if (this.groups.Count > 0)
 			{
 				TimeLineGroupRow timeLineGroupRow = null;
-				foreach (JNSY node in this.rootNode.Nodes)
+				foreach (TimeLineNode node in this.rootNode.Nodes)
 				{
 					if (node.RowType == RowType.Group)
 					{
@@ -920,7 +920,7 @@ namespace Janus.Windows.TimeLine
 		{
 			try
 			{
-				JNSQ row = this.GetRowAt(x, y);
+				TimeLineRow row = this.GetRowAt(x, y);
 				if (row != null && row.RowType != RowType.Empty)
 				{
 					if (row.RowType == RowType.Group)
@@ -943,16 +943,16 @@ namespace Janus.Windows.TimeLine
 			}
 			return null;
 		}
-		private JNSQ GetRowAt(Point pt)
+		private TimeLineRow GetRowAt(Point pt)
 		{
 			return this.GetRowAt(pt.X, pt.Y);
 		}
-		private JNSQ GetRowAt(int x, int y)
+		private TimeLineRow GetRowAt(int x, int y)
 		{
 			if (this.rows != null)
 			{
-				// The first row in yv that contains the point wins.
-				foreach (JNSQ row in this.rows)
+				// The first row in rows that contains the point wins.
+				foreach (TimeLineRow row in this.rows)
 				{
 					if (row.CaptionBounds.Contains(x, y))
 					{
@@ -962,9 +962,9 @@ namespace Janus.Windows.TimeLine
 			}
 			return null;
 		}
-		private JNSQ GetGroupRowOfNode(JNSY node)
+		private TimeLineRow GetGroupRowOfNode(TimeLineNode node)
 		{
-			foreach (JNSQ row in this.rows)
+			foreach (TimeLineRow row in this.rows)
 			{
 				if (row.RowType == RowType.Group && row.RowGroup == node)
 				{
@@ -1006,7 +1006,7 @@ namespace Janus.Windows.TimeLine
 			}
 			if (this.rows != null)
 			{
-				foreach (JNSQ row in this.rows)
+				foreach (TimeLineRow row in this.rows)
 				{
 					if (row.CaptionBounds.Contains(x, y))
 					{
@@ -1034,7 +1034,7 @@ namespace Janus.Windows.TimeLine
 			foreach (TimeLineItem candidate in this.items)
 			{
 				// Strict < keeps the first of equal start times, and an item starting at
-				// DateTime.MaxValue is never chosen. With zi empty, focus still moves but
+				// DateTime.MaxValue is never chosen. With items empty, focus still moves but
 				// CurrentItem stays the same.
 				if (candidate.StartTime < dateTime)
 				{
@@ -1087,8 +1087,8 @@ namespace Janus.Windows.TimeLine
 			foreach (TimeLineItem candidate in this.items)
 			{
 				DateTime candidateStart = candidate.StartTime;
-				// Using >= means later entries in zi win ties at the same StartTime; an item with
-				// the same time as item counts only on a lower row c().
+				// Using >= means later entries in items win ties at the same StartTime; an item with
+				// the same time as item counts only on a lower lane GetLane().
 				if (candidateStart <= startTime && candidateStart >= dateTime && (candidateStart != startTime || (!item.Equals(candidate) && candidate.GetLane() < rowIndex)))
 				{
 					dateTime = candidateStart;
@@ -1114,13 +1114,13 @@ namespace Janus.Windows.TimeLine
 			}
 			if (this.groups.Count == 0)
 			{
-				// Without grouping the row is yv[item.c()]; otherwise it is the group row with c()
-				// equal to item.a() and b() one less than item.b().
-				this.SelectPreviousItem((JNSQ)this.rows[item.GetLane()], item.StartTime, item.index, item.GetLane());
+				// Without grouping the row is rows[item.GetLane()]; otherwise it is the group row with GetGroupIndex()
+				// equal to item.GetGroupIndex() and GetIndex() one less than item.GetFirstLaneRow().
+				this.SelectPreviousItem((TimeLineRow)this.rows[item.GetLane()], item.StartTime, item.index, item.GetLane());
 			}
 			else
 			{
-				foreach (JNSQ row in this.rows)
+				foreach (TimeLineRow row in this.rows)
 				{
 					if (row.RowType == RowType.Group && row.GetGroupIndex() == item.GetGroupIndex() && row.GetIndex() == item.GetFirstLaneRow() - 1)
 					{
@@ -1129,7 +1129,7 @@ namespace Janus.Windows.TimeLine
 				}
 			}
 			this.SetFocusZone(FocusZone.Items);
-			// abc holds the result of SelectPreviousItem; null means no item was found.
+			// currentItem holds the result of SelectPreviousItem; null means no item was found.
 			if (this.currentItem != null)
 			{
 				this.EnsureVisible(this.currentItem);
@@ -1180,11 +1180,11 @@ namespace Janus.Windows.TimeLine
 			}
 			if (this.groups.Count == 0)
 			{
-				this.SelectNextItem((JNSQ)this.rows[item.GetLane()], item.StartTime, item.index, item.GetLane());
+				this.SelectNextItem((TimeLineRow)this.rows[item.GetLane()], item.StartTime, item.index, item.GetLane());
 			}
 			else
 			{
-				foreach (JNSQ row in this.rows)
+				foreach (TimeLineRow row in this.rows)
 				{
 					if (row.RowType == RowType.Group && row.GetGroupIndex() == item.GetGroupIndex() && row.GetIndex() == item.GetFirstLaneRow() - 1)
 					{
@@ -1201,14 +1201,14 @@ namespace Janus.Windows.TimeLine
 		}
 		public TimeLineItem GetNextItem(TimeLineItem item)
 		{
-			// Unlike a plain query, this also moves the selection, because SelectNextItem sets abc
+			// Unlike a plain query, this also moves the selection, because SelectNextItem sets currentItem
 			// and calls q.
 			if (this.groups.Count == 0)
 			{
-				this.SelectNextItem((JNSQ)this.rows[item.GetLane()], item.StartTime, item.index, item.GetLane());
+				this.SelectNextItem((TimeLineRow)this.rows[item.GetLane()], item.StartTime, item.index, item.GetLane());
 				return this.currentItem;
 			}
-			foreach (JNSQ row in this.rows)
+			foreach (TimeLineRow row in this.rows)
 			{
 				if (row.RowType == RowType.Group && row.GetGroupIndex() == item.GetGroupIndex() && row.GetIndex() == item.GetFirstLaneRow() - 1)
 				{
@@ -1223,10 +1223,10 @@ namespace Janus.Windows.TimeLine
 		{
 			if (this.groups.Count == 0)
 			{
-				this.SelectPreviousItem((JNSQ)this.rows[item.GetLane()], item.StartTime, item.index, item.GetLane());
+				this.SelectPreviousItem((TimeLineRow)this.rows[item.GetLane()], item.StartTime, item.index, item.GetLane());
 				return this.currentItem;
 			}
-			foreach (JNSQ row in this.rows)
+			foreach (TimeLineRow row in this.rows)
 			{
 				if (row.RowType == RowType.Group && row.GetGroupIndex() == item.GetGroupIndex() && row.GetIndex() == item.GetFirstLaneRow() - 1)
 				{
@@ -1260,7 +1260,7 @@ namespace Janus.Windows.TimeLine
 			Point point = base.PointToClient(Cursor.Position);
 			return this.GetItemAt(point.X, point.Y);
 		}
-		private JNSQ HotGroupRow
+		private TimeLineRow HotGroupRow
 		{
 			get
 			{

@@ -127,12 +127,12 @@ namespace Janus.Windows.TimeLine
 	/// </summary>
 	public class TimeLineGroupRow
 	{
-		private JNSQ row;
+		private TimeLineRow row;
 		private Image image;
 		private int imageIndex = -1;
 		private TimeLineFormatStyle formatStyle = new TimeLineFormatStyle();
 
-		internal TimeLineGroupRow(JNSQ row)
+		internal TimeLineGroupRow(TimeLineRow row)
 		{
 			this.row = row;
 		}
@@ -211,7 +211,7 @@ namespace Janus.Windows.TimeLine
 			}
 		}
 
-		internal JNSQ GetRow()
+		internal TimeLineRow GetRow()
 		{
 			return this.row;
 		}

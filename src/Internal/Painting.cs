@@ -42,7 +42,7 @@ namespace Janus.Windows.TimeLine.Internal
 	/// <summary>
 	/// The renderer of the themed parts, made from a background image, a button image and a colour.
 	/// </summary>
-	internal class JNSU : IDisposable
+	internal class ThemeRenderer : IDisposable
 	{
 		private Image backImage;
 		private Image buttonImage;
@@ -50,7 +50,7 @@ namespace Janus.Windows.TimeLine.Internal
 		private Pen pen;
 		private Brush brush;
 
-		internal JNSU(Image backImage, Image buttonImage, Color color)
+		internal ThemeRenderer(Image backImage, Image buttonImage, Color color)
 		{
 			this.backImage = backImage;
 			this.buttonImage = buttonImage;
@@ -122,7 +122,7 @@ namespace Janus.Windows.TimeLine.Internal
 	/// <summary>
 	/// Tells whether visual styles are on.
 	/// </summary>
-	internal class JNSV
+	internal class ThemeSupport
 	{
 		internal static bool IsEnabled()
 		{
@@ -133,7 +133,7 @@ namespace Janus.Windows.TimeLine.Internal
 	/// <summary>
 	/// Colour arithmetic.
 	/// </summary>
-	internal class JNSAJ
+	internal class ColorHelper
 	{
 		internal static Color BlendColors(Color color, Color blendColor, float amount)
 		{
@@ -142,7 +142,7 @@ namespace Janus.Windows.TimeLine.Internal
 	}
 
 	/// <summary>
-	/// Pens, brushes and windows made while painting or showing a tip, disposed together by m().
+	/// Pens, brushes and windows made while painting or showing a tip, disposed together by DisposeAll().
 	/// </summary>
 	internal class DisposableCache
 	{

@@ -7,31 +7,31 @@ namespace Janus.Windows.TimeLine.Internal
 	/// <summary>
 	/// A node of the item tree: the root, a group value, or an item.
 	/// </summary>
-	internal class JNSY
+	internal class TimeLineNode
 	{
 		private TimeLineItem item;
-		private JNSZ nodes;
-		private JNSY parent;
+		private TimeLineNodeCollection nodes;
+		private TimeLineNode parent;
 		private TimeLineGroup group;
 		private object value;
 		internal bool IsExpanded = true;
-		internal JNSQ Row;
+		internal TimeLineRow Row;
 		internal TimeLineGroupRow GroupRow;
 
-		internal JNSY(JNSY parent, TimeLineGroup group, object value)
+		internal TimeLineNode(TimeLineNode parent, TimeLineGroup group, object value)
 		{
 			this.parent = parent;
 			this.group = group;
 			this.value = value;
-			this.nodes = new JNSZ();
+			this.nodes = new TimeLineNodeCollection();
 			if (group != null)
 			{
-				this.Row = new JNSQ(RowType.Group, this, parent.Row);
+				this.Row = new TimeLineRow(RowType.Group, this, parent.Row);
 				this.GroupRow = new TimeLineGroupRow(this.Row);
 			}
 		}
 
-		internal JNSY(JNSY parent, TimeLineItem item)
+		internal TimeLineNode(TimeLineNode parent, TimeLineItem item)
 		{
 			this.parent = parent;
 			this.item = item;
@@ -42,7 +42,7 @@ namespace Janus.Windows.TimeLine.Internal
 			return this.item;
 		}
 
-		internal JNSZ Nodes
+		internal TimeLineNodeCollection Nodes
 		{
 			get
 			{
@@ -50,7 +50,7 @@ namespace Janus.Windows.TimeLine.Internal
 			}
 		}
 
-		internal JNSY Parent
+		internal TimeLineNode Parent
 		{
 			get
 			{
@@ -82,9 +82,9 @@ namespace Janus.Windows.TimeLine.Internal
 			}
 		}
 
-		internal bool IsDescendantOf(JNSY node)
+		internal bool IsDescendantOf(TimeLineNode node)
 		{
-			for (JNSY ancestor = this.parent; ancestor != null; ancestor = ancestor.parent)
+			for (TimeLineNode ancestor = this.parent; ancestor != null; ancestor = ancestor.parent)
 			{
 				if (ancestor == node)
 				{
@@ -98,16 +98,16 @@ namespace Janus.Windows.TimeLine.Internal
 	/// <summary>
 	/// A list of tree nodes.
 	/// </summary>
-	internal class JNSZ : ArrayList
+	internal class TimeLineNodeCollection : ArrayList
 	{
-		internal JNSY GetNode(int index)
+		internal TimeLineNode GetNode(int index)
 		{
-			return (JNSY)this[index];
+			return (TimeLineNode)this[index];
 		}
 
-		internal JNSY GetFirstGroupNode()
+		internal TimeLineNode GetFirstGroupNode()
 		{
-			foreach (JNSY node in this)
+			foreach (TimeLineNode node in this)
 			{
 				if (node.RowType == RowType.Group)
 				{
@@ -121,15 +121,15 @@ namespace Janus.Windows.TimeLine.Internal
 	/// <summary>
 	/// A row on screen: a group row, or one lane of the items of a group.
 	/// </summary>
-	internal class JNSQ
+	internal class TimeLineRow
 	{
 		private RowType rowType;
-		private JNSY rowGroup;
-		private JNSQ parent;
+		private TimeLineNode rowGroup;
+		private TimeLineRow parent;
 		private bool hot;
 		internal int index;
 
-		internal JNSQ(RowType rowType, JNSY rowGroup, JNSQ parent)
+		internal TimeLineRow(RowType rowType, TimeLineNode rowGroup, TimeLineRow parent)
 		{
 			this.rowType = rowType;
 			this.rowGroup = rowGroup;
@@ -144,7 +144,7 @@ namespace Janus.Windows.TimeLine.Internal
 			}
 		}
 
-		internal JNSY RowGroup
+		internal TimeLineNode RowGroup
 		{
 			get
 			{
@@ -152,7 +152,7 @@ namespace Janus.Windows.TimeLine.Internal
 			}
 		}
 
-		internal JNSQ Parent
+		internal TimeLineRow Parent
 		{
 			get
 			{
