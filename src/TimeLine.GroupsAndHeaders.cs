@@ -17,7 +17,7 @@ namespace Janus.Windows.TimeLine
 	{
 		#region Columns drawing
 
-		private void DrawGroupIndent(System.Drawing.Graphics g, Janus.Windows.TimeLine.Internal.TimeLineRow item, int y, int groupIndex, bool drawColumnsSelected, Janus.Windows.TimeLine.TimeLineFormatStyle _lastFormatStyle)
+		private void DrawGroupIndent(System.Drawing.Graphics g, Janus.Windows.TimeLine.Internal.TimeLineRow row, int y, int groupIndex, bool drawColumnsSelected, Janus.Windows.TimeLine.TimeLineFormatStyle _lastFormatStyle)
 		{
 			System.Drawing.Pen _columnPen = null;
 
@@ -357,22 +357,22 @@ namespace Janus.Windows.TimeLine
 			return null;
 		}
 
-		private void DrawGroupColumns(System.Drawing.Graphics g, int y, Janus.Windows.TimeLine.Internal.TimeLineRow item, StringFormat format, Janus.Windows.TimeLine.Internal.TimeLineRow previousItem, bool drawColumnsSelected, Janus.Windows.TimeLine.TimeLineGroup group, Janus.Windows.TimeLine.TimeLineFormatStyle _lastFormatStyle, Rectangle clipRectangle)
+		private void DrawGroupColumns(System.Drawing.Graphics g, int y, Janus.Windows.TimeLine.Internal.TimeLineRow row, StringFormat format, Janus.Windows.TimeLine.Internal.TimeLineRow previousRow, bool drawColumnsSelected, Janus.Windows.TimeLine.TimeLineGroup group, Janus.Windows.TimeLine.TimeLineFormatStyle _lastFormatStyle, Rectangle clipRectangle)
 		{
-			object _value = item.RowGroup.Value;
-			int _groupIndex = item.RowGroup.Group.Index;
+			object _value = row.RowGroup.Value;
+			int _groupIndex = row.RowGroup.Group.Index;
 
 			Janus.Windows.TimeLine.TimeLineGroupRow _row = this.GetRow (_value, _groupIndex);
 			
-			if (item != null)
+			if (row != null)
 			{
 				int _left = this.ClientRectangle.Left + this.groupIndent * _groupIndex;
 
 				Rectangle rectangle = new Rectangle(_left, y, this.ClientRectangle.Width + 1, this.rowHeight);
 				Rectangle _imageRectangle = new Rectangle(_left + ((this.groupIndent - 14) / 2) + _groupIndex, y + (this.rowHeight - 14) / 2, 14, 14);
 
-				item.CaptionBounds = rectangle;
-				item.IconBounds = _imageRectangle;
+				row.CaptionBounds = rectangle;
+				row.IconBounds = _imageRectangle;
 
 				Janus.Windows.TimeLine.TimeLineFormatStyle _lastTimeLineStyle = _lastFormatStyle;
 				
@@ -382,7 +382,7 @@ namespace Janus.Windows.TimeLine
 				if (!_row.FormatStyle.HasDefaultValues)
 					_lastTimeLineStyle = _lastTimeLineStyle.MergeWith (_row.FormatStyle);
 
-				if (item.IsSelected)
+				if (row.IsSelected)
 				{
 					if (!this.ContainsFocus && this.hideSelection != Janus.Windows.TimeLine.HideSelection.Highlight)
 					{
@@ -394,7 +394,7 @@ namespace Janus.Windows.TimeLine
 				}
 				
 				Rectangle _textRectangle = new Rectangle (_left + this.groupIndent + 5, rectangle.Top, rectangle.Width - _left + 1, this.rowHeight);
-				Rectangle _textRectangle2 = _textRectangle;
+				Rectangle _imageTextRectangle = _textRectangle;
 
 				System.Drawing.Pen _columnPen = null;
 					
@@ -412,7 +412,7 @@ namespace Janus.Windows.TimeLine
 						Rectangle _backTextRectangle = _backRectangle;
 						_backTextRectangle.Width = this.ClientRectangle.Width;
 
-						TimeLineGroup _group = item.RowGroup.Group.ParentGroup;
+						TimeLineGroup _group = row.RowGroup.Group.ParentGroup;
 							
 						Janus.Windows.TimeLine.TimeLineFormatStyle _formatStyle = _lastFormatStyle;
 				
@@ -447,7 +447,7 @@ namespace Janus.Windows.TimeLine
 				
 				Brush backBrushLocal = null;
 
-				if (drawColumnsSelected && !item.IsSelected)
+				if (drawColumnsSelected && !row.IsSelected)
 					g.FillRectangle(this.themeRenderer.GetBrush(rectangle), rectangle);
 				else
 				{
@@ -459,7 +459,7 @@ namespace Janus.Windows.TimeLine
 						this.DrawBackgroundImage(g, rectangle, _lastTimeLineStyle.BackgroundImage, _lastTimeLineStyle.BackgroundImageDrawMode, clipRectangle);
 				}
 								
-				if (previousItem != null)
+				if (previousRow != null)
 					g.DrawLine(_columnPen, rectangle.Left, rectangle.Top, rectangle.Right, rectangle.Top);
 
 				g.DrawLine (_columnPen, rectangle.Left, rectangle.Bottom - 1, rectangle.Right, rectangle.Bottom - 1);
@@ -478,25 +478,25 @@ namespace Janus.Windows.TimeLine
 				if (_image != null)
 				{
 					Size _imageSize = _image.Size;
-					g.DrawImage(_image, _textRectangle2.X, _textRectangle2.Y + (_textRectangle2.Height - _imageSize.Height) / 2, _imageSize.Width, _imageSize.Height);
+					g.DrawImage(_image, _imageTextRectangle.X, _imageTextRectangle.Y + (_imageTextRectangle.Height - _imageSize.Height) / 2, _imageSize.Width, _imageSize.Height);
 				
 					_textRectangle.X += _imageSize.Width + 2;
 				}
 
 				_lastTimeLineStyle.SetFontFor(this.Font);
 
-				Brush brush2 = _lastTimeLineStyle.GetForeBrush(this.ForeColor);
+				Brush foreBrush = _lastTimeLineStyle.GetForeBrush(this.ForeColor);
 				
 				string _groupCaption = _row.GroupCaption;
 
 				_groupCaption = _groupCaption.Replace("\r\n", "\n");
 
-				if ((_groupCaption.Length > 0) && (brush2 != null))
+				if ((_groupCaption.Length > 0) && (foreBrush != null))
 				{
-					g.DrawString (_groupCaption, _lastTimeLineStyle.SetFontFor(this.Font), brush2, (RectangleF)_textRectangle, format);
+					g.DrawString (_groupCaption, _lastTimeLineStyle.SetFontFor(this.Font), foreBrush, (RectangleF)_textRectangle, format);
 				}
 
-				this.DrawRowColumnGlyph (g, _imageRectangle, this.appearance, _lastTimeLineStyle, item.IsExpanded, drawColumnsSelected, item.HasExpandBounds);				
+				this.DrawRowColumnGlyph (g, _imageRectangle, this.appearance, _lastTimeLineStyle, row.IsExpanded, drawColumnsSelected, row.HasExpandBounds);				
 				_lastTimeLineStyle.UnloadRenderer();
 			}
 		}
@@ -644,11 +644,11 @@ namespace Janus.Windows.TimeLine
 		private void DrawTimeIntervals(Graphics g, StringFormat format, TimeLineFormatStyle formatStyle)
 		{			
 			RectangleF rectangleF;
-			float num2;
-			float num3;
+			float periodLeft;
+			float periodRight;
 			
-			num2 = (float)this.ClientRectangle.Left;
-			num3 = 0f;
+			periodLeft = (float)this.ClientRectangle.Left;
+			periodRight = 0f;
 			
 			DateTime _cday = this.firstDate;
 
@@ -682,7 +682,7 @@ namespace Janus.Windows.TimeLine
 
 					float lengthInDays = (float)(_dayNext.Subtract(_cday).TotalDays);
 					
-					num3 = num2 + (lengthInDays * this.cellWidth);
+					periodRight = periodLeft + (lengthInDays * this.cellWidth);
 					
 					string _value = _cday.ToString ("MMMM", Application.CurrentCulture);
 					
@@ -693,24 +693,24 @@ namespace Janus.Windows.TimeLine
 				
 					Single _width = g.MeasureString (_value, this.upperScaleFont, 0, format).Width;
 				
-					if (_width >= num3 - this.upperScaleTextMargin)
-						num2 = num3 - _width - this.upperScaleTextMargin;
+					if (_width >= periodRight - this.upperScaleTextMargin)
+						periodLeft = periodRight - _width - this.upperScaleTextMargin;
 					
-					rectangleF = new RectangleF(num2, this.ClientRectangle.Top, _width, this.upperScaleHeight);
+					rectangleF = new RectangleF(periodLeft, this.ClientRectangle.Top, _width, this.upperScaleHeight);
 
-					Rectangle B = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.upperScaleHeight - 13, 20, 20);
+					Rectangle markerBounds = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.upperScaleHeight - 13, 20, 20);
 				
 					if (brush != null)
 					{
 						g.DrawString (_value, this.upperScaleFont, brush, rectangleF, format);
 					}
-					num2 = num3;
+					periodLeft = periodRight;
 					_cday = _dayNext;
 					_dayStart = _dayNext;
 					
-					PaintHelper.DrawMarker (g, B, formatStyle.GetMarkerBrush(this.ForeColor));
+					PaintHelper.DrawMarker (g, markerBounds, formatStyle.GetMarkerBrush(this.ForeColor));
 
-				} while ((int)num2 < this.ClientRectangle.Right);
+				} while ((int)periodLeft < this.ClientRectangle.Right);
 			} 
 			else
 			{
@@ -722,24 +722,24 @@ namespace Janus.Windows.TimeLine
 
 					float _lengthInDays = (float)(_dayNext.Subtract(_cday).TotalDays);
 					
-					num3 = num2 + (_lengthInDays * this.cellWidth);
+					periodRight = periodLeft + (_lengthInDays * this.cellWidth);
 				
 					string _value = this.WeekText + " " + dateTimeFormat.Calendar.GetWeekOfYear(_cday, this.weekRule, this.ConvertDayOfWeek(this.firstDayOfWeek)).ToString(Application.CurrentCulture) + " " + _dayStart.ToString(_dateFormat) + " ";
 					
 					Single _width = g.MeasureString (_value, this.upperScaleFont, 0, format).Width;
 				
-					if (_width > num3 - this.upperScaleTextMargin)
-						num2 = num3 - _width - this.upperScaleTextMargin;
+					if (_width > periodRight - this.upperScaleTextMargin)
+						periodLeft = periodRight - _width - this.upperScaleTextMargin;
 					
-					rectangleF  = new RectangleF(num2, this.ClientRectangle.Top, _width, this.upperScaleHeight);
+					rectangleF  = new RectangleF(periodLeft, this.ClientRectangle.Top, _width, this.upperScaleHeight);
 
-					Rectangle B = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.upperScaleHeight - 13, 20, 20);
+					Rectangle markerBounds = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.upperScaleHeight - 13, 20, 20);
 					
 					g.DrawString (_value, this.upperScaleFont, brush, rectangleF, format);
 					
-					num2 = num3;
+					periodLeft = periodRight;
 
-					PaintHelper.DrawMarker (g, B, formatStyle.GetMarkerBrush(this.ForeColor));
+					PaintHelper.DrawMarker (g, markerBounds, formatStyle.GetMarkerBrush(this.ForeColor));
 
 					if (_dayNext.Year > _cday.Year)
 						_dayNext = new DateTime(_dayNext.Year, 1, 1);
@@ -747,18 +747,18 @@ namespace Janus.Windows.TimeLine
 					_cday = _dayNext;
 					_dayStart = _dayNext;
 					
-				} while ((int)num2 < this.ClientRectangle.Right);
+				} while ((int)periodLeft < this.ClientRectangle.Right);
 			}
 		}
 
 		private void DrawDayHours(Graphics g, StringFormat format, TimeLineFormatStyle formatStyle)
 		{
 			RectangleF rectangleF;
-			float num2;
-			float num3;
+			float periodLeft;
+			float periodRight;
 			
-			num2 = (float)this.ClientRectangle.Left;
-			num3 = 0f;
+			periodLeft = (float)this.ClientRectangle.Left;
+			periodRight = 0f;
 			
 			DateTime currentDate = this.firstDate;
 			DateTime nextDate = this.firstDate.Date;
@@ -771,7 +771,7 @@ namespace Janus.Windows.TimeLine
 
 				float lengthInDays = (float)(nextDate.Subtract(currentDate).TotalDays);
 
-				num3 = num2 + ((lengthInDays * 24) * this.cellWidth);
+				periodRight = periodLeft + ((lengthInDays * 24) * this.cellWidth);
 				
 				string _value = currentDate.ToLongDateString() + " ";
 				
@@ -780,39 +780,39 @@ namespace Janus.Windows.TimeLine
 				
 				Single _width = g.MeasureString (_value, this.upperScaleFont, 0, format).Width;
 				
-				if (_width >= num3 - this.upperScaleTextMargin)
-					num2 = num3 - _width - this.upperScaleTextMargin;
+				if (_width >= periodRight - this.upperScaleTextMargin)
+					periodLeft = periodRight - _width - this.upperScaleTextMargin;
 				
-				rectangleF = new RectangleF(num2, this.ClientRectangle.Top, _width, this.upperScaleHeight);
+				rectangleF = new RectangleF(periodLeft, this.ClientRectangle.Top, _width, this.upperScaleHeight);
 				
-				Rectangle B = new Rectangle ((int)rectangleF.Right, this.ClientRectangle.Top + this.upperScaleHeight - 13, 20, 20);
+				Rectangle markerBounds = new Rectangle ((int)rectangleF.Right, this.ClientRectangle.Top + this.upperScaleHeight - 13, 20, 20);
 				
 				if (brush != null)
 				{
 					g.DrawString (_value, this.upperScaleFont, brush, rectangleF, format);
 				}
 
-				num2 = num3;
+				periodLeft = periodRight;
 				currentDate = nextDate;
 
-				PaintHelper.DrawMarker (g, B, formatStyle.GetMarkerBrush (this.ForeColor));
+				PaintHelper.DrawMarker (g, markerBounds, formatStyle.GetMarkerBrush (this.ForeColor));
 
-			} while ((int)num2 < this.ClientRectangle.Right);			
+			} while ((int)periodLeft < this.ClientRectangle.Right);			
 		}
 
 		private void DrawYearMonths(Graphics g, StringFormat format, TimeLineFormatStyle formatStyle)
 		{			
 			RectangleF rectangleF;
-			float num2;
-			float num3;
+			float periodLeft;
+			float periodRight;
 			
-			num2 = (float)this.ClientRectangle.Left;
-			num3 = 0f;
+			periodLeft = (float)this.ClientRectangle.Left;
+			periodRight = 0f;
 			
 			DateTime currentDate = this.firstDate.Date;
 			DateTime nextDate = new DateTime(currentDate.Year, 1, 1);
 
-			string dateFormat = "";
+			string _value = "";
 
 			Brush brush = formatStyle.GetForeBrush(this.ForeColor);
 
@@ -822,35 +822,35 @@ namespace Janus.Windows.TimeLine
 
 				float lengthInDays = (float)(nextDate.Subtract(currentDate).TotalDays);
 
-				num3 = num2 + (lengthInDays * this.cellWidth);
+				periodRight = periodLeft + (lengthInDays * this.cellWidth);
 				
 				if (this.upperScaleDateFormat.Length > 0)
-					dateFormat = currentDate.ToString (this.upperScaleDateFormat, Application.CurrentCulture) + " ";
+					_value = currentDate.ToString (this.upperScaleDateFormat, Application.CurrentCulture) + " ";
 				else if (this.yearText != string.Empty)
-					dateFormat = this.yearText + " " + currentDate.Year.ToString (Application.CurrentCulture) + " ";
+					_value = this.yearText + " " + currentDate.Year.ToString (Application.CurrentCulture) + " ";
 				else
-					dateFormat = currentDate.Year.ToString (Application.CurrentCulture) + " ";
+					_value = currentDate.Year.ToString (Application.CurrentCulture) + " ";
 				
-				Single _width = g.MeasureString (dateFormat, this.upperScaleFont, 0, format).Width;
+				Single _width = g.MeasureString (_value, this.upperScaleFont, 0, format).Width;
 				
-				if (_width >= num3 - this.upperScaleTextMargin)
-					num2 = num3 - _width - this.upperScaleTextMargin;
+				if (_width >= periodRight - this.upperScaleTextMargin)
+					periodLeft = periodRight - _width - this.upperScaleTextMargin;
 				
-				rectangleF = new RectangleF(num2, this.ClientRectangle.Top, _width, this.upperScaleHeight);
+				rectangleF = new RectangleF(periodLeft, this.ClientRectangle.Top, _width, this.upperScaleHeight);
 				
-				Rectangle C = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.upperScaleHeight - 13, 20, 20);
+				Rectangle markerBounds = new Rectangle((int)rectangleF.Right, this.ClientRectangle.Top + this.upperScaleHeight - 13, 20, 20);
 				
 				if (brush != null)
 				{
-					g.DrawString (dateFormat, this.upperScaleFont, brush, rectangleF, format);
+					g.DrawString (_value, this.upperScaleFont, brush, rectangleF, format);
 				}
 				
-				num2 = num3;
+				periodLeft = periodRight;
 				currentDate = nextDate;
 
-				PaintHelper.DrawMarker (g, C, formatStyle.GetMarkerBrush (this.ForeColor));
+				PaintHelper.DrawMarker (g, markerBounds, formatStyle.GetMarkerBrush (this.ForeColor));
 
-			} while ((int)num2 < this.ClientRectangle.Right);
+			} while ((int)periodLeft < this.ClientRectangle.Right);
 		}
 
 		/// <summary>
@@ -997,26 +997,26 @@ namespace Janus.Windows.TimeLine
 
 			DateTimeFormatInfo dateTimeFormat = DateTimeFormatInfo.CurrentInfo;
 			RectangleF textLayoutRect = new RectangleF (this.firstCellLeft, rectangle.Top, this.cellWidth, rectangle.Height - 10);
-			float startTime = this.firstCellLeft;
+			float tickLeft = this.firstCellLeft;
 			DateTime day = firstDate.Date;
 
 			Pen pen = new Pen(ControlPaint.DarkDark(SystemColors.Window));
 
-			float num = textLayoutRect.Bottom - 1;
+			float tickTop = textLayoutRect.Bottom - 1;
             
 			string month;
-			int days = 0;
+			int monthWidth = 0;
 			DateTime dayNext = new DateTime (firstDate.Year, firstDate.Month, 1);
 			dayNext = dayNext.AddMonths(1);
 
 
-			float num2;
-			float num3;
+			float periodLeft;
+			float periodRight;
 
 			int _firstDayCount;
 
-			num2 = (float)this.ClientRectangle.Left;
-			num3 = 0f;
+			periodLeft = (float)this.ClientRectangle.Left;
+			periodRight = 0f;
 
 			_firstDayCount = 0;
 
@@ -1025,29 +1025,29 @@ namespace Janus.Windows.TimeLine
 			{				
 				month = dateTimeFormat.GetMonthName(day.Month);
 				
-				days = dateTimeFormat.Calendar.GetDaysInMonth(day.Year, day.Month) * this.cellWidth;
+				monthWidth = dateTimeFormat.Calendar.GetDaysInMonth(day.Year, day.Month) * this.cellWidth;
 				
 				float lengthInDays = (float)(dayNext.Subtract(day).TotalDays);
 
-				num3 = num2 + ((lengthInDays - _firstDayCount) * this.cellWidth);
+				periodRight = periodLeft + ((lengthInDays - _firstDayCount) * this.cellWidth);
 				
 				float _width = g.MeasureString (month, this.lowerScaleFont, 0, format).Width;
 				
-				if (_width >= num3 - this.lowerScaleTextMargin)
-					num2 = num3 - _width - this.lowerScaleTextMargin;
+				if (_width >= periodRight - this.lowerScaleTextMargin)
+					periodLeft = periodRight - _width - this.lowerScaleTextMargin;
 				
-				textLayoutRect = new RectangleF (num2, rectangle.Top + 2, _width, rectangle.Height - 12);
+				textLayoutRect = new RectangleF (periodLeft, rectangle.Top + 2, _width, rectangle.Height - 12);
 
 
 				if (brush != null)
 				{
 					g.DrawString (month, this.lowerScaleFont, brush, textLayoutRect, format);
 				}
-				g.DrawLine(pen, startTime + this.cellWidth, num, startTime + this.cellWidth, num + 9);
-				g.DrawLine(pen, startTime + 1 + this.cellWidth, num, startTime + 1 + this.cellWidth, num + 9);
-				startTime += days;
+				g.DrawLine(pen, tickLeft + this.cellWidth, tickTop, tickLeft + this.cellWidth, tickTop + 9);
+				g.DrawLine(pen, tickLeft + 1 + this.cellWidth, tickTop, tickLeft + 1 + this.cellWidth, tickTop + 9);
+				tickLeft += monthWidth;
 
-				num2 = num3;
+				periodLeft = periodRight;
 
 				if (day.Day > 1)
 					day = new DateTime(day.Year, day.Month, 1);
@@ -1057,12 +1057,12 @@ namespace Janus.Windows.TimeLine
 
 				_firstDayCount = 0;
 
-			} while ((int)num2 < this.ClientRectangle.Right);
+			} while ((int)periodLeft < this.ClientRectangle.Right);
 
 
-			for (startTime = ClientRectangle.Left; startTime < ClientRectangle.Right; startTime += this.cellWidth)
+			for (tickLeft = ClientRectangle.Left; tickLeft < ClientRectangle.Right; tickLeft += this.cellWidth)
 			{
-				g.DrawLine(pen, startTime, num + 3, startTime, num + 9);
+				g.DrawLine(pen, tickLeft, tickTop + 3, tickLeft, tickTop + 9);
 			}
 
 			g.DrawLine(pen, rectangle.Left, rectangle.Bottom, rectangle.Right - 1, rectangle.Bottom);

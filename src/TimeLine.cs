@@ -254,14 +254,14 @@ namespace Janus.Windows.TimeLine
 			}
 			foreach (TimeLineNode node in nodes)
 			{
-				bool flag = true;
+				bool inGroup = true;
 				if (groupNode != null)
 				{
 					// Nodes outside groupNode are skipped, and after a match the first such node
 					// ends the search.
 					if (node.IsDescendantOf(groupNode))
 					{
-						flag = true;
+						inGroup = true;
 					}
 					else
 					{
@@ -269,7 +269,7 @@ namespace Janus.Windows.TimeLine
 						{
 							break;
 						}
-						flag = false;
+						inGroup = false;
 					}
 				}
 				else if (found != null)
@@ -278,7 +278,7 @@ namespace Janus.Windows.TimeLine
 					// qualifying node in list order wins.
 					break;
 				}
-				if (flag && this.lastDate <= node.GetItem().StartTime)
+				if (inGroup && this.lastDate <= node.GetItem().StartTime)
 				{
 					if (found == null || found.GetItem().StartTime > node.GetItem().StartTime)
 					{
@@ -318,13 +318,13 @@ namespace Janus.Windows.TimeLine
 			}
 			for (int i = nodes.Count - 1; i >= 0; i--)
 			{
-				bool flag = true;
+				bool inGroup = true;
 				TimeLineNode node = nodes.GetNode(i);
 				if (groupNode != null)
 				{
 					if (node.IsDescendantOf(groupNode))
 					{
-						flag = true;
+						inGroup = true;
 					}
 					else
 					{
@@ -332,14 +332,14 @@ namespace Janus.Windows.TimeLine
 						{
 							break;
 						}
-						flag = false;
+						inGroup = false;
 					}
 				}
 				else if (found != null)
 				{
 					break;
 				}
-				if (flag)
+				if (inGroup)
 				{
 					TimeLineItem candidate = node.GetItem();
 					// A candidate with the same StartTime counts only if its index differs and its
@@ -397,12 +397,12 @@ namespace Janus.Windows.TimeLine
 			}
 			foreach (TimeLineNode node in nodes)
 			{
-				bool flag = true;
+				bool inGroup = true;
 				if (groupNode != null)
 				{
 					if (node.IsDescendantOf(groupNode))
 					{
-						flag = true;
+						inGroup = true;
 					}
 					else
 					{
@@ -410,14 +410,14 @@ namespace Janus.Windows.TimeLine
 						{
 							break;
 						}
-						flag = false;
+						inGroup = false;
 					}
 				}
 				else if (found != null)
 				{
 					break;
 				}
-				if (flag)
+				if (inGroup)
 				{
 					TimeLineItem candidate = node.GetItem();
 					// Same-time candidates must sit on a higher lane GetLane() than rowIndex.
@@ -592,13 +592,13 @@ namespace Janus.Windows.TimeLine
 			}
 			for (int i = nodes.Count - 1; i >= 0; i--)
 			{
-				bool flag = true;
+				bool inGroup = true;
 				TimeLineNode node = nodes.GetNode(i);
 				if (groupNode != null)
 				{
 					if (node.IsDescendantOf(groupNode))
 					{
-						flag = true;
+						inGroup = true;
 					}
 					else
 					{
@@ -606,7 +606,7 @@ namespace Janus.Windows.TimeLine
 						{
 							break;
 						}
-						flag = false;
+						inGroup = false;
 					}
 				}
 				else if (found != null)
@@ -615,7 +615,7 @@ namespace Janus.Windows.TimeLine
 				}
 				// Only items starting before FirstDate qualify; the list is walked backward to
 				// find the latest of them.
-				if (flag && this.firstDate > node.GetItem().StartTime)
+				if (inGroup && this.firstDate > node.GetItem().StartTime)
 				{
 					if (found == null || found.GetItem().StartTime < node.GetItem().StartTime)
 					{
@@ -837,20 +837,20 @@ namespace Janus.Windows.TimeLine
 				this.DrawRows(e.Graphics, e.ClipRectangle, stringFormat);
 				Region clip = e.Graphics.Clip;
 				// The first clip covers only the header strip, GetHeaderHeight() + 1 pixels high.
-				Region clip2 = new Region(new Rectangle(rectangle.Left, rectangle.Top, rectangle.Width, rectangle.Height + 1));
-				e.Graphics.Clip = clip2;
+				Region paintClip = new Region(new Rectangle(rectangle.Left, rectangle.Top, rectangle.Width, rectangle.Height + 1));
+				e.Graphics.Clip = paintClip;
 				this.DrawUpperHeader(e.Graphics, e.ClipRectangle);
 				this.DrawLowerHeader(e.Graphics, e.ClipRectangle);
-				clip2.Dispose();
-				clip2 = null;
+				paintClip.Dispose();
+				paintClip = null;
 				// Items are clipped to the right of the group indent; with three groups and
 				// groupIndent = 20, they start 41 pixels from the left.
 				int left = (this.groups.Count - 1) * this.groupIndent + rectangle.Left + 1;
-				clip2 = new Region(new Rectangle(left, base.GetHeaderHeight() + rectangle.Top + 1, base.ClientRectangle.Width - left, base.ClientRectangle.Height - base.GetHeaderHeight()));
-				e.Graphics.Clip = clip2;
+				paintClip = new Region(new Rectangle(left, base.GetHeaderHeight() + rectangle.Top + 1, base.ClientRectangle.Width - left, base.ClientRectangle.Height - base.GetHeaderHeight()));
+				e.Graphics.Clip = paintClip;
 				this.DrawItems(e.Graphics, stringFormat, e.ClipRectangle);
-				clip2.Dispose();
-				clip2 = null;
+				paintClip.Dispose();
+				paintClip = null;
 				// The caller's clip is restored before the border and base painting.
 				e.Graphics.Clip = clip;
 				stringFormat.Dispose();
