@@ -17,9 +17,9 @@ namespace Janus.Windows.TimeLine
 	{
 		#region Columns drawing
 
-		private void DrawGroupIndent(System.Drawing.Graphics g, Janus.Windows.TimeLine.Internal.TimeLineRow row, int y, int groupIndex, bool drawColumnsSelected, Janus.Windows.TimeLine.TimeLineFormatStyle _lastFormatStyle)
+		private void DrawGroupIndent(Graphics g, TimeLineRow row, int y, int groupIndex, bool drawColumnsSelected, TimeLineFormatStyle _lastFormatStyle)
 		{
-			System.Drawing.Pen _columnPen = null;
+			Pen _columnPen = null;
 
 			if (drawColumnsSelected)
 				_columnPen = this.themeRenderer.GetPen();
@@ -40,7 +40,7 @@ namespace Janus.Windows.TimeLine
 
 					TimeLineGroup _group = this.groups[groupIndex - 1];
 					
-					Janus.Windows.TimeLine.TimeLineFormatStyle _formatStyle = _lastFormatStyle;
+					TimeLineFormatStyle _formatStyle = _lastFormatStyle;
 				
 					if (!_group.FormatStyle.HasDefaultValues)
 						_formatStyle = _formatStyle.MergeWith (_group.FormatStyle);
@@ -92,7 +92,7 @@ namespace Janus.Windows.TimeLine
 		/// Gets the collection of format conditions of the TimeLine control.
 		/// </summary>
 		[Browsable(false)]
-		public Janus.Windows.TimeLine.TimeLineFormatConditionCollection FormatConditions
+		public TimeLineFormatConditionCollection FormatConditions
 		{
 			get
 			{
@@ -100,12 +100,12 @@ namespace Janus.Windows.TimeLine
 			}
 		}
 
-		private void DrawRowColumnGlyph(System.Drawing.Graphics g, Rectangle bounds, Janus.Windows.TimeLine.Appearance appearance, Janus.Windows.TimeLine.TimeLineFormatStyle formatStyle, bool expanded, bool selected, bool hot)
+		private void DrawRowColumnGlyph(Graphics g, Rectangle bounds, Appearance appearance, TimeLineFormatStyle formatStyle, bool expanded, bool selected, bool hot)
 		{
 			Rectangle _glyphRectangle;
-			System.Drawing.Pen _pen = null;
+			Pen _pen = null;
 
-			if (appearance != Janus.Windows.TimeLine.Appearance.Flat)
+			if (appearance != Appearance.Flat)
 				_glyphRectangle = new Rectangle(0, 0, 11, 11);
 			else
 				_glyphRectangle = new Rectangle(0, 0, 10, 10);
@@ -135,7 +135,7 @@ namespace Janus.Windows.TimeLine
 
 			if (!selected)
 			{
-				if (appearance != Janus.Windows.TimeLine.Appearance.Flat)
+				if (appearance != Appearance.Flat)
 				{
 					_glyphRectangle.Inflate(-3, -3);
 					_glyphRectangle.Width -= 1;
@@ -159,7 +159,7 @@ namespace Janus.Windows.TimeLine
 			_pen = null;
 		}
 
-		internal Janus.Windows.TimeLine.TimeLineGroupRow GetRow(object value, int groupIndex)
+		internal TimeLineGroupRow GetRow(object value, int groupIndex)
 		{
 			foreach (TimeLineGroupRow _row in this.groupRows)
 			{
@@ -174,8 +174,8 @@ namespace Janus.Windows.TimeLine
 		/// Gets or sets whether an external or the internal image list is used.
 		/// </summary>
 		[Description("Indicates whether an external or the internal image list should be used.")]
-		[DefaultValue(Janus.Windows.TimeLine.ImageSource.ExternalImageList)]
-		public Janus.Windows.TimeLine.ImageSource ImageSource
+		[DefaultValue(ImageSource.ExternalImageList)]
+		public ImageSource ImageSource
 		{
 			get
 			{
@@ -192,12 +192,12 @@ namespace Janus.Windows.TimeLine
 		/// </summary>
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		[Description("Represents the ImageList used when the ImageSource property is equal to InternalImageList.")]
-		public System.Windows.Forms.ImageList InternalImageList
+		public ImageList InternalImageList
 		{
 			get
 			{
 				if (this.internalImageList == null)
-					this.internalImageList = new System.Windows.Forms.ImageList();
+					this.internalImageList = new ImageList();
 
 				return this.internalImageList;
 			}
@@ -208,7 +208,7 @@ namespace Janus.Windows.TimeLine
 		/// </summary>
 		[Description("The ImageList that contains the images used in the control.")]
 		[DefaultValue(null)]
-		public System.Windows.Forms.ImageList ExternalImageList
+		public ImageList ExternalImageList
 		{
 			get
 			{
@@ -262,7 +262,7 @@ namespace Janus.Windows.TimeLine
 
 				if (item.ImageIndex != -1)
 				{
-					System.Windows.Forms.ImageList _imageList = this.GetImageList();
+					ImageList _imageList = this.GetImageList();
 
 					if (_imageList != null && item.ImageIndex < _imageList.Images.Count)
 						return _imageList.ImageSize.Width;
@@ -278,7 +278,7 @@ namespace Janus.Windows.TimeLine
 
 				if (this.defaultImageIndex != -1)
 				{
-					System.Windows.Forms.ImageList _defaultImageList = this.GetImageList();
+					ImageList _defaultImageList = this.GetImageList();
 
 					if (this.defaultImageIndex < _defaultImageList.Images.Count)
 						return _defaultImageList.ImageSize.Width;
@@ -292,9 +292,9 @@ namespace Janus.Windows.TimeLine
 			}
 		}
 
-		internal System.Windows.Forms.ImageList GetImageList()
+		internal ImageList GetImageList()
 		{
-			if (this.imageSource == Janus.Windows.TimeLine.ImageSource.ExternalImageList)
+			if (this.imageSource == ImageSource.ExternalImageList)
 				return this.externalImageList;
 
 			return this.internalImageList;
@@ -308,12 +308,12 @@ namespace Janus.Windows.TimeLine
 			}
 		}
 
-		void System.ComponentModel.ISupportInitialize.BeginInit()
+		void ISupportInitialize.BeginInit()
 		{
 			this.isInitializing = true;
 		}
 
-		void System.ComponentModel.ISupportInitialize.EndInit()
+		void ISupportInitialize.EndInit()
 		{
 			if (this.isInitializing)
 			{
@@ -332,14 +332,14 @@ namespace Janus.Windows.TimeLine
 			}
 		}
 
-		private Image GetImage(Janus.Windows.TimeLine.TimeLineGroupRow row)
+		private Image GetImage(TimeLineGroupRow row)
 		{
 			try
 			{
 				if (row.Image != null)
 					return row.Image;
 
-				if (this.imageSource == Janus.Windows.TimeLine.ImageSource.ExternalImageList)
+				if (this.imageSource == ImageSource.ExternalImageList)
 				{
 					if (this.externalImageList != null && row.ImageIndex != -1)
 						return this.externalImageList.Images[row.ImageIndex];
@@ -357,12 +357,12 @@ namespace Janus.Windows.TimeLine
 			return null;
 		}
 
-		private void DrawGroupColumns(System.Drawing.Graphics g, int y, Janus.Windows.TimeLine.Internal.TimeLineRow row, StringFormat format, Janus.Windows.TimeLine.Internal.TimeLineRow previousRow, bool drawColumnsSelected, Janus.Windows.TimeLine.TimeLineGroup group, Janus.Windows.TimeLine.TimeLineFormatStyle _lastFormatStyle, Rectangle clipRectangle)
+		private void DrawGroupColumns(Graphics g, int y, TimeLineRow row, StringFormat format, TimeLineRow previousRow, bool drawColumnsSelected, TimeLineGroup group, TimeLineFormatStyle _lastFormatStyle, Rectangle clipRectangle)
 		{
 			object _value = row.RowGroup.Value;
 			int _groupIndex = row.RowGroup.Group.Index;
 
-			Janus.Windows.TimeLine.TimeLineGroupRow _row = this.GetRow (_value, _groupIndex);
+			TimeLineGroupRow _row = this.GetRow (_value, _groupIndex);
 			
 			if (row != null)
 			{
@@ -374,7 +374,7 @@ namespace Janus.Windows.TimeLine
 				row.CaptionBounds = rectangle;
 				row.IconBounds = _imageRectangle;
 
-				Janus.Windows.TimeLine.TimeLineFormatStyle _lastTimeLineStyle = _lastFormatStyle;
+				TimeLineFormatStyle _lastTimeLineStyle = _lastFormatStyle;
 				
 				if (!group.FormatStyle.HasDefaultValues)
 					_lastTimeLineStyle = _lastTimeLineStyle.MergeWith (group.FormatStyle);
@@ -384,9 +384,9 @@ namespace Janus.Windows.TimeLine
 
 				if (row.IsSelected)
 				{
-					if (!this.ContainsFocus && this.hideSelection != Janus.Windows.TimeLine.HideSelection.Highlight)
+					if (!this.ContainsFocus && this.hideSelection != HideSelection.Highlight)
 					{
-						if (this.hideSelection == Janus.Windows.TimeLine.HideSelection.HighlightInactive)
+						if (this.hideSelection == HideSelection.HighlightInactive)
 							_lastTimeLineStyle = _lastTimeLineStyle.MergeWith (this.inactiveSelectionFormatStyle);
 					}
 					else
@@ -396,7 +396,7 @@ namespace Janus.Windows.TimeLine
 				Rectangle _textRectangle = new Rectangle (_left + this.groupIndent + 5, rectangle.Top, rectangle.Width - _left + 1, this.rowHeight);
 				Rectangle _imageTextRectangle = _textRectangle;
 
-				System.Drawing.Pen _columnPen = null;
+				Pen _columnPen = null;
 					
 				if (drawColumnsSelected)
 					_columnPen = this.themeRenderer.GetPen();
@@ -414,7 +414,7 @@ namespace Janus.Windows.TimeLine
 
 						TimeLineGroup _group = row.RowGroup.Group.ParentGroup;
 							
-						Janus.Windows.TimeLine.TimeLineFormatStyle _formatStyle = _lastFormatStyle;
+						TimeLineFormatStyle _formatStyle = _lastFormatStyle;
 				
 						if (!_group.FormatStyle.HasDefaultValues)
 							_formatStyle = _formatStyle.MergeWith (_group.FormatStyle);
@@ -529,9 +529,9 @@ namespace Janus.Windows.TimeLine
 		/// <summary>
 		/// Gets or sets the first day of the week.
 		/// </summary>
-		[DefaultValue(Janus.Windows.TimeLine.DayOfWeek.Default)]
+		[DefaultValue(DayOfWeek.Default)]
 		[Description("The first day of the week displayed in the DropDownCalendar.")]
-		public Janus.Windows.TimeLine.DayOfWeek FirstDayOfWeek
+		public DayOfWeek FirstDayOfWeek
 		{
 			get
 			{
@@ -569,53 +569,53 @@ namespace Janus.Windows.TimeLine
 			}
 		}
 
-		private System.DayOfWeek ConvertDayOfWeek(Janus.Windows.TimeLine.DayOfWeek dayOfWeek)
+		private System.DayOfWeek ConvertDayOfWeek(DayOfWeek dayOfWeek)
 		{
 			switch (dayOfWeek)
 			{
-				case Janus.Windows.TimeLine.DayOfWeek.Monday:
+				case DayOfWeek.Monday:
 					return System.DayOfWeek.Monday;
-                case Janus.Windows.TimeLine.DayOfWeek.Tuesday:
+                case DayOfWeek.Tuesday:
 					return System.DayOfWeek.Tuesday;
-				case Janus.Windows.TimeLine.DayOfWeek.Wednesday:
+				case DayOfWeek.Wednesday:
 					return System.DayOfWeek.Wednesday;
-				case Janus.Windows.TimeLine.DayOfWeek.Thursday:
+				case DayOfWeek.Thursday:
 					return System.DayOfWeek.Thursday;
-				case Janus.Windows.TimeLine.DayOfWeek.Friday:
+				case DayOfWeek.Friday:
 					return System.DayOfWeek.Friday;
-				case Janus.Windows.TimeLine.DayOfWeek.Saturday:
+				case DayOfWeek.Saturday:
 					return System.DayOfWeek.Saturday;
-				case Janus.Windows.TimeLine.DayOfWeek.Sunday:
+				case DayOfWeek.Sunday:
 					return System.DayOfWeek.Sunday;
 				default:
-					return System.Globalization.DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek;
+					return DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek;
 			}
 		}
 
-		private int ConvertToInt(Janus.Windows.TimeLine.DayOfWeek dayOfWeek)
+		private int ConvertToInt(DayOfWeek dayOfWeek)
 		{
-			Janus.Windows.TimeLine.DayOfWeek _dayOfWeek = dayOfWeek;
+			DayOfWeek _dayOfWeek = dayOfWeek;
 
 			switch(_dayOfWeek)
 			{
-				case Janus.Windows.TimeLine.DayOfWeek.Monday:
+				case DayOfWeek.Monday:
 					return 2;
-				case Janus.Windows.TimeLine.DayOfWeek.Tuesday:
+				case DayOfWeek.Tuesday:
 					return 3;
-				case Janus.Windows.TimeLine.DayOfWeek.Wednesday:
+				case DayOfWeek.Wednesday:
 					return 4;
-				case Janus.Windows.TimeLine.DayOfWeek.Thursday:
+				case DayOfWeek.Thursday:
 					return 5;
-				case Janus.Windows.TimeLine.DayOfWeek.Friday:
+				case DayOfWeek.Friday:
 					return 6;
-				case Janus.Windows.TimeLine.DayOfWeek.Saturday:
+				case DayOfWeek.Saturday:
 					return 7;
 				default:
 					return 1;
 			}
 		}
 
-		private DateTime GetFirstInWeek(System.DateTime value)
+		private DateTime GetFirstInWeek(DateTime value)
 		{
 			int dayOfWeek = this.ConvertToInt(value.DayOfWeek);
 
@@ -636,7 +636,7 @@ namespace Janus.Windows.TimeLine
 				days = 7 - (firstWeekDay - dayOfWeek);
 			}
 
-			return value.Subtract(new System.TimeSpan(days, 0, 0, 0)).Date;
+			return value.Subtract(new TimeSpan(days, 0, 0, 0)).Date;
 		}
 
 		#endregion
@@ -934,9 +934,9 @@ namespace Janus.Windows.TimeLine
 
 			if (this.selectedRange.Start != DateTime.MinValue && this.focusZone == FocusZone.LowerHeader)
 			{
-                if (!this.ContainsFocus && this.hideSelection != Janus.Windows.TimeLine.HideSelection.Highlight)
+                if (!this.ContainsFocus && this.hideSelection != HideSelection.Highlight)
                 {
-                    if (this.hideSelection == Janus.Windows.TimeLine.HideSelection.HighlightInactive)
+                    if (this.hideSelection == HideSelection.HighlightInactive)
                         _lastTimeLineStyle = _formatStyle.MergeWith (this.inactiveSelectionFormatStyle);
                 }
                 else
