@@ -647,7 +647,7 @@ namespace Janus.Windows.TimeLine
 			float periodLeft;
 			float periodRight;
 			
-			periodLeft = (float)this.ClientRectangle.Left;
+			periodLeft = this.ClientRectangle.Left;
 			periodRight = 0f;
 			
 			DateTime _cday = this.firstDate;
@@ -757,7 +757,7 @@ namespace Janus.Windows.TimeLine
 			float periodLeft;
 			float periodRight;
 			
-			periodLeft = (float)this.ClientRectangle.Left;
+			periodLeft = this.ClientRectangle.Left;
 			periodRight = 0f;
 			
 			DateTime currentDate = this.firstDate;
@@ -806,7 +806,7 @@ namespace Janus.Windows.TimeLine
 			float periodLeft;
 			float periodRight;
 			
-			periodLeft = (float)this.ClientRectangle.Left;
+			periodLeft = this.ClientRectangle.Left;
 			periodRight = 0f;
 			
 			DateTime currentDate = this.firstDate.Date;
@@ -1015,7 +1015,7 @@ namespace Janus.Windows.TimeLine
 
 			int _firstDayCount;
 
-			periodLeft = (float)this.ClientRectangle.Left;
+			periodLeft = this.ClientRectangle.Left;
 			periodRight = 0f;
 
 			_firstDayCount = 0;

@@ -78,11 +78,11 @@ namespace Janus.Windows.TimeLine
 			{
 				direction = -1;
 			}
-			float minutes = (float)(direction * ((float)interval / (float)this.cellWidth * this.cellMinutes));
+			float minutes = direction * (interval / (float)this.cellWidth * this.cellMinutes);
 			// lastHorizontalValue is stored before and after the move so a later ThumbTrack delta is measured from
 			// the bar's current value.
 			this.lastHorizontalValue = base.GetHorizontalScrollBar().GetValue();
-			this.FirstDate = this.firstDate.AddMinutes((double)minutes);
+			this.FirstDate = this.firstDate.AddMinutes(minutes);
 			base.GetHorizontalScrollBar().Center();
 			this.lastHorizontalValue = base.GetHorizontalScrollBar().GetValue();
 		}
@@ -178,7 +178,7 @@ namespace Janus.Windows.TimeLine
 							{
 								// Cached item rectangles are shifted in place, so GetItemAt stays
 								// correct without a relayout.
-								item.bounds.Y += (float)offset;
+								item.bounds.Y += offset;
 							}
 						}
 						base.Invalidate();
@@ -536,14 +536,14 @@ namespace Janus.Windows.TimeLine
 			{
 				// The indent width groupIndent * level is turned into minutes on the scale, plus 1. For
 				// example, groupIndent = 20, level 2, cellWidth = 40 and cellMinutes = 60 give 61 minutes.
-				indentMinutes = (int)((float)(this.groupIndent * node.GetItem().GetGroupIndex()) / (float)this.cellWidth * this.cellMinutes) + 1;
+				indentMinutes = (int)(this.groupIndent * node.GetItem().GetGroupIndex() / (float)this.cellWidth * this.cellMinutes) + 1;
 			}
 			DateTime startTime = node.GetItem().StartTime;
 			// Subtracting minutes from DateTime.MinValue would throw, so that case uses scaleOrigin
 			// instead.
 			if (startTime > DateTime.MinValue)
 			{
-				this.FirstDate = startTime.AddMinutes((double)(-(double)indentMinutes));
+				this.FirstDate = startTime.AddMinutes(-indentMinutes);
 			}
 			else
 			{
@@ -677,9 +677,9 @@ namespace Janus.Windows.TimeLine
 					interval *= DateTimeFormatInfo.CurrentInfo.Calendar.GetDaysInMonth(this.firstDate.Year, this.firstDate.Month);
 				}
 			}
-			float minutes = (float)steps * ((float)interval / (float)this.cellWidth * this.cellMinutes);
+			float minutes = steps * (interval / (float)this.cellWidth * this.cellMinutes);
 			this.lastHorizontalValue = base.GetHorizontalScrollBar().GetValue();
-			this.FirstDate = this.firstDate.AddMinutes((double)minutes);
+			this.FirstDate = this.firstDate.AddMinutes(minutes);
 		}
 		internal bool UseThemes
 		{
@@ -991,7 +991,7 @@ namespace Janus.Windows.TimeLine
 			}
 			// Headers are tested before items, items before rows, and GroupIndent is returned for
 			// any other point inside the client area.
-			if (this.upperScaleBounds.Contains((float)x, (float)y))
+			if (this.upperScaleBounds.Contains(x, y))
 			{
 				return TimeLineArea.UpperHeader;
 			}
@@ -1244,7 +1244,7 @@ namespace Janus.Windows.TimeLine
 			}
 			foreach (TimeLineItem item in this.visibleItems)
 			{
-				if (item.bounds.Contains((float)x, (float)y))
+				if (item.bounds.Contains(x, y))
 				{
 					return item;
 				}
