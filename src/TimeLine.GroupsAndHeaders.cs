@@ -548,9 +548,7 @@ namespace Janus.Windows.TimeLine
 
 		private int ConvertToInt(System.DayOfWeek dayOfWeek)
 		{
-			System.DayOfWeek _dayOfWeek = dayOfWeek;
-
-			switch(_dayOfWeek)
+			switch(dayOfWeek)
 			{
 				case System.DayOfWeek.Monday:
 					return 2;
@@ -594,9 +592,7 @@ namespace Janus.Windows.TimeLine
 
 		private int ConvertToInt(DayOfWeek dayOfWeek)
 		{
-			DayOfWeek _dayOfWeek = dayOfWeek;
-
-			switch(_dayOfWeek)
+			switch(dayOfWeek)
 			{
 				case DayOfWeek.Monday:
 					return 2;
