@@ -496,7 +496,7 @@ namespace Janus.Windows.TimeLine
 					g.DrawString (_groupCaption, _lastTimeLineStyle.SetFontFor(this.Font), foreBrush, (RectangleF)_textRectangle, format);
 				}
 
-				this.DrawRowColumnGlyph (g, _imageRectangle, this.appearance, _lastTimeLineStyle, row.IsExpanded, drawColumnsSelected, row.HasExpandBounds);				
+				this.DrawRowColumnGlyph (g, _imageRectangle, this.appearance, _lastTimeLineStyle, row.IsExpanded, drawColumnsSelected, row.IsHot);				
 				_lastTimeLineStyle.UnloadRenderer();
 			}
 		}
@@ -900,12 +900,12 @@ namespace Janus.Windows.TimeLine
 
 			Brush brush = null;
 
-			bool _drawingUpperHeaderVisualStyles = this.IsVisualStyles(ThemedArea.LowerHeader);
+			bool _drawingLowerHeaderVisualStyles = this.IsVisualStyles(ThemedArea.LowerHeader);
 
 			TimeLineFormatStyle _formatStyle = new TimeLineFormatStyle(this.headerFormatStyle, this.GetEffectiveBackColor(), this.GetEffectiveFont(), this.GetEffectiveForeColor());
 			TimeLineFormatStyle _lastTimeLineStyle = null;
 
-            if (_drawingUpperHeaderVisualStyles)
+            if (_drawingLowerHeaderVisualStyles)
             {
                 brush = new LinearGradientBrush(this.lowerScaleBounds, ColorHelper.BlendColors(SystemColors.Window, this.themeRenderer.BackColor, 0.1f), SystemColors.Window, 90f);
             }
@@ -919,7 +919,7 @@ namespace Janus.Windows.TimeLine
 				g.FillRectangle(brush, this.lowerScaleBounds);
 			}
 
-			if (_drawingUpperHeaderVisualStyles)
+			if (_drawingLowerHeaderVisualStyles)
 			{
 				brush.Dispose();
 				brush = null;
@@ -940,7 +940,7 @@ namespace Janus.Windows.TimeLine
 
                 double _x = ((this.GetRelativeCurrentDate(this.scaleOrigin, this.selectedRange.Start) - this.firstDateCells) * this.cellWidth) + this.ClientRectangle.Left;
 
-                double _width = (this.GetClientWidth() / this.cellMinutes) * this.cellWidth;
+                double _width = (this.GetSelectedRangeMinutes() / this.cellMinutes) * this.cellWidth;
 				
                 RectangleF backRectangle = new RectangleF((float)_x, this.lowerScaleBounds.Y, (float)_width, this.lowerScaleBounds.Height);
 
@@ -974,7 +974,7 @@ namespace Janus.Windows.TimeLine
                 this.DrawDayHours(g, this.lowerScaleBounds, _formatStyle);
             }
 
-			if (_drawingUpperHeaderVisualStyles)
+			if (_drawingLowerHeaderVisualStyles)
 			{
 				g.DrawLine (SystemPens.ControlLightLight, this.lowerScaleBounds.Left, this.lowerScaleBounds.Top, this.lowerScaleBounds.Right - 1, this.lowerScaleBounds.Top);
 			}

@@ -338,7 +338,7 @@ namespace Janus.Windows.TimeLine
 			return (date - origin).TotalMinutes / this.cellMinutes;
 		}
 
-		internal double GetClientWidth()
+		internal double GetSelectedRangeMinutes()
 		{
 			return (this.selectedRange.End - this.selectedRange.Start).TotalMinutes;
 		}

@@ -168,7 +168,7 @@ namespace Janus.Windows.TimeLine.Internal
 			}
 		}
 
-		internal bool HasExpandBounds
+		internal bool IsHot
 		{
 			get
 			{
