@@ -881,7 +881,7 @@ namespace Janus.Windows.TimeLine
 		}
 		public TimeLineGroupRow[] GetGroupRows()
 		{
-			ArrayList arrayList = new ArrayList();
+			ArrayList rowList = new ArrayList();
 			// Without grouping the result is an empty array, and group nodes that give no row are
 			// skipped.
 			if (this.groups.Count > 0)
@@ -894,18 +894,18 @@ namespace Janus.Windows.TimeLine
 						timeLineGroupRow = this.GetRow(node.Value, node.Group.Index);
 						if (timeLineGroupRow != null)
 						{
-							arrayList.Add(timeLineGroupRow);
+							rowList.Add(timeLineGroupRow);
 						}
 					}
 				}
 			}
-			TimeLineGroupRow[] array = new TimeLineGroupRow[arrayList.Count];
-			for (int i = 0; i < arrayList.Count; i++)
+			TimeLineGroupRow[] result = new TimeLineGroupRow[rowList.Count];
+			for (int i = 0; i < rowList.Count; i++)
 			{
-				TimeLineGroupRow groupRow = (TimeLineGroupRow)arrayList[i];
-				array.SetValue(groupRow, i);
+				TimeLineGroupRow groupRow = (TimeLineGroupRow)rowList[i];
+				result.SetValue(groupRow, i);
 			}
-			return array;
+			return result;
 		}
 		public TimeLineGroupRow GetGroupRowAt()
 		{
